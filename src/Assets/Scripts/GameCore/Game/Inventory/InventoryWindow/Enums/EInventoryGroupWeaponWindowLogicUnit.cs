@@ -1,0 +1,7 @@
+namespace GameCore.Game.Inventory.InventoryWindow.Enums
+{
+    public enum EInventoryGroupWeaponWindowLogicUnit
+    {
+        InitializeView, SetWeapons, RemoveWeaponFromView
+    }
+}

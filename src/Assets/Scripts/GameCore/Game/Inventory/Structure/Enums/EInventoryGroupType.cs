@@ -1,0 +1,7 @@
+namespace GameCore.Game.Inventory.Structure.Enums
+{
+    public enum EInventoryGroupType
+    {
+        Backpack, Weapons, Armory, QuickToolbar
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Game.Inventory.Structure.Enums
+{
+    public enum EInventoryItemType
+    {
+        Weapon, Ammo, AidKit, Armor, 
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Game.Inventory.Structure.Interfaces
+{
+    public interface IInventoryFactory
+    {
+        IInventory CreateEmptyInventory();
+    }
+}

@@ -1,0 +1,10 @@
+namespace GameCore.Game.KillCamera.Enum
+{
+    public enum EKillCameraLogicUnit
+    {
+        Show,
+        Hide,
+        SetKillText,
+        SetWeapon
+    }
+}

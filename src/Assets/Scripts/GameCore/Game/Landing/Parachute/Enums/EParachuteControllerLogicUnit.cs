@@ -1,0 +1,7 @@
+namespace GameCore.Game.Landing.Parachute.Enums
+{
+    public enum EParachuteControllerLogicUnit
+    {
+        InitializeTimer, Destroy, SetPositionFromView, ParashuteOpened
+    }
+}

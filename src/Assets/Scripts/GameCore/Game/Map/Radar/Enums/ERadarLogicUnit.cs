@@ -1,0 +1,9 @@
+namespace GameCore.Game.Map.Radar.Enums
+{
+    public enum ERadarLogicUnit
+    {
+        Add, HidePoint, OnClickRadar,
+        SetDeathArea, SetDeathAreaEnable, SetMapSize,
+        SetPointPosition, SetRadarPosition
+    }
+}

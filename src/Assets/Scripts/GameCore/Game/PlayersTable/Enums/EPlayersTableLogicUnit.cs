@@ -1,0 +1,7 @@
+namespace GameCore.Game.PlayersTable.Enums
+{
+    public enum EPlayersTableLogicUnit
+    {
+        Show, AddInfo, Hide, OpenButtonPressed, CloseButtonPressed, SetNumberOfPlayers
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Game.SpawnPoints.Enums
+{
+    public enum ESpawnPointProviderLandingAreaLogicUnit
+    {
+        GetSpawnPoints
+    }
+}

@@ -1,0 +1,12 @@
+namespace GameCore.Game.SpawnPoints.Enums
+{
+    public enum ESpawnPointProviderPolygonLogicUnit
+    {
+        GetPoints,
+        SendPlayerPointFromView,
+        SendDropItemsPointsFromView,
+        SendAreaPointsFromView,
+        SendStandPointsFromView,
+        SendWayGroupsPointsFromView
+    }
+}

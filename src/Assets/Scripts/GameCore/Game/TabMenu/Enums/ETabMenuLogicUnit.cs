@@ -1,0 +1,7 @@
+namespace GameCore.Game.TabMenu.Enums
+{
+    public enum ETabMenuLogicUnit
+    {
+        OpenTab, OnChangeTab
+    }
+}

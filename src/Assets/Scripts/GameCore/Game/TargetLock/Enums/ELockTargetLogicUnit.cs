@@ -1,0 +1,7 @@
+namespace GameCore.Game.TargetLock.Enums
+{
+    public enum ELockTargetLogicUnit
+    {
+        FindedTarget, FindTargetFromPlayers
+    }
+}

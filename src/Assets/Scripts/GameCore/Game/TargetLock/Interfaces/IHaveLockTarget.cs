@@ -1,0 +1,7 @@
+namespace GameCore.Game.TargetLock.Interfaces
+{
+    public interface IHaveLockTarget
+    {
+        void SetLockTarget(ILockTarget lockTarget);
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Loading.ProgressBar.Enums
+{
+    public enum EProgressBarLogicUnit
+    {
+        SetProgressValue, StartLoading
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Lobby.EntitiesBuilders.Interfaces
+{
+    public interface ISelectModeControllerBuilder
+    {
+        void Build();
+    }
+}

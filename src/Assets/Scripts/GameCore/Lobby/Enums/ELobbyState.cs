@@ -1,0 +1,7 @@
+namespace GameCore.Lobby
+{
+    public enum ELobbyState
+    {
+        Normal, Blocked
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Lobby.ItemAwardWindow.Enums
+{
+    public enum EItemAwardContentType
+    {
+        Currency, Skin
+    }
+}

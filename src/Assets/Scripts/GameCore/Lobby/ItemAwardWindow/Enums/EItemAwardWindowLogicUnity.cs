@@ -1,0 +1,7 @@
+namespace GameCore.Lobby.ItemAwardWindow.Enums
+{
+    public enum EItemAwardWindowLogicUnity
+    {
+        ButtonSelectPress, ButtonClosePress, Show, Close
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Lobby.LobbyAvatarAnimationController.Enums
+{
+    public enum ELobbyAvatarAnimationLogicUnit
+    {
+        OnWeaponChange, SetAnimationState, PlayAnimation
+    }
+}

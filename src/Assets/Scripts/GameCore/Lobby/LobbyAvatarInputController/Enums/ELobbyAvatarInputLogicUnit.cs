@@ -1,0 +1,9 @@
+namespace GameCore.Lobby.LobbyAvatarInputController.Enums
+{
+    public enum ELobbyAvatarInputLogicUnit
+    {
+        SetCurrentSkinModel, SetCurrentSkinWeaponCooldown,
+        
+        JumpFromView, ShotFromView
+    }
+}

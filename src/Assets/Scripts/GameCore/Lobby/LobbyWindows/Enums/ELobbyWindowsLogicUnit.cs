@@ -1,0 +1,8 @@
+namespace GameCore.Lobby.LobbyWindows.Enums
+{
+    public enum ELobbyWindowsLogicUnit
+    {
+        SelectButtonPressed, SelectButton, CommingSoonPressed,
+        Open, Close
+    }
+}

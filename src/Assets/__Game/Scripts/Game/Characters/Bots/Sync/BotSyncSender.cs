@@ -1,0 +1,343 @@
+using UnityEngine;
+using GameCore.Game.Characters.CharacterStorage.Interfaces;
+using GameCore.Game.Characters.Interfaces;
+using General.Interfaces;
+using GameCore.Game.Characters.Bots.Sync.Interfaces;
+using GameCore.Game.Characters.Bots.Interfaces;
+using Network.Interfaces;
+using System.Collections.Generic;
+using GameCore.Game.Characters.Bots.AI.Enums;
+
+namespace GameCore.Game.Characters.Bots.Sync
+{
+    public class BotSyncSender : IBotSyncSender, IUpdatable, System.IDisposable
+    {
+        private const float SyncHpTimer = 0.33f;
+
+        private readonly IBotManager _botManager;
+        private readonly ICharactersStorage _charactersStorage;
+        private readonly INetworkEventSystem _networkEventSystem;
+
+        private float _syncHpTimer;
+        private readonly IDictionary<int, int> _lastSendBotHps;
+
+        public BotSyncSender(IBotManager botManager, ICharactersStorage charactersStorage, INetworkEventSystem networkEventSystem)
+        {
+            _botManager = botManager;
+            _charactersStorage = charactersStorage;
+            _networkEventSystem = networkEventSystem;
+
+            _lastSendBotHps = new Dictionary<int, int>();
+        }
+
+        public void BindSendEvents()
+        {
+            _networkEventSystem.OnPlayerConnected += OnPlayerConnected;
+            _networkEventSystem.OnChangeMaster += OnChangeMaster;
+
+            _charactersStorage.OnAddCharacter += OnAddCharacter;
+            _charactersStorage.OnRemoveCharacter += OnRemoveCharacter;
+        }
+
+        private void OnPlayerConnected(int playerId)
+        {
+            if (_botManager.BotsCount == 0) return;
+
+            var spawnerBotsData = new Dictionary<byte, object>();
+
+            var statistic = new Dictionary<int, string>();
+            foreach (var bot in _botManager.GetBots())
+            {
+                var statisticCount = bot.StatisticContainer.Kills + bot.StatisticContainer.Deaths + bot.StatisticContainer.Assists;
+                var statisticString = statisticCount > 0 ? bot.StatisticContainer.Serialize() : string.Empty;
+
+                statistic[bot.Id] = statisticString;
+            }
+            spawnerBotsData.Add((byte)ENetworkKeys.Statistic, statistic);
+
+            _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnSpawnerBots, spawnerBotsData, ETargetGroup.Others);
+
+            foreach (var bot in _botManager.GetBots())
+            {
+                OnBotChangeAimState(bot, bot.AiModel.CurrentAiAimState);
+                OnBotChangeMoveAiState(bot, bot.AiModel.CurrentAiMoveState);
+                OnBotChangeTargetCharacter(bot, bot.AiModel.TargetCharacter);
+                OnBotChangeTargetPosition(bot, bot.AiModel.TargetPosition);
+                OnBotChangeShotAvailable(bot, bot.AiModel.ShotAvaialble);
+            }
+        }
+
+        private void OnChangeMaster(int masterId)
+        {
+            if (_networkEventSystem.LocalPlayerIsMaster)
+            {
+                foreach (var bot in _botManager.GetBots())
+                {
+                    bot.SetIsLocal(true);
+                }
+            }
+        }
+
+        private void OnAddCharacter(ICharacter character)
+        {
+            if (character.IsBot)
+            {
+                var spawnBotData = new Dictionary<byte, object>
+                {
+                    [(byte) ENetworkKeys.CharacterId] = character.Id,
+                };
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnSpawnBot, spawnBotData, ETargetGroup.Others);
+
+                character.OnSpawn += () => OnBotSpawn(character);
+                character.StatisticContainer.OnChange += () => OnStatisticChange(character);
+                character.Model.OnDie += (hitType, weaponType, damageOwnerId, weaponName, assits) =>
+                {
+                    OnBotDie(character, hitType, weaponType, damageOwnerId, weaponName, assits);
+                };
+
+                var bot = character as IBot;
+                if (bot != null)
+                {
+                    bot.AiModel.OnChangeTargetCharacter += target => OnBotChangeTargetCharacter(bot, target);
+                    bot.AiModel.OnChangeTargetPosition += position => OnBotChangeTargetPosition(bot, position);
+                    bot.AiModel.OnAirdrop += position => OnBotAirDrop(bot, position);
+
+                    bot.AiModel.OnChangeBotMoveAiState += state => OnBotChangeMoveAiState(bot, state);
+                    bot.AiModel.OnChangeBotAimState += state => OnBotChangeAimState(bot, state);
+                    bot.AiModel.OnChangeShotAvaialble += state => OnBotChangeShotAvailable(bot, state);
+
+                    bot.WeaponsContainer.OnChangeCurrentWeapon += (weaponKey) =>
+                    {
+                        BotCurrentWeaponChange(bot);
+                    };
+                    BotCurrentWeaponChange(bot);
+                }
+            }
+        }
+
+        private void BotCurrentWeaponChange(IBot bot)
+        {
+            if (bot.WeaponsContainer.HasWeapon)
+            {
+                bot.WeaponsContainer.CurrentWeapon.WeaponMagazine.OnReload += (reloadState) =>
+                {
+                    OnBotWeaponReload(bot);
+                };
+                var weaponChangeData = new Dictionary<byte, object>
+                {
+                    [(byte)ENetworkKeys.CharacterId] = bot.Id,
+                    [(byte)ENetworkKeys.BulletName] = bot.WeaponsContainer.CurrentWeapon.Name
+                };
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotChangeWeapon, weaponChangeData, ETargetGroup.Others);
+            }
+        }
+
+        private void OnRemoveCharacter(ICharacter character)
+        {
+            if (character.IsBot)
+            {
+                if (_lastSendBotHps.ContainsKey(character.Id))
+                {
+                    _lastSendBotHps.Remove(character.Id);
+                }
+
+                var despawnData = new Dictionary<byte, object>
+                {
+                    [(byte)ENetworkKeys.CharacterId] = character.Id,
+                };
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnDespawnBot, despawnData, ETargetGroup.Others);
+            }
+        }
+
+        private void OnBotSpawn(ICharacter character)
+        {
+            if (character.IsLocal)
+            {
+                var spawnBotData = new Dictionary<byte, object>
+                {
+                    [(byte) ENetworkKeys.CharacterId] = character.Id,
+                    [(byte) ENetworkKeys.Position] = character.Position,
+                    [(byte) ENetworkKeys.Rotation] = character.Model.Rotation
+                };
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotSpawn, spawnBotData, ETargetGroup.Others);
+            }
+        }
+
+        private void OnBotDie(ICharacter character, GameCore.Game.Characters.Avatars.Enums.EHitType hitType, GameCore.Game.Characters.Weapons.Enums.EWeaponType weaponType, int killerId, string weaponName, int[] assistIds)
+        {
+            if (character.IsLocal)
+            {
+                var dieBotData = new Dictionary<byte, object>
+                {
+                    [(byte) ENetworkKeys.CharacterId] = character.Id,
+                    [(byte) ENetworkKeys.KillerId] = killerId,
+                    [(byte) ENetworkKeys.AssitsList] = assistIds,
+                    [(byte) ENetworkKeys.EHitType] = (int)hitType,
+                    [(byte) ENetworkKeys.WeaponType] = (int)weaponType,
+                    [(byte) ENetworkKeys.BulletName] = weaponName,
+                };
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotDie, dieBotData, ETargetGroup.Others);
+            }
+        }
+
+        private void OnStatisticChange(ICharacter character)
+        {
+            if (character.IsLocal)
+            {
+                var statistic = character.StatisticContainer.Serialize();
+                var statisticData = new Dictionary<byte, object>
+                {
+                    [(byte) ENetworkKeys.CharacterId] = character.Id,
+                    [(byte) ENetworkKeys.Statistic] = statistic
+                };
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnChangeStatistic, statisticData, ETargetGroup.Others);
+            }
+        }
+
+        private void OnBotChangeTargetCharacter(ICharacter character, ICharacter target)
+        {
+            if (character.IsLocal)
+            {
+                var changeTargetData = new Dictionary<byte, object>
+                {
+                    [(byte) ENetworkKeys.CharacterId] = character.Id,
+                };
+                if (target != null)
+                {
+                    changeTargetData[(byte) ENetworkKeys.DamageOwnerId] = target.Id;
+                }
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnChangeTargetCharacter, changeTargetData, ETargetGroup.Others);
+            }
+        }
+
+        private void OnBotChangeTargetPosition(ICharacter character, Vector3? position)
+        {
+            if (character.IsLocal)
+            {
+                var changeTargetPositionData = new Dictionary<byte, object>
+                {
+                    [(byte) ENetworkKeys.CharacterId] = character.Id,
+                    [(byte) ENetworkKeys.Position] = character.Model.Position,
+                    [(byte) ENetworkKeys.Rotation] = character.Model.Rotation
+                };
+                if (position != null)
+                {
+                    changeTargetPositionData[(byte) ENetworkKeys.NavMeshResult] = position;
+                }
+                
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnChangeTargetPosition, changeTargetPositionData, ETargetGroup.Others);
+            }
+        }
+
+        private void OnBotWeaponReload(ICharacter character)
+        {
+            var weaponReloadData = new Dictionary<byte, object>
+            {
+                [(byte) ENetworkKeys.CharacterId] = character.Id,
+            };
+
+            _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotWeaponReload, weaponReloadData, ETargetGroup.Others);
+        }
+
+        private void OnBotAirDrop(ICharacter character, Vector3 position)
+        {
+            if (character.IsLocal)
+            {
+                var airdropData = new Dictionary<byte, object>
+                {
+                    [(byte) ENetworkKeys.CharacterId] = character.Id,
+                    [(byte) ENetworkKeys.Position] = position,
+                };
+
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotAirDrop, airdropData, ETargetGroup.Others);
+            }
+        }
+
+        private void OnBotChangeMoveAiState(ICharacter character, EBotAiState state)
+        {
+            if (character.IsLocal)
+            {
+                var changeMoveAiStateData = new Dictionary<byte, object>
+                {
+                    [(byte) ENetworkKeys.CharacterId] = character.Id,
+                    [(byte) ENetworkKeys.EAIState] = (int) state,
+                    [(byte) ENetworkKeys.Position] = character.Model.Position,
+                    [(byte) ENetworkKeys.Rotation] = character.Model.Rotation
+                };
+
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotChangeMoveAiState, changeMoveAiStateData, ETargetGroup.Others);
+            }
+        }
+
+        private void OnBotChangeAimState(ICharacter character, EBotAiState state)
+        {
+            if (character.IsLocal)
+            {
+                var changeAimStateData = new Dictionary<byte, object>
+                {
+                    [(byte) ENetworkKeys.CharacterId] = character.Id,
+                    [(byte) ENetworkKeys.EAIState] = (int) state
+                };
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotChangeAimState, changeAimStateData, ETargetGroup.Others);
+            }
+        }
+
+        private void OnBotChangeShotAvailable(IBot character, bool state)
+        {
+            if (character.IsLocal)
+            {
+                var changeShotAvailableStateData = new Dictionary<byte, object>
+                {
+                    [(byte) ENetworkKeys.CharacterId] = character.Id,
+                    [(byte) ENetworkKeys.EAIState] = state
+                };
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotChangeShotAvailableState, changeShotAvailableStateData, ETargetGroup.Others);
+            }
+        }
+
+        private void SyncHpBots()
+        {
+            var bots = _botManager.GetBots();
+            var spawnerBotsData = new Dictionary<byte, object>();
+            foreach (var bot in bots)
+            {
+                if(_lastSendBotHps.ContainsKey(bot.Id))
+                {
+                    if(_lastSendBotHps[bot.Id] != bot.Model.Hp)
+                    {
+                        _lastSendBotHps[bot.Id] = bot.Model.Hp;
+                    }
+                }
+                else
+                {
+                    _lastSendBotHps[bot.Id] = bot.Model.Hp;
+                }
+            }
+
+            spawnerBotsData[(byte)ENetworkKeys.HpBots] = _lastSendBotHps;
+            _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnSyncHpBots, spawnerBotsData, ETargetGroup.Others);
+        }
+
+        public void CustomUpdate(float deltaTime)
+        {
+            if (_botManager.BotsCount == 0) return;
+            if (!_networkEventSystem.LocalPlayerIsMaster) return;
+
+            _syncHpTimer -= deltaTime;
+            if (_syncHpTimer <= 0f)
+            {
+                _syncHpTimer = SyncHpTimer;
+                SyncHpBots();
+            }
+        }
+
+        public void Dispose()
+        {
+            _charactersStorage.OnAddCharacter -= OnAddCharacter;
+            _charactersStorage.OnRemoveCharacter -= OnRemoveCharacter;
+
+            _networkEventSystem.OnPlayerConnected -= OnPlayerConnected;
+            _networkEventSystem.OnChangeMaster -= OnChangeMaster;
+        }
+    }
+}

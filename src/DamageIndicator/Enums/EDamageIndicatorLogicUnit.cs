@@ -1,0 +1,7 @@
+namespace GameCore.Game.DamageIndicator.Enums
+{
+    public enum EDamageIndicatorLogicUnit
+    {
+        ShowHit
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameCore.Game.DropItems.Items.Enums
+{
+    public enum EDropItemLogicUnit
+    {
+        SetPosition,
+        SetDropItemToView,
+        Destroy
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Game.EntitiesBuilders.Interfaces
+{
+    public interface INetworkDisconnectBuilder
+    {
+        void Build();
+    }
+}

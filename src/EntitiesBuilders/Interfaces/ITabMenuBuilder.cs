@@ -1,0 +1,9 @@
+using GameCore.Game.TabMenus.Enums;
+
+namespace GameCore.Game.EntitiesBuilders.Interfaces
+{
+    public interface ITabMenuBuilder
+    {
+        void Build();
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using GameCore.Game.Enums;
+
+namespace GameCore.Game.EntitiesBuilders.Interfaces
+{
+    public interface IUiLayoutDataProviderBuilder : IDisposable
+    {
+        void Build();
+    }
+}

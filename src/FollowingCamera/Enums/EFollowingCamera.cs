@@ -1,0 +1,9 @@
+namespace GameCore.Game.FollowingCamera.Enums
+{
+    public enum EFollowingCamera
+    {
+        SetPosition,
+        SetRotation,
+        SetFieldOfView
+    }
+}

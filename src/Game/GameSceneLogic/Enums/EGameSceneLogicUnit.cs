@@ -1,0 +1,7 @@
+namespace GameCore.Game.GameSceneLogic.Enums
+{
+    public enum EGameSceneLogicUnit
+    {
+        ExitButtonPress
+    }
+}

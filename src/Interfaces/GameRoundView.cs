@@ -1,0 +1,39 @@
+using System;
+using GameCore.Game.GameRound.Enums;
+using MVC.Interfaces;
+using UnityEngine;
+
+namespace GameCore.Game.GameRound.Views
+{
+	public class GameRoundView : MonoBehaviour, IView<EGameRoundLogicUnit>
+	{
+		[SerializeField]
+		private GameTimeView _timeView;
+	
+		private IBinder<EGameRoundLogicUnit> _binder;
+	
+		public void BinderInitialize(IBinder<EGameRoundLogicUnit> binder)
+		{
+			_binder = binder;
+			_binder.AddListenerObject(EGameRoundLogicUnit.SetTimeLeft, SetTimeLeft);
+			_binder.AddListenerObject(EGameRoundLogicUnit.SetAnimationLevel, SetAnimationLevel);
+		}
+
+		private void SetAnimationLevel(object someObject)
+		{
+			int level = (int)someObject;
+			_timeView.SetAnimationLevel(level);
+		}
+
+		private void SetTimeLeft(object someObject)
+		{
+			TimeSpan duration = TimeSpan.FromSeconds((int)someObject);
+			_timeView.SetText(duration.Minutes, duration.Seconds);
+		}
+
+		public void OnDestroy()
+		{
+			_binder?.Dispose();
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using General.WindowController.Interfaces;
+
+namespace GameCore.Lobby.PurchaseInProgress.Interfaces
+{
+    public interface IPurchaseInProgressController : IWindow
+    {
+    }
+}

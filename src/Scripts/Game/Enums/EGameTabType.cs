@@ -1,0 +1,9 @@
+namespace GameCore.Game.Enums
+{
+    public enum EGameTabType
+    {
+        PlayersTableTab,
+        BotManagerUiTab,
+        NetworkStatsTab
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace GameCore.Game.SpawnPoints.Interfaces
+{
+	public interface ISpawnPointProviderPlayer : ISpawnPointProvider
+	{
+		SpawnPointInfo GetRandomSpawnPoint();
+		SpawnPointInfo GetRandomFreeSpawnPoint(float v);
+		IEnumerable<SpawnPointInfo> GetAllSpawnPoints();
+	}
+}

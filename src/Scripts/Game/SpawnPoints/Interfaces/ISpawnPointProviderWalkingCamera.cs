@@ -1,0 +1,8 @@
+namespace GameCore.Game.SpawnPoints.Interfaces
+{
+	public interface ISpawnPointProviderWalkingCamera
+	{
+		SpawnPointInfo GetRandomAirplaneSpawnPoint();
+		SpawnPointInfo GetSpawnPointById(string id);
+	}
+}

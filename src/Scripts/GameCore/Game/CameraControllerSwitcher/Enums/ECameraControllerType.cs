@@ -1,0 +1,11 @@
+namespace GameCore.Game.CameraControllerSwitcher.Enums
+{
+    public enum ECameraControllerType
+    {
+        None,
+        FirstPerson,
+        ThirdPerson,
+        AirplaneCamera,
+        FollowingCamera,
+    }
+}

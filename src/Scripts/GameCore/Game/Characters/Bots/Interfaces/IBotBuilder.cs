@@ -1,0 +1,9 @@
+namespace GameCore.Game.Characters.Bots.Interfaces
+{
+    public interface IBotBuilder
+    {
+        void BuildDetmatchBot(IBot bot);
+        void BuildSurvivalBot(IBot bot);
+        void BuildPolygonBot(IBot bot, string skinName);
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Game.Characters.Bots.Interfaces
+{
+    public interface IBotDeathmatchController
+    {
+        void Initialization();
+    }
+}

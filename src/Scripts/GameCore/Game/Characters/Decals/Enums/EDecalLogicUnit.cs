@@ -1,0 +1,18 @@
+namespace GameCore.Game.Characters.Decals.Enums
+{
+    /// <summary>
+    /// Логика контроллера декали.
+    /// </summary>
+    public enum EDecalLogicUnit
+    {
+        /// <summary>
+        /// Добавить новую декаль.
+        /// </summary>
+        AddNewDecal,
+        
+        /// <summary>
+        /// Уничтожить по View.
+        /// </summary>
+        DestroyByView
+    }
+}

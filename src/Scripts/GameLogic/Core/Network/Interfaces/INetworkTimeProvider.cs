@@ -1,0 +1,7 @@
+namespace Network.Interfaces
+{
+    public interface INetworkTimeProvider
+    {
+        double NetworkTime { get; }
+    }
+}

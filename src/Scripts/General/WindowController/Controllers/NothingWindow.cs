@@ -1,0 +1,15 @@
+using General.WindowController.Interfaces;
+
+namespace General.WindowController.Controllers
+{
+    public class NothingWindow : IWindow
+    {
+        public void Close()
+        {
+        }
+
+        public void Show()
+        {
+        }
+    }
+}

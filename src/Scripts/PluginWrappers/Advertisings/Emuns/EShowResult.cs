@@ -1,0 +1,9 @@
+namespace PluginWrappers.Advertisings.Emuns
+{
+    public enum EShowResult
+    {
+        Failed,
+        Skipped,
+        Finished
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using PluginWrappers.Advertisings.Emuns;
+
+namespace PluginWrappers.Advertisings.Interfaces
+{
+    public interface IAdsInterstitial : IDisposable
+    {
+        bool IsReady { get; }
+
+        void Show(Action<EShowResult> onComplited);
+        void Initialize();
+    }
+}

@@ -1,0 +1,9 @@
+namespace PluginWrappers.IAPs.Enum
+{
+    public enum EProductType
+    {
+        Consumable,
+        NonConsumable,
+        Subscription
+    }
+}

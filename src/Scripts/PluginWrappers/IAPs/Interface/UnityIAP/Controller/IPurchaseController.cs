@@ -1,0 +1,7 @@
+namespace PluginWrappers.IAPs.UnityIAP.Controller
+{
+    public interface IPurchaseController 
+    {
+        void Purchase(string purchaseId);
+    }
+}

@@ -1,0 +1,7 @@
+namespace PluginWrappers.Interfaces
+{
+    public interface IPluginsBootstrapper
+    {
+        void Bind();
+    }
+}

@@ -1,0 +1,91 @@
+using GameCore.Game.Characters.Weapons.Components;
+using GameCore.Game.Characters.Weapons.Data;
+using GameCore.Game.Characters.Weapons.Weapon.Enums;
+using GameCore.Game.Inventory.Views;
+using GameCore.Game.Pool.Interfaces;
+using MVC.Interfaces;
+using UnityEngine;
+
+namespace GameCore.Game.Characters.Weapons.Weapon.Views
+{
+	public class RemoteWeaponView : MonoBehaviour, IView<EWeaponLogicUnit>
+	{
+		public Transform SpawnBulletPoint;
+		private IBinder<EWeaponLogicUnit> _binder;
+		private Quaternion _originalRotation;
+		private ShotFlashHolder _shotFlashHolder;
+		private float _shotFlashTimer;
+		private IPoolWrapper _poolWrapper;
+		private GameObject _hands;
+
+		private void Awake()
+		{
+			var weaponPoints = GetComponent<WeaponPoints>();
+			SpawnBulletPoint = weaponPoints.GetSpawnBulletTransform();
+			_hands = weaponPoints.GetHands();
+			_shotFlashHolder = GetComponent<ShotFlashHolder>();
+		}
+
+		public void BinderInitialize(IBinder<EWeaponLogicUnit> binder)
+		{
+			_binder = binder;
+			_binder.AddListenerObject(EWeaponLogicUnit.NetworkShot, NetworkShot);
+			_binder.AddListenerObject(EWeaponLogicUnit.SetVisible, SetVisible);
+			_binder.AddListenerObject(EWeaponLogicUnit.SetVisibleHands, SetVisibleHands);
+			_binder.AddListenerObject(EWeaponLogicUnit.SetParent, SetParent);
+			_binder.AddListenerObject(EWeaponLogicUnit.Destroy, Destroy);
+		}
+
+		public void SetDependeces(IPoolWrapper poolWrapper)
+		{
+			_poolWrapper = poolWrapper;
+		}
+
+		private void SetVisible(object someObject)
+		{
+			var visible = (bool)someObject;
+			gameObject.SetActive(visible);
+		}
+		
+		private void SetVisibleHands(object someObject)
+		{
+			var visible = (bool) someObject;
+			_hands.SetActive(visible);
+		}
+
+		private void SetParent(object someObject)
+		{
+			var parent = (Transform) someObject;
+			transform.SetParent(parent);
+			transform.position = parent.position;
+			transform.localRotation = Quaternion.Euler(Vector3.zero);
+		}
+		
+		private void NetworkShot(object someObject)
+		{
+			var networkShotData = (NetworkShotData) someObject;
+			
+			networkShotData.Bullet.InitializationView(networkShotData.Position, 
+				networkShotData.Direction, networkShotData.ShotTime);
+			
+			_shotFlashHolder?.ShotFlashStart();
+		}
+
+		private void Destroy(object someObject)
+		{
+			Destroy(gameObject);
+			_binder?.Dispose();
+			_poolWrapper.Despawn(gameObject);
+		}
+		
+		public void OnDestroy()
+		{
+			_binder?.Dispose();
+		}
+
+		private void OnApplicationQuit()
+		{
+			_binder?.Dispose();
+		}
+	}
+}

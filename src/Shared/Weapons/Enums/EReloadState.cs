@@ -1,0 +1,8 @@
+namespace GameCore.Game.Characters.Weapons.Enums
+{
+    public enum EReloadState
+    {
+        Start,
+        Done
+    }
+}

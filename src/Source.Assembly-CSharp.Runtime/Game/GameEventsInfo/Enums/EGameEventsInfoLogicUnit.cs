@@ -1,0 +1,7 @@
+namespace GameCore.Game.GameEventsInfo.Enums
+{
+    public enum EGameEventsInfoLogicUnit
+    {
+        ShowInfoRow
+    }
+}

@@ -1,0 +1,29 @@
+namespace GameCore.Game.InputController.Enums
+{
+    public enum EInputLogicUnit
+    {
+        UpdateMoveAxis,
+        UpdateAimAxis,
+        PressJumpButton,
+        PressShotButton,
+        PressActionButton,
+        PressAimButton,
+        PressTabButton,
+        PressEscapeButton,
+        PressSwitchCameraButton,
+        PressRemoveWeaponsButton,
+        PressInventoryButton,
+        PressAirdropButton,
+        PressWeapon1Slot,
+        PressWeapon2Slot,
+        PressWeaponDefaultSlot,
+        PressReloadButton,
+        PressDisconnectButton,
+        PressAidKitButton,
+        PressMoveAreaDoubleTapStart,
+        PressMoveAreaDoubleTapFinish,
+        SetLockCursor,
+        SetCommonLockState,
+        ResetControlls
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameCore.Game.GameRound.Enums
+{
+    public enum EGameRoundLandingAreaLogicUnit
+    {
+        SetTimeLeft,
+        SetAnimationLevel
+    }
+}

@@ -1,0 +1,30 @@
+namespace GameCore.Game.HudController.Enums
+{
+    public enum EHudControllerElement
+    {
+        ActionButton,
+        AirdropButton,
+        JumpButton,
+        AimButton,
+        FistAttackButton,
+        ShotButton,
+        ReloadButton,
+        ShotButtonForSniper,
+        SwitchCameraButton,
+        InventoryButton,
+        PlayersTableButton,
+        PlayersTableServiceButtons,
+        AidKitButton,
+        MoveStick,
+        WeaponSelector,
+        PlayerHp,
+        PlayerArmor,
+        PlayerStats,
+        Crosshire,
+        SniperScope,
+        CrosshireHit,
+        Radar,
+        DamageIndicator,
+        RoomTime
+    }
+}

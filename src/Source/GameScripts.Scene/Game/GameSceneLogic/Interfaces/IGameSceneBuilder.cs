@@ -1,0 +1,7 @@
+namespace GameCore.Game.GameSceneLogic.Interfaces
+{
+    public interface IGameSceneBuilder
+    {
+        void Build();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace UnityEngine.AI
+{
+    public enum CollectObjects { All, Volume, Children }
+}

@@ -1,0 +1,8 @@
+namespace GameCore.Game.Enums
+{
+    public enum EGameUiLayoutMode
+    {
+        UiLayoutDefault,
+        UiLayoutAlternate
+    }
+}
