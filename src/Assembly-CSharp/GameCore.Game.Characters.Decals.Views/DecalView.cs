@@ -1,4 +1,3 @@
-using GameCore.Math;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using GameCore.Game.TabMenus.Enums;
 
 namespace GameCore.Game.EntitiesBuilders.Interfaces
 {

@@ -1,5 +1,4 @@
 using GameCore.Game.HudController.Enums;
-using GameCore.Game.InputController.Actions.World;
 using GameCore.Game.Inventory.Structure.Enums;
 using MVC.Interfaces;
 using UnityEngine;

@@ -6,7 +6,7 @@ using GameCore.Game.Inventory.InventoryWindow.TakeBackpackWindow.Enums;
 using GameCore.Game.Inventory.InventoryWindow.TakeBackpackWindow.Interfaces;
 using GameCore.Game.Inventory.Structure.Interfaces;
 using GameCore.Game.Pool.Interfaces;
-using GameCore.MVC.Interfaces;
+using MVC.Interfaces;
 using General.WindowController.Interfaces;
 using General.WindowFSM.Interfaces;
 

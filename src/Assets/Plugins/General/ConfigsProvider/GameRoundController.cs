@@ -89,7 +89,7 @@ namespace GameCore.Game.GameRound.Controller
 
         public EGameMode GetCurrentGameMode()
         {
-            if (_currentGameMode == EGameMode.None)
+            if (_currentGameMode == EGameMode.Nothing)
                 throw new Exception("Error. You should set GameMode before getting it.");
             return _currentGameMode;
         }

@@ -2,7 +2,7 @@ using System;
 using PluginWrappers.Advertisings.Emuns;
 using PluginWrappers.Advertisings.Interfaces;
 using Unity.API.Interfaces;
-using Unity.Coroutines.Interfaces;
+using Unity.API.Interfaces;
 using UnityEngine;
 using UnityEngine.Advertisements;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using LitJson;
 using General.ConfigsProvider.Enums;
-using General.ConfigsProvider.Exceptions;
 using General.ConfigsProvider.Interfaces;
 using General.ResourceProviders.Interfaces;
 using UnityEngine;

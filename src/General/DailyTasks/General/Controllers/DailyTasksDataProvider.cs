@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using General.ResourceProviders.Interfaces;
 using General.DailyTasks.General.Data;
-using General.DailyTasks.General.Exceptions;
 using General.DailyTasks.General.Interfaces;
 using LitJson;
 using JsonTextAsset = UnityEngine.TextAsset;

@@ -1,6 +1,4 @@
 using System;
-using GameCore.Audio.AudioController.Interfaces;
-using GameCore.AudioData;
 using GameCore.Currency.Enums;
 using GameCore.Currency.Interfaces;
 using GameCore.Lobby.ItemAwardWindow.Enums;

@@ -93,7 +93,7 @@ namespace General.DailyTasks.Lobby.Controllers
             {
                 return _adsController.IsReadyRewarded;
             }
-            else if (currency == ECurrencyType.Virtual)
+            else if (currency == ECurrencyType.Soft)
             {
                 return _currencyStorage.HaveCurrencyForCost(currency, price);
             }

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using GameCore.Game.SpawnPoints.Enums;
+using MVC.Interfaces;
 
 namespace GameCore.Game.SpawnPoints.Interfaces
 {
-	public interface ISpawnPointProviderPlayer : ISpawnPointProvider
+	public interface ISpawnPointProviderPlayer : ISpawnPointProvider, ILogic<ESpawnPointProviderPlayerLogicUnit>
 	{
 		SpawnPointInfo GetRandomSpawnPoint();
 		SpawnPointInfo GetRandomFreeSpawnPoint(float v);

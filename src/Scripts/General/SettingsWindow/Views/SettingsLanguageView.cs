@@ -24,9 +24,9 @@ namespace General.SettingsWindow.Views
             _binder.AddListenerObject(ESettingsLanguageLogicUnit.Close, Close);
             _binder.AddListenerObject(ESettingsLanguageLogicUnit.SelectLanguage, SelectLanguage);
 
-            _openButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsLanguageLogicUnit.OpenButtonPressed, default); });
-            _backButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsLanguageLogicUnit.BackButtonPressed, default); });
-            _closeButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsLanguageLogicUnit.CloseButtonPressed, default); });
+            _openButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsLanguageLogicUnit.OpenButtonPressed, null); });
+            _backButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsLanguageLogicUnit.BackButtonPressed, null); });
+            _closeButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsLanguageLogicUnit.CloseButtonPressed, null); });
 
             _englishButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsLanguageLogicUnit.LanguageButtonPressed, SystemLanguage.English); });
             _russianButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsLanguageLogicUnit.LanguageButtonPressed, SystemLanguage.Russian); });

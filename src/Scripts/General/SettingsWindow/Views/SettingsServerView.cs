@@ -19,9 +19,9 @@ namespace General.SettingsWindow.Views
         {
             _binder = binder;
 
-            _openButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsServerLogicUnit.OpenButtonPressed, default); });
-            _backButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsServerLogicUnit.BackButtonPressed, default); });
-            _closeButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsServerLogicUnit.CloseButtonPressed, default); });
+            _openButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsServerLogicUnit.OpenButtonPressed, null); });
+            _backButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsServerLogicUnit.BackButtonPressed, null); });
+            _closeButton.onClick.AddListener(() => { _binder.InvokeEvent(ESettingsServerLogicUnit.CloseButtonPressed, null); });
 
             _binder.AddListenerObject(ESettingsServerLogicUnit.Open, Open);
             _binder.AddListenerObject(ESettingsServerLogicUnit.Close, Close);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using General.ResourceProviders.Interfaces;
-using General.ResourcesPath;
 using General.SkinsDataProvider.Data;
 using General.SkinsDataProvider.Interfaces;
 using LitJson;

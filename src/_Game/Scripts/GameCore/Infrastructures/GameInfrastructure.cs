@@ -599,8 +599,8 @@ namespace GameCore.Infrastructures
 				screenFadeController.BeginFastFade(() =>
 				{
 					var sceneType = _container.Resolve<ISharedRestartGameDataController>().HasData
-						? ESceneType.Sputnik 
-						: ESceneType.Menu;
+						? ESceneType.Login 
+						: ESceneType.Lobby;
 					
 					var sceneNavigation = _container.Resolve<ISceneNavigation<ESceneType>>();
 					sceneNavigation.LoadSceneAsync(sceneType);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Network.Interfaces;
 using UnityEngine;
 using ExitGames.Client.Photon;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 namespace Network.PhotonCloud
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using GameCore.Enums;
 using GameCore.Game.DropItems.Enums;
 using GameCore.Game.DropItems.Interfaces;
 using GameCore.Game.DropItems.Items.Enums;
@@ -51,10 +52,10 @@ namespace GameCore.Game.DropItems.Implementations
                 _roomProperties.SubscribeChangeProperty(propertyPartName, () => ReceiveDropItemsFromRoomProperties(propertyPartName));
             }
 
-            _eventHandlers.Add((byte)EPhotonEventCode.TakeDropItem, OnTakeDropItem);
-            _eventHandlers.Add((byte)EPhotonEventCode.CreateDropItem, OnCreateDropItem);
-            _eventHandlers.Add((byte)EPhotonEventCode.AddInnerItem, OnAddInnerItem);
-            _eventHandlers.Add((byte)EPhotonEventCode.RemoveInnerItem, OnRemoveInnerItem);
+            _eventHandlers.Add((byte)ENetworkEvents.TakeDropItem, OnTakeDropItem);
+            _eventHandlers.Add((byte)ENetworkEvents.CreateDropItem, OnCreateDropItem);
+            _eventHandlers.Add((byte)ENetworkEvents.AddInnerItem, OnAddInnerItem);
+            _eventHandlers.Add((byte)ENetworkEvents.RemoveInnerItem, OnRemoveInnerItem);
         }
 
         private void SendTakeItem(IDropItem dropItem)
@@ -64,7 +65,7 @@ namespace GameCore.Game.DropItems.Implementations
                 { (byte)EDropItemSyncKeys.Position, dropItem.Position },
             };
 
-            _networkEventSystem.RaiseEvent((byte)EPhotonEventCode.TakeDropItem, data, ETargetGroup.Others);
+            _networkEventSystem.RaiseEvent((byte)ENetworkEvents.TakeDropItem, data, ETargetGroup.Others);
         }
 
         private void SendAddInnerItem(IDropItem dropItem, IInventoryItemData itemData)
@@ -75,7 +76,7 @@ namespace GameCore.Game.DropItems.Implementations
                 { (byte)EDropItemSyncKeys.InventoryItemData, itemData.Serialize() },
             };
 
-            _networkEventSystem.RaiseEvent((byte)EPhotonEventCode.AddInnerItem, data, ETargetGroup.Others);
+            _networkEventSystem.RaiseEvent((byte)ENetworkEvents.AddInnerItem, data, ETargetGroup.Others);
         }
 
         private void SendRemoveInnerItem(IDropItem dropItem, IInventoryItemData itemData)
@@ -86,7 +87,7 @@ namespace GameCore.Game.DropItems.Implementations
                 { (byte)EDropItemSyncKeys.InventoryItemData, itemData.Serialize() },
             };
 
-            _networkEventSystem.RaiseEvent((byte)EPhotonEventCode.RemoveInnerItem, data, ETargetGroup.Others);
+            _networkEventSystem.RaiseEvent((byte)ENetworkEvents.RemoveInnerItem, data, ETargetGroup.Others);
         }
 
         public void SendCreateItem(IDropItem dropItem)
@@ -98,7 +99,7 @@ namespace GameCore.Game.DropItems.Implementations
                 { (byte)EDropItemSyncKeys.Value, dropItem.Value },
             };
 
-            _networkEventSystem.RaiseEvent((byte)EPhotonEventCode.CreateDropItem, data, ETargetGroup.Others);
+            _networkEventSystem.RaiseEvent((byte)ENetworkEvents.CreateDropItem, data, ETargetGroup.Others);
         }
 
         private void OnReciveNetworkEvent(byte eventId, IDictionary<byte, object> content, int senderId)

@@ -10,6 +10,7 @@ using GameCore.Currency.Interfaces;
 using GameCore.Game.AliveCounterBehavior.Interfaces;
 using GameCore.Game.BattlePerfomace.Interfaces;
 using GameCore.Game.BattleResults.Enums;
+using GameCore.Game.BattleResults.Interfaces;
 using GameCore.Game.Characters.Player.Interfaces;
 using GameCore.Game.DangerCalculator.Interfaces;
 using GameCore.Game.Enums;
@@ -25,7 +26,6 @@ using PluginWrappers.Advertisings.Emuns;
 using PluginWrappers.Advertisings.Interfaces;
 using PluginWrappers.Localization.Interfaces;
 using UnityEngine;
-using Logger = _Scripts.Core.General.Services.Logger;
 
 namespace GameCore.Game.BattleResults.Controllers
 {
@@ -133,7 +133,7 @@ namespace GameCore.Game.BattleResults.Controllers
             _binder.InvokeEvent(EBattleResultsLogicUnit.SetKillsText, _kills.ToString());
             _binder.InvokeEvent(EBattleResultsLogicUnit.SetRewardText, _reward.ToString());
             _binder.InvokeEvent(EBattleResultsLogicUnit.SetRewardButtonState, isRewardButtonActive);
-            _binder.InvokeEvent(EBattleResultsLogicUnit.Show, default);
+            _binder.InvokeEvent(EBattleResultsLogicUnit.Show, null);
             
             _currencyStorage.AddCurrency(ECurrencyType.Soft,_reward);
             SendAnalyticsReward(_reward);
@@ -180,7 +180,7 @@ namespace GameCore.Game.BattleResults.Controllers
         
         public void Close()
         {
-            _binder.InvokeEvent(EBattleResultsLogicUnit.Hide, default);
+            _binder.InvokeEvent(EBattleResultsLogicUnit.Hide, null);
             IsOpen = false;
         }
 
@@ -205,7 +205,7 @@ namespace GameCore.Game.BattleResults.Controllers
             _currencyStorage.AddCurrency(ECurrencyType.Soft,finalReward);
             SendAnalyticsReward(finalReward);
             
-            _binder.InvokeEvent(EBattleResultsLogicUnit.CloseRewardWindow, default);
+            _binder.InvokeEvent(EBattleResultsLogicUnit.CloseRewardWindow, null);
             _binder.InvokeEvent(EBattleResultsLogicUnit.SetRewardButtonState, false);
             _binder.InvokeEvent(EBattleResultsLogicUnit.SetRewardText, (_reward + finalReward).ToString());
         }
@@ -220,7 +220,7 @@ namespace GameCore.Game.BattleResults.Controllers
 
         private void CloseWindow()
         {
-            _binder.InvokeEvent(EBattleResultsLogicUnit.CloseRewardWindow, default);
+            _binder.InvokeEvent(EBattleResultsLogicUnit.CloseRewardWindow, null);
             _binder.InvokeEvent(EBattleResultsLogicUnit.SetDangerSectionState, false);
             _windowFsm.Advance(EGameWindowType.NothingWindow);
             _onClose?.Invoke();

@@ -25,7 +25,6 @@ namespace GameCore.Game.GameModeStates.Implementations
     using General.ScreenFade.Interfaces;
     using General.WindowController.Interfaces;
     using General.WindowFSM.Interfaces;
-    using GameRound.Controllers;
     using GameRound.Interfaces;
     using HudController.Enums;
     using HudController.Interfaces;
@@ -38,7 +37,6 @@ namespace GameCore.Game.GameModeStates.Implementations
     using Inventory.Structure.Implementations;
     using Inventory.Structure.Interfaces;
     using Zenject;
-    using Map.Bounds.Implementations;
     using Map.Radar.Interfaces;
     using MVC;
     using Network.Interfaces;
@@ -136,10 +134,9 @@ namespace GameCore.Game.GameModeStates.Implementations
             _container.Bind<IRankCalculator>().To<RankCalculatorDeathmatch>().AsSingle();
             _container.Bind<IPlayerInfoController>().To<PlayerInfoControllerDeathmatch>().AsSingle();
 
-            _container.Resolve<IPlayerInfoController>().Bind(EPlayerInfoLogicUnit.LogicUnit,
+            _container.Resolve<IPlayerInfoController>().Bind(
                 _container.Resolve<GameMonoBehaviorStorage>().PlayerInfoView);
             _container.Resolve<ISpawnPointProviderPolygon>().Bind(
-                ESpawnPointProviderPolygonLogicUnit.LogicUnit,
                 _container.Resolve<GameMonoBehaviorStorage>().SpawnPointProviderPolygonView);
 
             _localPlayer = localPlayer;

@@ -3,6 +3,7 @@ namespace GameCore.Game.GameModeStates.Implementations
 	using System;
 	using UnityEngine;
     using Zenject;
+    using MVC;
     using Characters.AidKits.Controllers;
     using Characters.AidKits.Enums;
     using Characters.AidKits.Interfaces;
@@ -28,12 +29,8 @@ namespace GameCore.Game.GameModeStates.Implementations
     using BattleResults.SurvivalResultsOperations.Interfaces;
     using GameRound.Interfaces;
     using Interfaces;
-    using Interfaces.Factories;
-    using Interfaces.Presenters;
     using Landing.Airplane.Implementations.Factories;
     using Landing.Airplane.Interfaces.Factories;
-    using Landing.Airplane.Interfaces.Presenters;
-    using Landing.Airplane.Interfaces.Views.Factories;
     using Landing.LandingOperations.Implementations;
     using Landing.LandingOperations.Interfaces;
     using HudController.Interfaces;
@@ -42,12 +39,9 @@ namespace GameCore.Game.GameModeStates.Implementations
     using DangerCalculator.Implementations;
     using DangerCalculator.Interfaces;
     using Firestore.Interfaces;
-    using General.Enums;
     using InputController.Controllers;
     using InputController.Enums;
     using InputController.Interfaces;
-    using Map.Bounds.Interfaces;
-    using Map.BoundsMovement.Interfaces;
     using RankCalculator.Implementations;
     using RankCalculator.Interfaces;
     using RewardCalculator.Implementations;
@@ -105,9 +99,9 @@ namespace GameCore.Game.GameModeStates.Implementations
             _container.Bind<IPlayerInfoController>().To<PlayerInfoControllerSurvival>().AsSingle();
             _container.Bind<IAidKitsController>().To<AidKitsController>().AsSingle();
             
-            _container.Resolve<IDeathAreaController>().Bind(EDeathAreaLogicUnit.LogicUnit, _container.Resolve<GameMonoBehaviorStorage>().DeathAreaView);
-            _container.Resolve<IPlayerInfoController>().Bind(EPlayerInfoLogicUnit.LogicUnit, _container.Resolve<GameMonoBehaviorStorage>().PlayerInfoView);
-            _container.Resolve<IAidKitsController>().Bind(EAidsControllerLogicUnit.LogicUnit, _container.Resolve<GameMonoBehaviorStorage>().AidKitsView);
+            _container.Resolve<IDeathAreaController>().Bind(_container.Resolve<GameMonoBehaviorStorage>().DeathAreaView);
+            _container.Resolve<IPlayerInfoController>().Bind(_container.Resolve<GameMonoBehaviorStorage>().PlayerInfoView);
+            _container.Resolve<IAidKitsController>().Bind(_container.Resolve<GameMonoBehaviorStorage>().AidKitsView);
 
             _container.Resolve<IGameRoundController>().SetGameMode(EGameMode.Survival);
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GameCore.Game.Characters.CharacterStorage.Interfaces;
 using GameCore.Game.Characters.Interfaces;
-using GameCore.Game.Characters.Player.Statistic.Interfaces;
 using GameCore.Game.PlayersTable.Enums;
 using GameCore.Game.PlayersTable.Interfaces;
 using GameCore.Game.Pool.Interfaces;

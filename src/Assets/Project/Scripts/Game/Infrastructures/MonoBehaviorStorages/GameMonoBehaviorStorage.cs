@@ -10,7 +10,6 @@ using GameCore.Game.GameRound.Views;
 using GameCore.Game.GameSceneLogic.Views;
 using GameCore.Game.HudController.Views;
 using GameCore.Game.InputController.Views;
-using GameCore.Game.InteractableComponent.Scripts.Views;
 using GameCore.Game.Inventory.InventoryWindow.TakeBackpackWindow.Views;
 using GameCore.Game.Inventory.InventoryWindow.Views;
 using GameCore.Game.KillCamera.View;

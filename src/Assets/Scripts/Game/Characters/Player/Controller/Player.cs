@@ -6,7 +6,6 @@ using GameCore.Game.Characters.Containers;
 using GameCore.Game.Characters.Containers.Interfaces;
 using GameCore.Game.Characters.CharacterStorage.Interfaces;
 using GameCore.Game.Characters.Player.Interfaces;
-using GameCore.Game.Characters.Player.Interfaces.Network;
 using GameCore.Game.Characters.Interfaces;
 using GameCore.Game.Inventory.Structure.Interfaces;
 using GameCore.Game.CameraControllerSwitcher.Enums;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using GameCore.Game.Characters.Interfaces;
 using GameCore.Game.DropItems.Enums;
+using GameCore.Game.DropItems.Interfaces;
 using GameCore.Game.DropItems.Items.Enums;
 using GameCore.Game.DropItems.Items.Interfaces;
 using GameCore.Game.Inventory.Structure.Interfaces;

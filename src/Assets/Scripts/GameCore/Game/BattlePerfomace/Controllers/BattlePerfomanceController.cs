@@ -1,7 +1,6 @@
 using General.Interfaces;
 using GameCore.Game.BattlePerfomace.Interfaces;
 using UnityEngine;
-using Logger = _Scripts.Core.General.Services.Logger;
 
 namespace GameCore.Game.BattlePerfomace.Controllers
 {

@@ -1,8 +1,10 @@
 using GameCore.Game.Enums;
+using GameCore.Lobby.MapSelector.Enums;
+using MVC.Interfaces;
 
 namespace GameCore.Lobby.MapSelector.Interfaces
 {
-    public interface IMapSelector
+    public interface IMapSelector : ILogic<EMapSelectorLogicUnit>
     {
         void Initialization();
         

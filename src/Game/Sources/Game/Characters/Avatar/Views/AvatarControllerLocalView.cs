@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace GameCore.Game.Characters.Avatars.Views
 {
-	public class AvatarControllerLocalView : MonoBehaviour, IAvatarControllerView
+	public class AvatarControllerLocalView : MonoBehaviour, IAvatarControllerView, IView<EAvatarLogicUnit>
 	{
 		private const float GroundRaycastPointYOffset = 0.5f;
 		private const float GroundRaycastLength = 0.5f;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace GameCore.Game.Characters.Avatars.Views
 {
-	public class AvatarControllerRemoteView : MonoBehaviour, IAvatarControllerView
+	public class AvatarControllerRemoteView : MonoBehaviour, IAvatarControllerView, IView<EAvatarLogicUnit>
 	{
 		public bool AvatarVisible { get; private set; } = false;
 		

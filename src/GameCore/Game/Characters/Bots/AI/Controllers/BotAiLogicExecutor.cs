@@ -1,4 +1,3 @@
-using General.Controllers;
 using GameCore.Game.Characters.Bots.AI.Interfaces;
 using GameCore.Game.Characters.Bots.Interfaces;
 using GameCore.Game.Characters.Interfaces;

@@ -9,7 +9,6 @@ using GameCore.Game.CameraControllerSwitcher.Enums;
 using GameCore.Game.CameraControllerSwitcher.Interfaces;
 using GameCore.Game.HudController.Enums;
 using GameCore.Game.HudController.Interfaces;
-using GameCore.Game.Landing.Airplane.Controllers;
 using GameCore.Game.Landing.Airplane.Interfaces;
 using UnityEngine;
 using Zenject;

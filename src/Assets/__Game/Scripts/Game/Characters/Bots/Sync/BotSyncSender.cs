@@ -7,6 +7,7 @@ using GameCore.Game.Characters.Bots.Interfaces;
 using Network.Interfaces;
 using System.Collections.Generic;
 using GameCore.Game.Characters.Bots.AI.Enums;
+using GameCore.Enums;
 
 namespace GameCore.Game.Characters.Bots.Sync
 {
@@ -53,9 +54,9 @@ namespace GameCore.Game.Characters.Bots.Sync
 
                 statistic[bot.Id] = statisticString;
             }
-            spawnerBotsData.Add((byte)ENetworkKeys.Statistic, statistic);
+            spawnerBotsData.Add((byte)BotSyncKeys.Statistic, statistic);
 
-            _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnSpawnerBots, spawnerBotsData, ETargetGroup.Others);
+            _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotList, spawnerBotsData, ETargetGroup.Others);
 
             foreach (var bot in _botManager.GetBots())
             {
@@ -84,9 +85,9 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var spawnBotData = new Dictionary<byte, object>
                 {
-                    [(byte) ENetworkKeys.CharacterId] = character.Id,
+                    [(byte) BotSyncKeys.Id] = character.Id,
                 };
-                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnSpawnBot, spawnBotData, ETargetGroup.Others);
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.AddBot, spawnBotData, ETargetGroup.Others);
 
                 character.OnSpawn += () => OnBotSpawn(character);
                 character.StatisticContainer.OnChange += () => OnStatisticChange(character);
@@ -125,10 +126,10 @@ namespace GameCore.Game.Characters.Bots.Sync
                 };
                 var weaponChangeData = new Dictionary<byte, object>
                 {
-                    [(byte)ENetworkKeys.CharacterId] = bot.Id,
-                    [(byte)ENetworkKeys.BulletName] = bot.WeaponsContainer.CurrentWeapon.Name
+                    [(byte)BotSyncKeys.Id] = bot.Id,
+                    [(byte)BotSyncKeys.WeaponKey] = bot.WeaponsContainer.CurrentWeapon.Name
                 };
-                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotChangeWeapon, weaponChangeData, ETargetGroup.Others);
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotChangeWeapon, weaponChangeData, ETargetGroup.Others);
             }
         }
 
@@ -143,9 +144,9 @@ namespace GameCore.Game.Characters.Bots.Sync
 
                 var despawnData = new Dictionary<byte, object>
                 {
-                    [(byte)ENetworkKeys.CharacterId] = character.Id,
+                    [(byte)BotSyncKeys.Id] = character.Id,
                 };
-                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnDespawnBot, despawnData, ETargetGroup.Others);
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.RemoveBot, despawnData, ETargetGroup.Others);
             }
         }
 
@@ -155,11 +156,11 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var spawnBotData = new Dictionary<byte, object>
                 {
-                    [(byte) ENetworkKeys.CharacterId] = character.Id,
-                    [(byte) ENetworkKeys.Position] = character.Position,
-                    [(byte) ENetworkKeys.Rotation] = character.Model.Rotation
+                    [(byte) BotSyncKeys.Id] = character.Id,
+                    [(byte) BotSyncKeys.Position] = character.Position,
+                    [(byte) BotSyncKeys.Rotation] = character.Model.Rotation
                 };
-                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotSpawn, spawnBotData, ETargetGroup.Others);
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotSpawn, spawnBotData, ETargetGroup.Others);
             }
         }
 
@@ -169,14 +170,14 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var dieBotData = new Dictionary<byte, object>
                 {
-                    [(byte) ENetworkKeys.CharacterId] = character.Id,
-                    [(byte) ENetworkKeys.KillerId] = killerId,
-                    [(byte) ENetworkKeys.AssitsList] = assistIds,
-                    [(byte) ENetworkKeys.EHitType] = (int)hitType,
-                    [(byte) ENetworkKeys.WeaponType] = (int)weaponType,
-                    [(byte) ENetworkKeys.BulletName] = weaponName,
+                    [(byte) BotSyncKeys.Id] = character.Id,
+                    [(byte) BotSyncKeys.KillerId] = killerId,
+                    [(byte) BotSyncKeys.Assists] = assistIds,
+                    [(byte) BotSyncKeys.HitType] = (int)hitType,
+                    [(byte) BotSyncKeys.WeaponType] = (int)weaponType,
+                    [(byte) BotSyncKeys.WeaponKey] = weaponName,
                 };
-                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotDie, dieBotData, ETargetGroup.Others);
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotDie, dieBotData, ETargetGroup.Others);
             }
         }
 
@@ -187,10 +188,10 @@ namespace GameCore.Game.Characters.Bots.Sync
                 var statistic = character.StatisticContainer.Serialize();
                 var statisticData = new Dictionary<byte, object>
                 {
-                    [(byte) ENetworkKeys.CharacterId] = character.Id,
-                    [(byte) ENetworkKeys.Statistic] = statistic
+                    [(byte) BotSyncKeys.Id] = character.Id,
+                    [(byte) BotSyncKeys.Statistic] = statistic
                 };
-                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnChangeStatistic, statisticData, ETargetGroup.Others);
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotStatistic, statisticData, ETargetGroup.Others);
             }
         }
 
@@ -200,13 +201,13 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var changeTargetData = new Dictionary<byte, object>
                 {
-                    [(byte) ENetworkKeys.CharacterId] = character.Id,
+                    [(byte) BotSyncKeys.Id] = character.Id,
                 };
                 if (target != null)
                 {
-                    changeTargetData[(byte) ENetworkKeys.DamageOwnerId] = target.Id;
+                    changeTargetData[(byte) BotSyncKeys.Target] = target.Id;
                 }
-                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnChangeTargetCharacter, changeTargetData, ETargetGroup.Others);
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotChangeTargetCharacter, changeTargetData, ETargetGroup.Others);
             }
         }
 
@@ -216,16 +217,16 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var changeTargetPositionData = new Dictionary<byte, object>
                 {
-                    [(byte) ENetworkKeys.CharacterId] = character.Id,
-                    [(byte) ENetworkKeys.Position] = character.Model.Position,
-                    [(byte) ENetworkKeys.Rotation] = character.Model.Rotation
+                    [(byte) BotSyncKeys.Id] = character.Id,
+                    [(byte) BotSyncKeys.Position] = character.Model.Position,
+                    [(byte) BotSyncKeys.Rotation] = character.Model.Rotation
                 };
                 if (position != null)
                 {
-                    changeTargetPositionData[(byte) ENetworkKeys.NavMeshResult] = position;
+                    changeTargetPositionData[(byte) BotSyncKeys.TargetPosition] = position;
                 }
                 
-                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnChangeTargetPosition, changeTargetPositionData, ETargetGroup.Others);
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotChangeTargetPosition, changeTargetPositionData, ETargetGroup.Others);
             }
         }
 
@@ -233,10 +234,10 @@ namespace GameCore.Game.Characters.Bots.Sync
         {
             var weaponReloadData = new Dictionary<byte, object>
             {
-                [(byte) ENetworkKeys.CharacterId] = character.Id,
+                [(byte) BotSyncKeys.Id] = character.Id,
             };
 
-            _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotWeaponReload, weaponReloadData, ETargetGroup.Others);
+            _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotReload, weaponReloadData, ETargetGroup.Others);
         }
 
         private void OnBotAirDrop(ICharacter character, Vector3 position)
@@ -245,11 +246,11 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var airdropData = new Dictionary<byte, object>
                 {
-                    [(byte) ENetworkKeys.CharacterId] = character.Id,
-                    [(byte) ENetworkKeys.Position] = position,
+                    [(byte) BotSyncKeys.Id] = character.Id,
+                    [(byte) BotSyncKeys.Position] = position,
                 };
 
-                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotAirDrop, airdropData, ETargetGroup.Others);
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotAirdrop, airdropData, ETargetGroup.Others);
             }
         }
 
@@ -259,13 +260,13 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var changeMoveAiStateData = new Dictionary<byte, object>
                 {
-                    [(byte) ENetworkKeys.CharacterId] = character.Id,
-                    [(byte) ENetworkKeys.EAIState] = (int) state,
-                    [(byte) ENetworkKeys.Position] = character.Model.Position,
-                    [(byte) ENetworkKeys.Rotation] = character.Model.Rotation
+                    [(byte) BotSyncKeys.Id] = character.Id,
+                    [(byte) BotSyncKeys.BoolState] = (int) state,
+                    [(byte) BotSyncKeys.Position] = character.Model.Position,
+                    [(byte) BotSyncKeys.Rotation] = character.Model.Rotation
                 };
 
-                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotChangeMoveAiState, changeMoveAiStateData, ETargetGroup.Others);
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotChangeMoveAiState, changeMoveAiStateData, ETargetGroup.Others);
             }
         }
 
@@ -275,10 +276,10 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var changeAimStateData = new Dictionary<byte, object>
                 {
-                    [(byte) ENetworkKeys.CharacterId] = character.Id,
-                    [(byte) ENetworkKeys.EAIState] = (int) state
+                    [(byte) BotSyncKeys.Id] = character.Id,
+                    [(byte) BotSyncKeys.BoolState] = (int) state
                 };
-                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotChangeAimState, changeAimStateData, ETargetGroup.Others);
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotChangeAimAiState, changeAimStateData, ETargetGroup.Others);
             }
         }
 
@@ -288,10 +289,10 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var changeShotAvailableStateData = new Dictionary<byte, object>
                 {
-                    [(byte) ENetworkKeys.CharacterId] = character.Id,
-                    [(byte) ENetworkKeys.EAIState] = state
+                    [(byte) BotSyncKeys.Id] = character.Id,
+                    [(byte) BotSyncKeys.BoolState] = state
                 };
-                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnBotChangeShotAvailableState, changeShotAvailableStateData, ETargetGroup.Others);
+                _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotChangeShotAvailable, changeShotAvailableStateData, ETargetGroup.Others);
             }
         }
 
@@ -314,8 +315,8 @@ namespace GameCore.Game.Characters.Bots.Sync
                 }
             }
 
-            spawnerBotsData[(byte)ENetworkKeys.HpBots] = _lastSendBotHps;
-            _networkEventSystem.MasterRaiseEvent(ENetworkEvents.OnSyncHpBots, spawnerBotsData, ETargetGroup.Others);
+            spawnerBotsData[(byte)BotSyncKeys.BotHP] = _lastSendBotHps;
+            _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotsHp, spawnerBotsData, ETargetGroup.Others);
         }
 
         public void CustomUpdate(float deltaTime)

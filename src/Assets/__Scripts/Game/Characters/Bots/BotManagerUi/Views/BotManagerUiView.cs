@@ -1,8 +1,6 @@
 using GameCore.Game.Characters.Bots.BotManagerUi.Enums;
 using MVC.Interfaces;
 using PluginWrappers.Localization.Interfaces;
-using UI;
-using UI.Interfaces;
 using UnityEngine;
 using UnityEngine.UI;
 

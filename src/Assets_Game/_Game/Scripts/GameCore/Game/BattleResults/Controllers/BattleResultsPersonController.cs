@@ -5,7 +5,6 @@ using GameCore.Game.Characters.Avatars.Enums;
 using GameCore.Game.Characters.Player.Interfaces;
 using GameCore.Game.Characters.Player.Interfaces.Builders;
 using GameCore.Game.Characters.Player.Interfaces.Factories;
-using GameCore.Game.Characters.StaticData.StaticData;
 using GameCore.Game.Characters.Weapons.Components;
 using GameCore.Game.Inventory.Structure.Enums;
 using GameCore.Game.Inventory.Structure.Interfaces;

@@ -1,7 +1,6 @@
 using System;
 using GameCore.Game.Characters.Bots.AI.Enums;
 using GameCore.Game.Characters.Bots.AI.Interfaces;
-using GameCore.Game.Characters.Bots.AI.Model.Data;
 using GameCore.Game.Characters.Interfaces;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using GameCore.Game.Characters.Weapons.Components;
 using GameCore.Game.Characters.Weapons.Weapon.Enums;
-using GameCore.Game.Inventory.Views;
 using GameCore.Game.Pool.Interfaces;
 using MVC.Interfaces;
 using UnityEngine;

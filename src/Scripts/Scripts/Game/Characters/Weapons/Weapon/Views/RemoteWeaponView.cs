@@ -1,7 +1,6 @@
 using GameCore.Game.Characters.Weapons.Components;
 using GameCore.Game.Characters.Weapons.Data;
 using GameCore.Game.Characters.Weapons.Weapon.Enums;
-using GameCore.Game.Inventory.Views;
 using GameCore.Game.Pool.Interfaces;
 using MVC.Interfaces;
 using UnityEngine;

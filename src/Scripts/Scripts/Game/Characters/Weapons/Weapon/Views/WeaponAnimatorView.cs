@@ -1,5 +1,4 @@
 using GameCore.Game.Characters.Weapons.Weapon.Enums;
-using GameCore.Game.Inventory.Views;
 using MVC.Interfaces;
 using UnityEngine;
 

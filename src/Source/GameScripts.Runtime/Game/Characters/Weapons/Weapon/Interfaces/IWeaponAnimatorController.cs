@@ -1,5 +1,3 @@
-using GameCore.Game.Audio.Enums;
-using GameCore.Game.Audio.Interfaces;
 using GameCore.Game.Characters.Avatars.Interfaces;
 using GameCore.Game.Characters.Weapons.Weapon.Enums;
 using General.Interfaces;

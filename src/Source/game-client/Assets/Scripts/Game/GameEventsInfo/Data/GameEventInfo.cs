@@ -5,7 +5,7 @@ namespace GameCore.Game.GameEventsInfo.Data
 {
 	public class GameEventInfo
 	{
-		public GameEventInfo(EGameEvent gameEvent, string playerSender, string playerTarget)
+		public GameEventInfo(EGameEvent gameEvent, string playerSender, string playerTarget = null)
 		{
 			EventType = gameEvent;
 			PlayerSender = playerSender;

@@ -1,6 +1,5 @@
 using GameCore.Game.Characters.Bots.Interfaces;
 using GameCore.Game.Characters.Interfaces;
-using GameCore.Game.Characters.Parameters.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;

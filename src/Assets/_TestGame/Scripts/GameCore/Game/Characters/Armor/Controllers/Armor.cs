@@ -11,5 +11,9 @@ namespace GameCore.Game.Characters.Armor.Controllers
         {
 
         }
+
+        public override void Accept(IInventoryVisitor visitor)
+        {
+        }
     }
 }

@@ -10,6 +10,7 @@ using GameCore.Game.BattleResults.Interfaces;
 using GameCore.Game.BattleResults.SurvivalResultsOperations.Interfaces;
 using GameCore.Game.Characters.Avatars.Enums;
 using GameCore.Game.Characters.CharacterStorage.Interfaces;
+using GameCore.Game.Characters.Interfaces;
 using GameCore.Game.Characters.Player.Interfaces;
 using GameCore.Game.Characters.Weapons.Enums;
 using GameCore.Game.DangerCalculator.Interfaces;

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using GameCore.Game.Characters.Player.Interfaces;
 using GameCore.Game.Characters.Weapons.Behaviors.Interfaces;
-using GameCore.Game.Characters.Weapons.Weapon.Datas.Interfaces;
 using GameCore.Game.Characters.Weapons.Weapon.Interfaces;
 using GameCore.Game.Characters.Weapons.WeaponSelector.Controllers.Visitors;
 using GameCore.Game.Characters.Weapons.WeaponSelector.Enums;
 using GameCore.Game.Characters.Weapons.WeaponSelector.Interfaces;
+using GameCore.Game.Inventory.Structure.Enums;
 using GameCore.Game.Inventory.Structure.Interfaces;
 using MVC.Interfaces;
 

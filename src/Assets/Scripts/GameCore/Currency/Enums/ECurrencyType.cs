@@ -1,0 +1,7 @@
+namespace GameCore.Currency.Enums
+{
+    public enum ECurrencyType
+    {
+        Soft, Hard, Ad, IAP, Danger
+    }
+}

@@ -1,0 +1,6 @@
+using GameCore.Currency.Enums;
+
+namespace GameCore.Currency.Interfaces
+{
+    public delegate void CurrencyChangeDelegate(ECurrencyType currencyType, int value);
+}

@@ -1,0 +1,10 @@
+using GameCore.Currency.Enums;
+
+namespace GameCore.Currency.Interfaces
+{
+    public interface ICurrencyEntity
+    {
+        ECurrencyType CurrencyType { get; }
+        int CurrencyValue { get; }
+    }
+}

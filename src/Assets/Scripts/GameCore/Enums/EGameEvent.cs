@@ -1,0 +1,16 @@
+namespace GameCore.Enums
+{
+    public enum EGameEvent
+    {
+        PlayerJoin,
+        PlayerLeave,
+        KillPlayer,
+        PlayerKillDefault,
+        PlayerKillMelee,
+        PlayerKillPistol,
+        PlayerKillRifle,
+        PlayerKillShotgun,
+        PlayerKillSniper,
+        PlayerKillHeadshot
+    }
+}

@@ -1,0 +1,11 @@
+namespace GameCore.Enums
+{
+    public enum ESceneType
+    {
+        Login,
+        Loading,
+        Lobby,
+        Game,
+        PolygonGame
+    }
+}

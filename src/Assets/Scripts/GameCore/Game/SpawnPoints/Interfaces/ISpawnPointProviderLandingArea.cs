@@ -1,0 +1,9 @@
+using GameCore.Game.SpawnPoints.Enums;
+using MVC.Interfaces;
+
+namespace GameCore.Game.SpawnPoints.Interfaces
+{
+    public interface ISpawnPointProviderLandingArea : ISpawnPointProvider, ILogic<ESpawnPointProviderLandingAreaLogicUnit>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Lobby.MapSelector.Enums
+{
+    public enum EMapSelectorLogicUnit
+    {
+        LeftButtonPress, RightButtonPress, ShowMapInfo, SetMapIcon
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Lobby.PlayerInfo.Enums
+{
+    public enum ELobbyPlayerInfoLogicUnit
+    {
+        SetNickname, SetDanger, SetTranslator, Retranslate
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Lobby.Shop.Bank.Enums
+{
+    public enum EShopBankLogicUnit
+    {
+        Open, Close, OpenSkinsButtonPressed, CloseButtonPressed, AttachView
+    }
+}

@@ -1,0 +1,7 @@
+namespace MVC.Interfaces
+{
+    public interface ILogic<TLogicUnit>
+    {
+        void BinderInitialize(IBinder<TLogicUnit> binder);
+    }
+}

@@ -1,0 +1,7 @@
+namespace MVC.Interfaces
+{
+    public interface IView<TLogicUnit>
+    {
+        void BinderInitialize(IBinder<TLogicUnit> binder);
+    }
+}

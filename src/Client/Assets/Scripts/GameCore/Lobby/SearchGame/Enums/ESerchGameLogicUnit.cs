@@ -1,0 +1,7 @@
+namespace GameCore.Lobby.SearchGame.Enums
+{
+    public enum ESerchGameLogicUnit
+    {
+        Open, Close
+    }
+}

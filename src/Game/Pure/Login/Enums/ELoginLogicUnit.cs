@@ -1,0 +1,12 @@
+namespace GameCore.Login.Enums
+{
+	public enum ELoginLogicUnit
+	{
+		LoginButtonPress,
+		LoginButtonSetState,
+		NicknameInputFieldSetState,
+		NicknameInputFieldSetText,
+		ShowErrorText,
+		HideErrorText
+	}
+}

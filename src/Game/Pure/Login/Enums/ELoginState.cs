@@ -1,0 +1,8 @@
+namespace GameCore.Login.Enums
+{
+	public enum ELoginState
+	{
+		Normal,
+		Blocked
+	}
+}

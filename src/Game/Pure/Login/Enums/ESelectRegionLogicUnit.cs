@@ -1,0 +1,10 @@
+namespace GameCore.Login.Enums
+{
+	public enum ESelectRegionLogicUnit
+	{
+		ListButtonPressed,
+		SwitchListState,
+		DrawCurrentRegion,
+		AttachRegionRow
+	}
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Login.Interfaces
+{
+	public interface INicknameValidator
+	{
+		bool Validate(string nickname, out string error);
+	}
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Shared.Interfaces
+{
+	public interface ISharedDataLoader
+	{
+		SharedData Load();
+	}
+}

@@ -1,0 +1,7 @@
+namespace GameCore.Lobby.PurchaseInProgress.Enums
+{
+    public enum EPurchaseInProgressLogicUnit
+    {
+        Show, Close
+    }
+}

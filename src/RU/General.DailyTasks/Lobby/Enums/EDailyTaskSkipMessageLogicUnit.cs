@@ -1,0 +1,7 @@
+namespace General.DailyTasks.Lobby.Enums
+{
+    public enum EDailyTaskSkipMessageLogicUnit
+    {
+        Show, Close, ButtonApplyPress, ButtonCancelPress
+    }
+}

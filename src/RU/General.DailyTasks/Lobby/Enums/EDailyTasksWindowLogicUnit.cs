@@ -1,0 +1,7 @@
+namespace General.DailyTasks.Lobby.Enums
+{
+    public enum EDailyTasksWindowLogicUnit
+    {
+        AttachObject
+    }
+}

@@ -1,0 +1,6 @@
+namespace GameCore.Game.Characters.Armor.Interfaces
+{
+    public interface IArmorController
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using General.Interfaces;
+
+namespace GameCore.Game.Characters.Bots.AI.Interfaces
+{
+    public interface IBotAiLogic : IUpdatable, IDisposable
+    {
+    }
+}

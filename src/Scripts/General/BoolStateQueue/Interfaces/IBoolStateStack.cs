@@ -1,0 +1,11 @@
+namespace General.BoolStateQueue.Interfaces
+{
+    public interface IBoolStateStack
+    {
+        bool CurrentState { get; }
+
+        void Push(bool state);
+        bool Pop();
+        void CleanUp();
+    }
+}

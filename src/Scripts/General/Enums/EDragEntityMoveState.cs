@@ -1,0 +1,10 @@
+namespace General.Enums
+{
+    public enum EDragEntityMoveState
+    {
+        Stop,
+        Drag,
+        Scroll,
+        FreeScroll
+    }
+}

@@ -1,0 +1,7 @@
+namespace General.Interfaces
+{
+    public interface IApplicationPauseListener
+    {
+        void ApplicationPause(bool state);
+    }
+}

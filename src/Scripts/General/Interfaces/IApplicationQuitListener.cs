@@ -1,0 +1,7 @@
+namespace General.Interfaces
+{
+    public interface IApplicationQuitListener
+    {
+        void OnApplicationQuit();
+    }
+}

@@ -1,0 +1,7 @@
+namespace General.Interfaces
+{
+    public interface IEnableListener
+    {
+        void OnEnable();
+    }
+}

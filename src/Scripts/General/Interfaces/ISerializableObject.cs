@@ -1,0 +1,8 @@
+namespace General.Interfaces
+{
+    public interface ISerializableObject
+    {
+        string Serialize();
+        void Deserialize(string value);
+    }
+}

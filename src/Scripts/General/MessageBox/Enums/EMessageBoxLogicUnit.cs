@@ -1,0 +1,13 @@
+namespace General.MessageBox.Enums
+{
+    public enum EMessageBoxLogicUnit
+    {
+        SetMessageData,
+        SetRequestMessageData,
+        SetActionButtonState,
+        Show,
+        Hide,
+        ActionButtonPressed,
+        CancelButtonPressed
+    }
+}

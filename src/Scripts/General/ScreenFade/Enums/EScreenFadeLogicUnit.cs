@@ -1,0 +1,7 @@
+namespace General.ScreenFade.Enums
+{
+    public enum EScreenFadeLogicUnit
+    {
+        SetFadeValue
+    }
+}

@@ -1,0 +1,8 @@
+namespace General.SettingsWindow.Enums
+{
+    public enum ESettingsLanguageLogicUnit
+    {
+        Open, Close, OpenButtonPressed, BackButtonPressed, CloseButtonPressed,
+        LanguageButtonPressed, SelectLanguage
+    }
+}

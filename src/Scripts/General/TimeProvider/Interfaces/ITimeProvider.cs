@@ -1,0 +1,7 @@
+namespace General.TimeProvider.Interfaces
+{
+    public interface ITimeProvider
+    {
+        float Time { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace General.WindowController.Interfaces
+{
+    public interface IWindow
+    {
+        void Show();
+        void Close();
+    }
+}

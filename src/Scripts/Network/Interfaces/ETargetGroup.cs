@@ -1,0 +1,7 @@
+namespace Network.Interfaces
+{
+    public enum ETargetGroup
+    {
+        Others
+    }
+}

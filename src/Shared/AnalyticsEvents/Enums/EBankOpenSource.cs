@@ -1,0 +1,7 @@
+namespace General.AnalyticsEvents.Enums
+{
+    public enum EBankOpenSource
+    {
+        MainScreen
+    }
+}

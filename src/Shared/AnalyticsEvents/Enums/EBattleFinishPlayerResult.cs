@@ -1,0 +1,7 @@
+namespace General.AnalyticsEvents.Enums
+{
+    public enum EBattleFinishPlayerResult
+    {
+        NoResult, Win, Lose
+    }
+}

@@ -1,0 +1,7 @@
+namespace General.AnalyticsEvents.Enums
+{
+    public enum ESoftCurrencyCategory
+    {
+        BuyItem, BuySoft, Reward
+    }
+}

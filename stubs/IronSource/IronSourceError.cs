@@ -1,0 +1,18 @@
+// Stands in for the IronSource SDK's IronSourceError: why an ad failed to load or show.
+public class IronSourceError
+{
+    private readonly int _code;
+
+    public IronSourceError(int code, string description)
+    {
+        _code = code;
+        Description = description;
+    }
+
+    public string Description { get; }
+
+    public int getErrorCode()
+    {
+        return _code;
+    }
+}

@@ -1,0 +1,302 @@
+// Stand-in for the Unity engine (UnityEngine.UI, Canvas, CanvasGroup): UI controls as plain state, no rendering.
+// Setting a control's value (Toggle.isOn, Slider.value, InputField.text) fires its onValueChanged as Unity does.
+// A Selectable with no target graphic takes the Graphic on its GameObject, adding an Image if there is none (as the
+// default Button of a scene carries one).
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField] private float m_Alpha = 1f;
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private bool m_BlocksRaycasts = true;
+        [SerializeField] private bool m_IgnoreParentGroups;
+
+        public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
+
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+
+        public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
+
+        public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }
+    }
+
+    public sealed class Canvas : Behaviour
+    {
+    }
+
+    public sealed class CanvasRenderer : Component
+    {
+        private Color _color = Color.white;
+
+        public void SetColor(Color color) => _color = color;
+
+        public Color GetColor() => _color;
+
+        public void SetAlpha(float alpha) => _color.a = alpha;
+
+        public float GetAlpha() => _color.a;
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] private Color m_Color = Color.white;
+        [SerializeField] private bool m_RaycastTarget = true;
+
+        public virtual Color color { get => m_Color; set => m_Color = value; }
+
+        public bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
+
+        public RectTransform rectTransform => (RectTransform)transform;
+
+        public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
+
+        // The Canvas above this graphic; a scene's UI root carries one, so a tree without one gets it at its root.
+        public Canvas canvas => GetComponentInParent<Canvas>() ?? transform.root.gameObject.AddComponent<Canvas>();
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] private string m_Text = "";
+        [SerializeField] private int m_FontSize = 14;
+
+        public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
+
+        public int fontSize { get => m_FontSize; set => m_FontSize = value; }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private float m_FillAmount = 1f;
+
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+
+        public bool preserveAspect { get; set; }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        [SerializeField] private Texture m_Texture;
+
+        [SerializeField] private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
+
+        public Texture texture { get => m_Texture; set => m_Texture = value; }
+
+        public Rect uvRect { get => m_UVRect; set => m_UVRect = value; }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private Graphic m_TargetGraphic;
+
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+
+        public Graphic targetGraphic
+        {
+            get => m_TargetGraphic != null ? m_TargetGraphic : m_TargetGraphic = GetComponent<Graphic>() ?? gameObject.AddComponent<Image>();
+            set => m_TargetGraphic = value;
+        }
+
+        public Image image { get => targetGraphic as Image; set => m_TargetGraphic = value; }
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        [SerializeField] private bool m_IsOn;
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public bool isOn
+        {
+            get => m_IsOn;
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        [SerializeField] private float m_MinValue;
+        [SerializeField] private float m_MaxValue = 1f;
+        [SerializeField] private bool m_WholeNumbers;
+        [SerializeField] private float m_Value;
+        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public float minValue { get => m_MinValue; set => m_MinValue = value; }
+
+        public float maxValue { get => m_MaxValue; set => m_MaxValue = value; }
+
+        public bool wholeNumbers { get => m_WholeNumbers; set => m_WholeNumbers = value; }
+
+        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+
+        public virtual float value
+        {
+            get => m_Value;
+            set
+            {
+                float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+                if (m_WholeNumbers) v = Mathf.Round(v);
+                if (m_Value == v) return;
+                m_Value = v;
+                m_OnValueChanged.Invoke(v);
+            }
+        }
+
+        public float normalizedValue
+        {
+            get => Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value);
+            set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string>
+        {
+        }
+
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string>
+        {
+        }
+
+        [SerializeField] private string m_Text = "";
+        [SerializeField] private int m_CharacterLimit;
+        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
+        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+
+        public string text
+        {
+            get => m_Text;
+            set
+            {
+                var v = value ?? "";
+                if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit) v = v.Substring(0, m_CharacterLimit);
+                if (m_Text == v) return;
+                m_Text = v;
+                m_OnValueChanged.Invoke(v);
+            }
+        }
+
+        public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = value; }
+
+        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
+
+        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+
+        public bool isFocused { get; private set; }
+
+        public void Select() => isFocused = true;
+
+        public void ActivateInputField() => isFocused = true;
+    }
+
+    public class Scrollbar : Selectable
+    {
+        [Serializable]
+        public class ScrollEvent : UnityEvent<float>
+        {
+        }
+
+        [SerializeField] private float m_Value;
+        [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
+
+        public ScrollEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+
+        public float value
+        {
+            get => m_Value;
+            set
+            {
+                float v = Mathf.Clamp01(value);
+                if (m_Value == v) return;
+                m_Value = v;
+                m_OnValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        [Serializable]
+        public class ScrollRectEvent : UnityEvent<Vector2>
+        {
+        }
+
+        [SerializeField] private RectTransform m_Content;
+        [SerializeField] private Scrollbar m_VerticalScrollbar;
+        [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+        private Vector2 _normalizedPosition = new Vector2(0f, 1f);
+
+        public RectTransform content { get => m_Content; set => m_Content = value; }
+
+        public Scrollbar verticalScrollbar { get => m_VerticalScrollbar; set => m_VerticalScrollbar = value; }
+
+        public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+
+        public Vector2 normalizedPosition
+        {
+            get => _normalizedPosition;
+            set
+            {
+                if (_normalizedPosition == value) return;
+                _normalizedPosition = value;
+                m_OnValueChanged.Invoke(value);
+            }
+        }
+
+        public float horizontalNormalizedPosition
+        {
+            get => _normalizedPosition.x;
+            set => normalizedPosition = new Vector2(value, _normalizedPosition.y);
+        }
+
+        public float verticalNormalizedPosition
+        {
+            get => _normalizedPosition.y;
+            set => normalizedPosition = new Vector2(_normalizedPosition.x, value);
+        }
+    }
+}

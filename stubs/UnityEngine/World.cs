@@ -1,0 +1,396 @@
+// Stand-in for the Unity engine (UnityEngine): camera, renderers, physics, animation, input as plain state.
+// No rendering, no physics simulation (a raycast hits nothing), no animation, no input (axes read 0).
+// Camera.main is the first enabled camera tagged "MainCamera", else (scenes here are not written, so nothing is tagged)
+// the first enabled camera.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        [SerializeField] private float m_FieldOfView = 60f;
+
+        public static Camera main
+        {
+            get
+            {
+                var cameras = Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToList();
+                return cameras.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? cameras.FirstOrDefault();
+            }
+        }
+
+        [SerializeField] private float m_NearClipPlane = 0.3f;
+        [SerializeField] private float m_FarClipPlane = 1000f;
+
+        public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
+
+        public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
+
+        public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
+
+        public float aspect => (float)Screen.width / Screen.height;
+
+        // Perspective projection from position, rotation, fieldOfView and the screen's aspect.
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            var d = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float h = Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad) * d.z;
+            return h == 0f ? new Vector3(0.5f, 0.5f, d.z) : new Vector3(0.5f + d.x / (2f * h * aspect), 0.5f + d.y / (2f * h), d.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            float h = Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad) * position.z;
+            var local = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z);
+            return transform.position + transform.rotation * local;
+        }
+
+        public Ray ViewportPointToRay(Vector3 position)
+        {
+            var origin = ViewportToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
+            return new Ray(origin, origin - transform.position);
+        }
+    }
+
+    public class Renderer : Component
+    {
+        [SerializeField] private bool m_Enabled = true;
+        [SerializeField] private Material m_Material;
+
+        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+
+        public Material material { get => m_Material ?? (m_Material = new Material()); set => m_Material = value; }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+
+        public void Play() => isPlaying = true;
+
+        public void Stop() => isPlaying = false;
+    }
+
+    public class Collider : Component
+    {
+        [SerializeField] private bool m_Enabled = true;
+        [SerializeField] private bool m_IsTrigger;
+
+        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+
+        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
+    }
+
+    public class SphereCollider : Collider
+    {
+    }
+
+    public class BoxCollider : Collider
+    {
+    }
+
+    public class CapsuleCollider : Collider
+    {
+    }
+
+    public enum ForceMode
+    {
+        Force,
+        Acceleration,
+        Impulse,
+        VelocityChange
+    }
+
+    public class Rigidbody : Component
+    {
+        [SerializeField] private bool m_UseGravity = true;
+        [SerializeField] private bool m_IsKinematic;
+
+        public bool useGravity { get => m_UseGravity; set => m_UseGravity = value; }
+
+        public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
+
+        public Vector3 velocity { get; set; }
+
+        public Vector3 position { get => transform.position; set => transform.position = value; }
+
+        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+
+        public void MovePosition(Vector3 position) => transform.position = position;
+
+        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
+
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            if (mode == ForceMode.Impulse || mode == ForceMode.VelocityChange) velocity += force;
+        }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; set; }
+
+        public Vector3 normal { get; set; }
+
+        public Collider thisCollider { get; set; }
+
+        public Collider otherCollider { get; set; }
+    }
+
+    public class Collision
+    {
+        public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
+
+        public Collider collider { get; set; }
+
+        public GameObject gameObject => collider?.gameObject;
+
+        public Transform transform => collider?.transform;
+    }
+
+    public struct Ray
+    {
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            this.direction = direction.normalized;
+        }
+
+        public Vector3 origin { get; set; }
+
+        public Vector3 direction { get; set; }
+
+        public Vector3 GetPoint(float distance) => origin + direction * distance;
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+
+        public Vector3 normal { get; set; }
+
+        public float distance { get; set; }
+
+        public Collider collider { get; set; }
+
+        public Transform transform => collider?.transform;
+    }
+
+    public struct LayerMask
+    {
+        public int value { get; set; }
+
+        public static int NameToLayer(string layerName) => -1;
+
+        public static implicit operator int(LayerMask mask) => mask.value;
+
+        public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
+    }
+
+    public struct Plane
+    {
+        public Plane(Vector3 inNormal, Vector3 inPoint)
+        {
+            normal = inNormal.normalized;
+            distance = -Vector3.Dot(normal, inPoint);
+        }
+
+        public Vector3 normal { get; set; }
+
+        public float distance { get; set; }
+
+        public bool GetSide(Vector3 point) => Vector3.Dot(normal, point) + distance > 0f;
+    }
+
+    public static class Physics
+    {
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -1) => false;
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1)
+        {
+            hitInfo = default;
+            return false;
+        }
+
+        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -1) => false;
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1)
+        {
+            hitInfo = default;
+            return false;
+        }
+
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = -1) => false;
+
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = -1)
+        {
+            hitInfo = default;
+            return false;
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) => new Collider[0];
+    }
+
+    public enum HumanBodyBones
+    {
+        Hips,
+        LeftUpperLeg,
+        RightUpperLeg,
+        LeftLowerLeg,
+        RightLowerLeg,
+        LeftFoot,
+        RightFoot,
+        Spine,
+        Chest,
+        Neck,
+        Head,
+        LeftShoulder,
+        RightShoulder,
+        LeftUpperArm,
+        RightUpperArm,
+        LeftLowerArm,
+        RightLowerArm,
+        LeftHand,
+        RightHand
+    }
+
+    public enum AvatarIKGoal
+    {
+        LeftFoot,
+        RightFoot,
+        LeftHand,
+        RightHand
+    }
+
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
+        private readonly Dictionary<int, float> _layerWeights = new Dictionary<int, float>();
+
+        public void SetBool(string name, bool value) => _parameters[name] = value;
+
+        public bool GetBool(string name) => _parameters.TryGetValue(name, out var v) && v is bool b && b;
+
+        public void SetFloat(string name, float value) => _parameters[name] = value;
+
+        public float GetFloat(string name) => _parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
+
+        public void SetInteger(string name, int value) => _parameters[name] = value;
+
+        public void SetTrigger(string name) => _parameters[name] = true;
+
+        public void ResetTrigger(string name) => _parameters.Remove(name);
+
+        public void Play(string stateName)
+        {
+        }
+
+        public void Rebind() => _parameters.Clear();
+
+        public void SetLookAtWeight(float weight, float bodyWeight = 0f, float headWeight = 1f, float eyesWeight = 0f, float clampWeight = 0.5f)
+        {
+        }
+
+        public void SetLookAtPosition(Vector3 lookAtPosition)
+        {
+        }
+
+        public void SetLayerWeight(int layerIndex, float weight) => _layerWeights[layerIndex] = weight;
+
+        public float GetLayerWeight(int layerIndex) => _layerWeights.TryGetValue(layerIndex, out var w) ? w : 0f;
+
+        public Transform GetBoneTransform(HumanBodyBones humanBoneId) => null;
+
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition)
+        {
+        }
+
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value)
+        {
+        }
+
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation)
+        {
+        }
+
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value)
+        {
+        }
+    }
+
+    public enum CursorLockMode
+    {
+        None,
+        Locked,
+        Confined
+    }
+
+    public static class Cursor
+    {
+        public static CursorLockMode lockState { get; set; }
+
+        public static bool visible { get; set; } = true;
+    }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1920;
+
+        public static int height { get; set; } = 1080;
+    }
+
+    public class LocationService
+    {
+        public void Start()
+        {
+        }
+    }
+
+    public static class Input
+    {
+        public static LocationService location { get; } = new LocationService();
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+
+        public static void DrawSphere(Vector3 center, float radius)
+        {
+        }
+    }
+
+    // Pings answer at once: the servers here live in the same process.
+    public sealed class Ping
+    {
+        public Ping(string address)
+        {
+            ip = address;
+        }
+
+        public string ip { get; }
+
+        public bool isDone => true;
+
+        public int time => 0;
+    }
+
+    public enum SystemLanguage
+    {
+        English,
+        Russian
+    }
+}
