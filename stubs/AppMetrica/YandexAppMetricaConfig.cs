@@ -3,10 +3,8 @@ public class YandexAppMetricaConfig
 {
     public YandexAppMetricaConfig(string apiKey)
     {
-        ApiKey = apiKey;
     }
 
-    public string ApiKey { get; }
     public int SessionTimeout { get; set; }
     public bool Logs { get; set; }
     public bool HandleFirstActivationAsUpdate { get; set; }

@@ -60,6 +60,6 @@ public class IronSource
 
     private static IronSourceError NoAdsToShow()
     {
-        return new IronSourceError(NoAdsToShowErrorCode, "No ads to show");
+        return new IronSourceError(NoAdsToShowErrorCode);
     }
 }

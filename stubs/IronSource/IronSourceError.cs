@@ -3,13 +3,10 @@ public class IronSourceError
 {
     private readonly int _code;
 
-    public IronSourceError(int code, string description)
+    public IronSourceError(int code)
     {
         _code = code;
-        Description = description;
     }
-
-    public string Description { get; }
 
     public int getErrorCode()
     {

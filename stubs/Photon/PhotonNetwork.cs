@@ -158,7 +158,7 @@ public static class PhotonNetwork
 
     private static void Ensure()
     {
-        if (_handler != null)
+        if (!ReferenceEquals(_handler, null) && _handler.gameObject != null)
         {
             return;
         }

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        public float length { get; set; }
-
         public bool LoadAudioData() => true;
 
         public bool UnloadAudioData() => true;
@@ -19,10 +17,7 @@ namespace UnityEngine
 
     public enum AudioSourceCurveType
     {
-        CustomRolloff,
-        SpatialBlend,
-        ReverbZoneMix,
-        Spread
+        CustomRolloff
     }
 
     public class AudioSource : Behaviour
@@ -94,7 +89,7 @@ namespace UnityEngine
             this.keys = keys;
         }
 
-        public Keyframe[] keys { get; set; }
+        private readonly Keyframe[] keys;
 
         public float Evaluate(float time)
         {

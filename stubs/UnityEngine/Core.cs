@@ -248,7 +248,6 @@ namespace UnityEngine
         internal bool _activeSelf = true;
         internal bool _asset;
         internal bool _dontDestroy;
-        internal string _scene;
         private readonly Transform _transform;
 
         public GameObject() : this("New Game Object")
@@ -265,15 +264,13 @@ namespace UnityEngine
             _asset = Resources.LoadingAsset > 0;
             _transform = new RectTransform { _gameObject = this, _awoken = true };
             _components.Add(_transform);
-            if (!_asset)
-            {
-                _scene = SceneManager.GetActiveScene().name;
-                Engine.Objects.Add(this);
-            }
+            if (!_asset) Engine.Objects.Add(this);
             foreach (var t in components) AddComponent(t);
         }
 
         public Transform transform => _transform;
+
+        public GameObject gameObject => this;
 
         public bool activeSelf => _activeSelf;
 

@@ -17,17 +17,13 @@ namespace UnityEngine
         private static readonly Dictionary<(string, Type), Object> _cache = new Dictionary<(string, Type), Object>();
         internal static int LoadingAsset;
 
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-
-        public static Object Load(string path) => Load(path, typeof(Object));
-
-        public static Object Load(string path, Type systemTypeInstance)
+        public static T Load<T>(string path) where T : Object
         {
             var dir = Path.GetDirectoryName(Path.Combine(AppContext.BaseDirectory, "Resources", path));
             var name = Path.GetFileName(path);
             if (!Directory.Exists(dir)) return null;
             return Directory.GetFiles(dir, name + ".*").Where(f => Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta"))
-                .Select(f => FromFile(f, systemTypeInstance)).FirstOrDefault(o => o != null);
+                .Select(f => FromFile(f, typeof(T)) as T).FirstOrDefault(o => o != null);
         }
 
         public static T[] LoadAll<T>(string path) where T : Object
@@ -39,10 +35,6 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { progress = 1f, isDone = true };
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
 
         internal static void ResetState()
         {
@@ -98,10 +90,6 @@ namespace UnityEngine
     {
         private readonly byte[] _bytes;
 
-        public TextAsset() : this("")
-        {
-        }
-
         public TextAsset(string text)
         {
             _bytes = Encoding.UTF8.GetBytes(text);
@@ -113,45 +101,21 @@ namespace UnityEngine
         }
 
         public string text => new StreamReader(new MemoryStream(_bytes), Encoding.UTF8, true).ReadToEnd();
-
-        public byte[] bytes => _bytes;
-
-        public override string ToString() => text;
     }
 
     public class Sprite : Object
     {
     }
 
-    public class Texture : Object
-    {
-        public int width { get; set; }
-
-        public int height { get; set; }
-    }
-
-    public class Texture2D : Texture
-    {
-    }
-
     public class Material : Object
     {
-        public Color color { get; set; } = Color.white;
+        private readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
 
-        public void SetColor(string name, Color value)
-        {
-            if (name == "_Color") color = value;
-        }
-    }
-
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
+        public void SetColor(string name, Color value) => _colors[name] = value;
     }
 
     public class AsyncOperation : YieldInstruction
     {
-        internal LoadSceneMode _mode;
         internal bool _async;
 
         public bool isDone { get; internal set; }
@@ -160,11 +124,7 @@ namespace UnityEngine
 
         public bool allowSceneActivation { get; set; } = true;
 
-        public int priority { get; set; }
 
-        public event Action<AsyncOperation> completed;
-
-        internal void Complete() => completed?.Invoke(this);
     }
 
     public delegate void LogCallback(string condition, string stackTrace, LogType type);

@@ -14,33 +14,17 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
     {
-        public Scene(string name, int buildIndex)
+        internal Scene(string name)
         {
             this.name = name;
-            this.buildIndex = buildIndex;
         }
 
         public string name { get; }
-
-        public int buildIndex { get; }
-
-        public bool isLoaded => SceneManager.GetActiveScene().name == name || name == "DontDestroyOnLoad";
-
-        public bool IsValid() => name != null;
-
-        public GameObject[] GetRootGameObjects()
-        {
-            var n = name;
-            return Engine.Objects.Where(go => go.transform.parent == null && go._scene == n).ToArray();
-        }
-
-        public override string ToString() => name;
     }
 
     public static class SceneManager
@@ -51,36 +35,26 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static int sceneCount => 1;
-
         public static void RegisterScene(string sceneName, params Type[] rootComponents)
         {
             _registered.RemoveAll(s => s.name == sceneName);
             _registered.Add((sceneName, rootComponents));
         }
 
-        public static Scene GetActiveScene() => GetSceneByName(_active);
+        public static Scene GetActiveScene() => new Scene(_active);
 
-        public static Scene GetSceneByName(string name) => new Scene(name, _registered.FindIndex(s => s.name == name));
+        public static void LoadScene(string sceneName) => Queue(sceneName, false);
 
-        public static void LoadScene(string sceneName) => Queue(sceneName, LoadSceneMode.Single, false);
+        public static AsyncOperation LoadSceneAsync(string sceneName) => Queue(sceneName, true);
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => Queue(sceneName, mode, false);
-
-        public static void LoadScene(int sceneBuildIndex) => Queue(_registered[sceneBuildIndex].name, LoadSceneMode.Single, false);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => Queue(sceneName, LoadSceneMode.Single, true);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Queue(sceneName, mode, true);
-
-        private static AsyncOperation Queue(string sceneName, LoadSceneMode mode, bool async)
+        private static AsyncOperation Queue(string sceneName, bool async)
         {
             if (_registered.All(s => s.name != sceneName))
             {
                 Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
                 return null;
             }
-            var op = new AsyncOperation { _mode = mode, _async = async };
+            var op = new AsyncOperation { _async = async };
             _pending.Add((sceneName, op));
             return op;
         }
@@ -96,30 +70,26 @@ namespace UnityEngine.SceneManagement
                 }
                 if (!op.allowSceneActivation) continue;
                 _pending.Remove((name, op));
-                Load(name, op._mode);
+                Load(name);
                 op.progress = 1f;
                 op.isDone = true;
-                op.Complete();
             }
         }
 
-        private static void Load(string name, LoadSceneMode mode)
+        private static void Load(string name)
         {
-            if (mode == LoadSceneMode.Single)
+            foreach (var go in Engine.Objects.Where(go => go.transform.parent == null && !go._dontDestroy).ToList())
             {
-                foreach (var go in Engine.Objects.Where(go => go.transform.parent == null && !go._dontDestroy).ToList())
-                {
-                    Engine.DestroyNow(go);
-                }
-                _active = name;
+                Engine.DestroyNow(go);
             }
+            _active = name;
             var roots = new List<GameObject>();
             Engine.NoAwake++;
             try
             {
                 foreach (var type in _registered.First(s => s.name == name).roots)
                 {
-                    var go = new GameObject(type.Name) { _scene = name };
+                    var go = new GameObject(type.Name);
                     Fill(go.AddComponent(type), go, 0);
                     roots.Add(go);
                 }
@@ -133,7 +103,7 @@ namespace UnityEngine.SceneManagement
             {
                 try
                 {
-                    ((UnityAction<Scene, LoadSceneMode>)handler)(GetSceneByName(name), mode);
+                    ((UnityAction<Scene, LoadSceneMode>)handler)(new Scene(name), LoadSceneMode.Single);
                 }
                 catch (Exception ex)
                 {
@@ -153,7 +123,7 @@ namespace UnityEngine.SceneManagement
                 if (value is Object o && o != null) continue;
                 if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && depth < 6)
                 {
-                    var child = new GameObject(f.Name) { _scene = owner._scene, _asset = owner._asset };
+                    var child = new GameObject(f.Name);
                     child.transform.SetParent(owner.transform, false);
                     var c = t == typeof(GameObject) ? (Object)child : child.AddComponent(t);
                     f.SetValue(target, c);

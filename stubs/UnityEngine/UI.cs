@@ -13,15 +13,12 @@ namespace UnityEngine
         [SerializeField] private float m_Alpha = 1f;
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private bool m_BlocksRaycasts = true;
-        [SerializeField] private bool m_IgnoreParentGroups;
 
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
 
         public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
-
-        public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }
     }
 
     public sealed class Canvas : Behaviour
@@ -47,11 +44,8 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
-
-        public bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
 
         public RectTransform rectTransform => (RectTransform)transform;
 
@@ -68,11 +62,8 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] private string m_Text = "";
-        [SerializeField] private int m_FontSize = 14;
 
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
-
-        public int fontSize { get => m_FontSize; set => m_FontSize = value; }
     }
 
     public class Image : MaskableGraphic
@@ -89,11 +80,7 @@ namespace UnityEngine.UI
 
     public class RawImage : MaskableGraphic
     {
-        [SerializeField] private Texture m_Texture;
-
         [SerializeField] private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
-
-        public Texture texture { get => m_Texture; set => m_Texture = value; }
 
         public Rect uvRect { get => m_UVRect; set => m_UVRect = value; }
     }
@@ -105,13 +92,11 @@ namespace UnityEngine.UI
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
 
-        public Graphic targetGraphic
+        public Image image
         {
-            get => m_TargetGraphic != null ? m_TargetGraphic : m_TargetGraphic = GetComponent<Graphic>() ?? gameObject.AddComponent<Image>();
+            get => (m_TargetGraphic != null ? m_TargetGraphic : m_TargetGraphic = GetComponent<Graphic>() ?? gameObject.AddComponent<Image>()) as Image;
             set => m_TargetGraphic = value;
         }
-
-        public Image image { get => targetGraphic as Image; set => m_TargetGraphic = value; }
     }
 
     public class Button : Selectable
@@ -158,15 +143,12 @@ namespace UnityEngine.UI
 
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
         public float minValue { get => m_MinValue; set => m_MinValue = value; }
 
         public float maxValue { get => m_MaxValue; set => m_MaxValue = value; }
-
-        public bool wholeNumbers { get => m_WholeNumbers; set => m_WholeNumbers = value; }
 
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
@@ -176,17 +158,10 @@ namespace UnityEngine.UI
             set
             {
                 float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
-                if (m_WholeNumbers) v = Mathf.Round(v);
                 if (m_Value == v) return;
                 m_Value = v;
                 m_OnValueChanged.Invoke(v);
             }
-        }
-
-        public float normalizedValue
-        {
-            get => Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value);
-            set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
         }
     }
 
@@ -203,7 +178,6 @@ namespace UnityEngine.UI
         }
 
         [SerializeField] private string m_Text = "";
-        [SerializeField] private int m_CharacterLimit;
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
@@ -213,14 +187,11 @@ namespace UnityEngine.UI
             set
             {
                 var v = value ?? "";
-                if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit) v = v.Substring(0, m_CharacterLimit);
                 if (m_Text == v) return;
                 m_Text = v;
                 m_OnValueChanged.Invoke(v);
             }
         }
-
-        public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = value; }
 
         public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
 
@@ -260,43 +231,8 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        [Serializable]
-        public class ScrollRectEvent : UnityEvent<Vector2>
-        {
-        }
-
-        [SerializeField] private RectTransform m_Content;
         [SerializeField] private Scrollbar m_VerticalScrollbar;
-        [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-        private Vector2 _normalizedPosition = new Vector2(0f, 1f);
-
-        public RectTransform content { get => m_Content; set => m_Content = value; }
 
         public Scrollbar verticalScrollbar { get => m_VerticalScrollbar; set => m_VerticalScrollbar = value; }
-
-        public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-
-        public Vector2 normalizedPosition
-        {
-            get => _normalizedPosition;
-            set
-            {
-                if (_normalizedPosition == value) return;
-                _normalizedPosition = value;
-                m_OnValueChanged.Invoke(value);
-            }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get => _normalizedPosition.x;
-            set => normalizedPosition = new Vector2(value, _normalizedPosition.y);
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get => _normalizedPosition.y;
-            set => normalizedPosition = new Vector2(_normalizedPosition.x, value);
-        }
     }
 }

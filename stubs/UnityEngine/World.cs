@@ -2,6 +2,7 @@
 // No rendering, no physics simulation (a raycast hits nothing), no animation, no input (axes read 0).
 // Camera.main is the first enabled camera tagged "MainCamera", else (scenes here are not written, so nothing is tagged)
 // the first enabled camera.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -29,7 +30,7 @@ namespace UnityEngine
 
         public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
 
-        public float aspect => (float)Screen.width / Screen.height;
+        private float aspect => (float)Screen.width / Screen.height;
 
         // Perspective projection from position, rotation, fieldOfView and the screen's aspect.
         public Vector3 WorldToViewportPoint(Vector3 position)
@@ -98,10 +99,6 @@ namespace UnityEngine
     {
     }
 
-    public class BoxCollider : Collider
-    {
-    }
-
     public class CapsuleCollider : Collider
     {
     }
@@ -117,11 +114,8 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         [SerializeField] private bool m_UseGravity = true;
-        [SerializeField] private bool m_IsKinematic;
 
         public bool useGravity { get => m_UseGravity; set => m_UseGravity = value; }
-
-        public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
 
         public Vector3 velocity { get; set; }
 
@@ -146,19 +140,13 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
 
         public Collider thisCollider { get; set; }
-
-        public Collider otherCollider { get; set; }
     }
 
     public class Collision
     {
         public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
 
-        public Collider collider { get; set; }
-
-        public GameObject gameObject => collider?.gameObject;
-
-        public Transform transform => collider?.transform;
+        public GameObject gameObject { get; set; }
     }
 
     public struct Ray
@@ -180,24 +168,25 @@ namespace UnityEngine
     {
         public Vector3 point { get; set; }
 
-        public Vector3 normal { get; set; }
-
         public float distance { get; set; }
 
-        public Collider collider { get; set; }
-
-        public Transform transform => collider?.transform;
+        public Transform transform { get; set; }
     }
 
+    // Unity's built-in layers; any other name gets the next free layer from 8 on, the same number each time it is asked.
     public struct LayerMask
     {
-        public int value { get; set; }
+        private static readonly Dictionary<string, int> _layers = new Dictionary<string, int>();
 
-        public static int NameToLayer(string layerName) => -1;
-
-        public static implicit operator int(LayerMask mask) => mask.value;
-
-        public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
+        public static int NameToLayer(string layerName)
+        {
+            if (_layers.Count == 0)
+            {
+                foreach (var (name, index) in new[] { ("Default", 0), ("TransparentFX", 1), ("Ignore Raycast", 2), ("Water", 4), ("UI", 5) }) _layers[name] = index;
+            }
+            if (!_layers.TryGetValue(layerName, out var layer)) _layers[layerName] = layer = Math.Min(31, 8 + _layers.Count - 5);
+            return layer;
+        }
     }
 
     public struct Plane
@@ -225,8 +214,6 @@ namespace UnityEngine
             return false;
         }
 
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -1) => false;
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1)
         {
             hitInfo = default;
@@ -246,33 +233,14 @@ namespace UnityEngine
 
     public enum HumanBodyBones
     {
-        Hips,
-        LeftUpperLeg,
-        RightUpperLeg,
-        LeftLowerLeg,
-        RightLowerLeg,
-        LeftFoot,
-        RightFoot,
-        Spine,
-        Chest,
-        Neck,
-        Head,
-        LeftShoulder,
-        RightShoulder,
-        LeftUpperArm,
-        RightUpperArm,
-        LeftLowerArm,
-        RightLowerArm,
-        LeftHand,
-        RightHand
+        LeftHand = 17,
+        RightHand = 18
     }
 
     public enum AvatarIKGoal
     {
-        LeftFoot,
-        RightFoot,
-        LeftHand,
-        RightHand
+        LeftHand = 2,
+        RightHand = 3
     }
 
     public class Animator : Behaviour
@@ -282,13 +250,7 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => _parameters[name] = value;
 
-        public bool GetBool(string name) => _parameters.TryGetValue(name, out var v) && v is bool b && b;
-
         public void SetFloat(string name, float value) => _parameters[name] = value;
-
-        public float GetFloat(string name) => _parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
-
-        public void SetInteger(string name, int value) => _parameters[name] = value;
 
         public void SetTrigger(string name) => _parameters[name] = true;
 
@@ -309,8 +271,6 @@ namespace UnityEngine
         }
 
         public void SetLayerWeight(int layerIndex, float weight) => _layerWeights[layerIndex] = weight;
-
-        public float GetLayerWeight(int layerIndex) => _layerWeights.TryGetValue(layerIndex, out var w) ? w : 0f;
 
         public Transform GetBoneTransform(HumanBodyBones humanBoneId) => null;
 
@@ -378,10 +338,7 @@ namespace UnityEngine
     {
         public Ping(string address)
         {
-            ip = address;
         }
-
-        public string ip { get; }
 
         public bool isDone => true;
 

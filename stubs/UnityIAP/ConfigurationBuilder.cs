@@ -18,7 +18,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            Products.Add(new Product(id, type));
+            Products.Add(new Product(id));
             return this;
         }
     }

@@ -3,9 +3,9 @@ namespace UnityEngine.Purchasing
 {
     public class Product
     {
-        public Product(string id, ProductType type)
+        public Product(string id)
         {
-            definition = new ProductDefinition(id, type);
+            definition = new ProductDefinition(id);
             metadata = new ProductMetadata();
         }
 

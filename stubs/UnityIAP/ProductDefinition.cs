@@ -3,14 +3,11 @@ namespace UnityEngine.Purchasing
 {
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type)
+        public ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
 
         public string id { get; }
-
-        public ProductType type { get; }
     }
 }

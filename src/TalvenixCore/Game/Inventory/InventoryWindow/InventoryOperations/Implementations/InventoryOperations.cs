@@ -84,7 +84,7 @@ namespace GameCore.Game.Inventory.InventoryWindow.InventoryOperations.Implementa
          _aidKitsVisitor = new AidKitsVisitor();
          
          _itemsCollector = 
-            new ItemsCollector(_localPlayer.Inventory, weaponDataProvider, _takeBackpackWindow);
+            new ItemsCollector.Implementations.ItemsCollector(_localPlayer.Inventory, weaponDataProvider, _takeBackpackWindow);
 
          _localPlayer.Model.OnDie += LocalPlayerOnOnDie;
      
