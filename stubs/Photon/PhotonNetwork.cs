@@ -166,6 +166,7 @@ public static class PhotonNetwork
         _peer = new NetworkingPeer();
         _serverSettings = new ServerSettings();
         _logLevel = PhotonLogLevel.ErrorsOnly;
+        Ping.Answer = PhotonStandInServer.PingTime;
         var handlerObject = new GameObject("PhotonMono");
         Object.DontDestroyOnLoad(handlerObject);
         _handler = handlerObject.AddComponent<PhotonHandler>();

@@ -1,9 +1,8 @@
 // Stand-in for the Photon Cloud (name server, regional master servers and game servers) in this process: the regions
 // with their round trip times (a setting), the rooms in memory, and the other clients of a room as a test plays them
-// (AddRemotePlayer, RaiseEventFrom, InstantiateFrom, RemoveRemotePlayer, DropConnection). Not part of PUN's API.
+// (CreateRemoteRoom, AddRemotePlayer, RaiseEventFrom, RpcFrom, InstantiateFrom, RemoveRemotePlayer, DropConnection). Not part of PUN's API.
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 using UnityEngine;
@@ -12,7 +11,6 @@ public class PhotonStandInServer
 {
     private const string HostSuffix = ".photon-standin.local";
 
-    private readonly Stopwatch _clock = Stopwatch.StartNew();
     private readonly Dictionary<int, int> _lastViewIds = new Dictionary<int, int>();
 
     public class ServerRoom
@@ -48,11 +46,12 @@ public class PhotonStandInServer
 
     public List<ServerRoom> Rooms { get; } = new List<ServerRoom>();
 
-    internal double Time => _clock.Elapsed.TotalSeconds;
+    // Server time in seconds: the engine's real-time clock, which the frame loop advances.
+    internal double Time => UnityEngine.Time.realtimeSinceStartup;
 
     public static string HostOf(CloudRegionCode region) => region + HostSuffix + ":5055";
 
-    // What a ping to a master server's host answers (-1: no such host), for the engine stand-in's UnityEngine.Ping.
+    // What a ping to a master server's host answers (-1: no such host); UnityEngine.Ping answers with it.
     public static int PingTime(string host)
     {
         var server = Instance;
@@ -91,6 +90,13 @@ public class PhotonStandInServer
     public void RaiseEventFrom(ServerRoom room, PhotonPlayer sender, byte eventCode, object content)
     {
         ToLocalIn(room, () => PhotonNetwork.OnEventCall?.Invoke(eventCode, content, sender.ID), content);
+    }
+
+    // An RPC that another client of the room sends to a networked object (by view ID) with a target that includes this client.
+    public void RpcFrom(ServerRoom room, PhotonPlayer sender, int viewId, string methodName, params object[] parameters)
+    {
+        ToLocalIn(room, () => UnityEngine.Object.FindObjectsOfType<PhotonView>().FirstOrDefault(v => v.viewID == viewId)
+            ?.ExecuteRpc(methodName, parameters, sender), parameters);
     }
 
     public void InstantiateFrom(ServerRoom room, PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)

@@ -1,5 +1,5 @@
 // Stands in for Photon PUN 1's networked-object parts: PhotonView (view id, owner, observed components, RPC),
-// PhotonMessageInfo, PhotonStream, [PunRPC], PhotonTransformView, Photon.MonoBehaviour and GameObject.GetPhotonView().
+// PhotonMessageInfo, PhotonStream, [PunRPC], PhotonTransformView and Photon.MonoBehaviour.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -89,8 +89,6 @@ public class PhotonStream
 
     public bool isWriting { get; }
 
-    public bool isReading => !isWriting;
-
     public void SendNext(object value)
     {
         _data.Add(value);
@@ -109,14 +107,6 @@ public class PunRPC : Attribute
 
 public class PhotonTransformView : MonoBehaviour
 {
-}
-
-public static class PhotonGameObjectExtensions
-{
-    public static PhotonView GetPhotonView(this GameObject gameObject)
-    {
-        return gameObject.GetComponent<PhotonView>();
-    }
 }
 
 namespace Photon

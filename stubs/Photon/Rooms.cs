@@ -20,8 +20,6 @@ public class RoomInfo
 
     public int PlayerCount => ServerRoom.Players.Count;
 
-    public bool IsOpen => ServerRoom.IsOpen;
-
     // In the lobby only the properties listed for the lobby are visible, as Photon sends them.
     public Hashtable CustomProperties
     {

@@ -76,12 +76,12 @@ namespace UnityEngine
 
         public static void Pause(bool paused)
         {
-            foreach (var b in Behaviours()) Call(b, "OnApplicationPause", paused);
+            foreach (var b in Behaviours().Where(b => b.gameObject.activeInHierarchy)) Call(b, "OnApplicationPause", paused);
         }
 
         public static void Quit()
         {
-            foreach (var b in Behaviours()) Call(b, "OnApplicationQuit");
+            foreach (var b in Behaviours().Where(b => b.gameObject.activeInHierarchy)) Call(b, "OnApplicationQuit");
         }
 
         internal static List<MonoBehaviour> Behaviours()
@@ -89,25 +89,25 @@ namespace UnityEngine
             return Objects.ToList().SelectMany(go => go._components.OfType<MonoBehaviour>()).ToList();
         }
 
-        internal static MethodInfo Method(Type type, string name)
+        // The message method a script declares (private ones too, the most derived first), with the given parameter count.
+        private static MethodInfo Method(Type type, string name, int parameters)
         {
             if (_methods.TryGetValue((type, name), out var m)) return m;
             for (var t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
+                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == parameters);
             }
             return _methods[(type, name)] = m;
         }
 
         internal static void Call(Component c, string name, params object[] args)
         {
-            var m = c is MonoBehaviour ? Method(c.GetType(), name) : null;
+            var m = c is MonoBehaviour ? Method(c.GetType(), name, args.Length) : null;
             if (m == null || c._destroyed) return;
-            var p = m.GetParameters();
             try
             {
-                m.Invoke(c, p.Length == 0 ? null : args.Length == 1 ? args : new object[] { null });
+                m.Invoke(c, args);
             }
             catch (TargetInvocationException ex)
             {
@@ -323,9 +323,15 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component AddComponent(Type type)
+        public Component AddComponent(Type type) => AddComponent(type, true);
+
+        internal Component AddComponent(Type type, bool required)
         {
             if (typeof(Transform).IsAssignableFrom(type)) return _transform;
+            foreach (RequireComponent r in required ? type.GetCustomAttributes(typeof(RequireComponent), true) : new object[0])
+            {
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+            }
             var c = (Component)Activator.CreateInstance(type, true);
             c._gameObject = this;
             Serializer.Defaults(c);
@@ -628,7 +634,7 @@ namespace UnityEngine
             dst.pivot = src.pivot;
             foreach (var c in go._components.Where(c => !(c is Transform)))
             {
-                var cc = copy.AddComponent(c.GetType());
+                var cc = copy.AddComponent(c.GetType(), false);
                 if (c is Behaviour b) ((Behaviour)cc)._enabled = b._enabled;
                 map[c] = cc;
             }

@@ -19,17 +19,17 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object
         {
-            var dir = Path.GetDirectoryName(Path.Combine(AppContext.BaseDirectory, "Resources", path));
+            var dir = Folder(Path.GetDirectoryName(path ?? ""));
             var name = Path.GetFileName(path);
-            if (!Directory.Exists(dir)) return null;
-            return Directory.GetFiles(dir, name + ".*").Where(f => Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta"))
+            if (dir == null) return null;
+            return Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f).Equals(name, StringComparison.OrdinalIgnoreCase) && !f.EndsWith(".meta"))
                 .Select(f => FromFile(f, typeof(T)) as T).FirstOrDefault(o => o != null);
         }
 
         public static T[] LoadAll<T>(string path) where T : Object
         {
-            var dir = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-            if (!Directory.Exists(dir)) return new T[0];
+            var dir = Folder(path);
+            if (dir == null) return new T[0];
             return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Where(f => !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal)
                 .Select(f => FromFile(f, typeof(T)) as T).Where(o => o != null).ToArray();
         }
@@ -39,6 +39,19 @@ namespace UnityEngine
         internal static void ResetState()
         {
             _cache.Clear();
+        }
+
+        // Resource paths ignore case, as in Unity.
+        private static string Folder(string path)
+        {
+            var dir = Path.Combine(AppContext.BaseDirectory, "Resources");
+            foreach (var part in (path ?? "").Split(new[] { '/', '\\' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (!Directory.Exists(dir)) return null;
+                dir = Directory.GetDirectories(dir).FirstOrDefault(d => Path.GetFileName(d).Equals(part, StringComparison.OrdinalIgnoreCase));
+                if (dir == null) return null;
+            }
+            return Directory.Exists(dir) ? dir : null;
         }
 
         private static Object FromFile(string file, Type type)
@@ -75,7 +88,7 @@ namespace UnityEngine
                 {
                     var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(line)).FirstOrDefault(t => t != null);
                     if (type == null) Debug.LogWarning("The referenced script (" + line + ") on prefab " + name + " is missing!");
-                    else SceneManager.Fill(go.AddComponent(type), go, 0);
+                    else if (go.GetComponent(type)?.GetType() != type) SceneManager.Fill(go.AddComponent(type), go, 0);
                 }
                 return go;
             }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): coroutines, Time, Debug, PlayerPrefs, Application, attributes; plain state.
+// Stand-in for the Unity engine (UnityEngine): coroutines, Time, Debug, PlayerPrefs, attributes; plain state.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -190,11 +190,15 @@ namespace UnityEngine
         }
     }
 
+    // AddComponent adds the required component first when the GameObject lacks it, as Unity does.
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
+        internal readonly Type m_Type0;
+
         public RequireComponent(Type type)
         {
+            m_Type0 = type;
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): camera, renderers, physics, animation, input as plain state.
-// No rendering, no physics simulation (a raycast hits nothing), no animation, no input (axes read 0).
+// No rendering, no physics simulation (a raycast hits nothing, no collision or trigger message is sent), no animation.
 // Camera.main is the first enabled camera tagged "MainCamera", else (scenes here are not written, so nothing is tagged)
 // the first enabled camera.
 using System;
@@ -11,6 +11,8 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         [SerializeField] private float m_FieldOfView = 60f;
+        [SerializeField] private float m_NearClipPlane = 0.3f;
+        [SerializeField] private float m_FarClipPlane = 1000f;
 
         public static Camera main
         {
@@ -20,9 +22,6 @@ namespace UnityEngine
                 return cameras.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? cameras.FirstOrDefault();
             }
         }
-
-        [SerializeField] private float m_NearClipPlane = 0.3f;
-        [SerializeField] private float m_FarClipPlane = 1000f;
 
         public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
 
@@ -333,16 +332,21 @@ namespace UnityEngine
         }
     }
 
-    // Pings answer at once: the servers here live in the same process.
+    // Pings answer at once: the servers here live in the same process. The time is 0 unless a stand-in server in this
+    // assembly sets Answer (address -> milliseconds).
     public sealed class Ping
     {
+        internal static Func<string, int> Answer = address => 0;
+        private readonly string _address;
+
         public Ping(string address)
         {
+            _address = address;
         }
 
         public bool isDone => true;
 
-        public int time => 0;
+        public int time => Answer(_address);
     }
 
     public enum SystemLanguage

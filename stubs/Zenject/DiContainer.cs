@@ -1,5 +1,6 @@
 // Stands in for Zenject's DiContainer (the DI container of the Zenject package): bindings by contract type,
-// lazy singletons and instances, constructor injection; only the members the game calls.
+// lazy singletons and instances, constructor injection (the public constructor with the most parameters; an unbound
+// concrete class is created the same way); only the members the game calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -64,7 +65,10 @@ namespace Zenject
             {
                 throw new ZenjectException($"No public constructor on '{type}'");
             }
-            var args = constructor.GetParameters().Select(p => Resolve(p.ParameterType, false)).ToArray();
+            // A parameter with a default value that nothing is bound for takes its default, as in Zenject.
+            var args = constructor.GetParameters()
+                .Select(p => p.HasDefaultValue && !_bindings.ContainsKey(p.ParameterType) ? p.DefaultValue : Resolve(p.ParameterType, false))
+                .ToArray();
             return constructor.Invoke(args);
         }
     }

@@ -19,8 +19,8 @@ namespace MVC
             viewBinder.OnDispose += logicSide.Clear;
             viewBinder.OnDispose += viewSide.Clear;
 
-            logic.BinderInitialize(logicBinder);
             view.BinderInitialize(viewBinder);
+            logic.BinderInitialize(logicBinder);
         }
 
         private class Listeners<TLogicUnit> where TLogicUnit : struct

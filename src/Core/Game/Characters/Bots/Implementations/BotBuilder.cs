@@ -74,6 +74,7 @@ namespace GameCore.Game.Characters.Bots.Implementations
             var skinName = GetSkinNameById(bot.Id);
             var botView = BuildView(bot, skinName);
             BuildControllersContainer(bot, botView);
+            BuildWeaponContainerSurvival(bot);
             bot.Build(_charactersStorage);
         }
 

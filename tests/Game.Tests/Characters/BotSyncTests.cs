@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Game.Tests.Network;
+using GameCore.Game.Characters.Avatars.Enums;
+using GameCore.Game.Characters.Bots.AI.Enums;
+using GameCore.Game.Characters.Bots.Implementations;
+using GameCore.Game.Characters.Bots.Sync;
+using GameCore.Game.Characters.Interfaces;
+using GameCore.Enums;
+using GameCore.Game.Characters.Weapons.Enums;
+using GameCore.Game.Enums;
+using Network.Interfaces;
+using Xunit;
+
+namespace Game.Tests.Characters
+{
+    public class BotSyncTests
+    {
+        [Fact]
+        public void MasterBotStateReachesTheOtherClientThroughTheEventSystem()
+        {
+            var network = new PhotonServicesRig();
+            var room = PhotonServicesRig.RemoteRoom(CloudRegionCode.eu, "Room", EGameMode.Deathmatch, false);
+            network.ConnectToLobby(CloudRegionCode.eu);
+            network.Joiner.JoinToRoom("Room", _ => PhotonNetwork.isMessageQueueRunning = true);
+            PhotonServicesRig.Frames();
+            Assert.True(PhotonNetwork.inRoom);
+
+            // The master client (the room's other player): its bots and the sender.
+            var master = new CharactersRig(false);
+            var masterBots = new BotMediator();
+            var outgoing = new OutgoingEvents();
+            var sender = new BotSyncSender(new BotManager(null, null, null, masterBots), master.Storage, outgoing);
+            sender.BindSendEvents();
+            var masterBot = master.Bot(1001);
+            var masterTarget = master.Bot(1002);
+            masterBots.AddBot(masterBot);
+            masterBots.AddBot(masterTarget);
+
+            // This client: the same bots as remote ones (their AddBot already handled), and the receiver on the real event system.
+            var local = new CharactersRig(false);
+            var localBots = new BotMediator();
+            var receiver = new BotSyncReceiver(new BotManager(null, null, null, localBots), local.Storage, network.EventSystem,
+                null, local.ItemFactory, local.WeaponData);
+            receiver.BindReceiveEvents();
+            var bot = local.Bot(1001, false);
+            var target = local.Bot(1002, false);
+            localBots.AddBot(bot);
+            localBots.AddBot(target);
+            var kills = new List<(ICharacter killer, ICharacter killed, EHitType hit)>();
+            local.Events.OnKill += (killer, killed, assists, hit, weapon) => kills.Add((killer, killed, hit));
+
+            masterBot.AiModel.SetTargetCharacter(masterTarget);
+            masterBot.AiModel.SetCurrentAiMoveState(EBotAiState.Stopping);
+            masterTarget.Model.TakeDamage(35, EHitType.Normal, EWeaponType.Rifle, "AK47", 1001);
+            sender.CustomUpdate(0.5f);
+            masterBot.Model.TakeDamage(100, EHitType.Headshot, EWeaponType.Rifle, "AK47", 1002);
+            sender.CustomUpdate(0.5f);
+            foreach (var (eventId, content) in outgoing.Sent.Where(e => e.id != ENetworkEvents.AddBot))
+            {
+                PhotonServicesRig.Server.RaiseEventFrom(room, room.Players[0], eventId, content);
+            }
+            PhotonServicesRig.Frames();
+
+            Assert.Same(target, bot.AiModel.TargetCharacter);
+            Assert.Equal(EBotAiState.Stopping, bot.AiModel.CurrentAiMoveState);
+            Assert.Equal(65, target.Model.Hp);
+            Assert.False(bot.Model.IsLive);
+            var kill = Assert.Single(kills);
+            Assert.Equal((target, bot, EHitType.Headshot), (kill.killer, kill.killed, kill.hit));
+        }
+
+        // What the master's sender hands to its network event system, to be delivered by the stand-in server.
+        private class OutgoingEvents : INetworkEventSystem
+        {
+            public readonly List<(byte id, IDictionary<byte, object> content)> Sent = new List<(byte, IDictionary<byte, object>)>();
+
+            public event Action<int> OnPlayerConnected;
+            public event Action<int> OnPlayerDisconnected;
+            public event NetworkEventDelegate OnReciveEvent;
+            public event Action<int> OnChangeMaster;
+
+            public bool LocalPlayerIsMaster => true;
+
+            public void RaiseEvent(byte eventId, IDictionary<byte, object> content, ETargetGroup targetGroup) => Sent.Add((eventId, content));
+
+            public void MasterRaiseEvent(byte eventId, IDictionary<byte, object> content, ETargetGroup targetGroup) => Sent.Add((eventId, content));
+
+            public void Dispose()
+            {
+            }
+        }
+    }
+}

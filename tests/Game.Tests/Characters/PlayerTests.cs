@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using System.Linq;
+using Game.Tests.Network;
+using GameCore.Enums;
+using GameCore.Game.Characters.AidKits.Controllers;
+using GameCore.Game.Characters.AidKits.Views;
+using GameCore.Game.Characters.Containers.Builders;
+using GameCore.Game.Characters.Player.Controller.Builders;
+using GameCore.Game.Characters.Player.Controller.Factories;
+using GameCore.Game.Enums;
+using GameCore.Game.InputController.Controllers;
+using GameCore.Game.Inventory.Structure.Enums;
+using GameCore.Game.Inventory.Structure.Implementations;
+using GameCore.Shared;
+using General.DailyTasks.General.Data;
+using General.DailyTasks.General.Enums;
+using General.DailyTasks.General.Interfaces;
+using MVC;
+using Network.PhotonCloud;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Characters
+{
+    public class PlayerTests
+    {
+        [Fact]
+        public void RemotePlayerIsBuiltWhenTheNetworkReportsItCreated()
+        {
+            var network = new PhotonServicesRig();
+            var room = PhotonServicesRig.RemoteRoom(CloudRegionCode.eu, "Room", EGameMode.Deathmatch, false);
+            network.ConnectToLobby(CloudRegionCode.eu);
+            network.Joiner.JoinToRoom("Room", _ => PhotonNetwork.isMessageQueueRunning = true);
+            PhotonServicesRig.Frames();
+            var rig = new CharactersRig(false);
+            var builder = new PlayerBuilder(new PlayerFactory(new InventoryFactory()),
+                new AvatarsContainerBuilder(new PlayerViewsFactory(null, rig.Storage, rig.Audio), null),
+                new WeaponsContainerBuilder(rig.WeaponFactory, rig.Skins, new SharedData()), new PlayerNetworkContainerBuilder(),
+                rig.Storage, rig.Mediator, rig.WeaponFactory, null);
+            var createdProvider = new GameObject("PlayerCreatedProvider").AddComponent<PhotonPlayerCreatedProvider>();
+            createdProvider.Subscribe(builder.BuildRemotePlayerNotReturn);
+
+            PhotonServicesRig.Server.InstantiateFrom(room, room.Players[0], "Characters/Players/Soldier", Vector3.zero, Quaternion.identity);
+            PhotonServicesRig.Frames();
+
+            var player = Assert.Single(rig.Storage.GetPlayers());
+            Assert.Equal((false, room.Players[0].NickName, room.Players[0].ID), (player.IsLocal, player.Nickname, player.Id));
+            Assert.Equal("Fistattack", player.WeaponsContainer.DefaultWeapon.Name);
+        }
+
+        [Fact]
+        public void AidKitHealsByItsDataUpToItsMaxHp()
+        {
+            var rig = new CharactersRig();
+            var player = new PlayerFactory(new InventoryFactory()).CreatePlayer("Me", true);
+            var dailyTasks = new DailyTasksRecorder();
+            var controller = new AidKitsController(new InputController(), null, dailyTasks, rig.Audio);
+            controller.Bind(new GameObject("AidKits").AddComponent<AidKitsView>());
+            controller.Initialize(player);
+            for (var i = 0; i < 3; i++)
+            {
+                player.Inventory.Backpack.PushItem(rig.ItemFactory.CreateItem(player, EInventoryItemType.AidKit, "Bandage"));
+            }
+
+            player.Model.SetHp(40);
+            controller.TryToUseAidKit();
+            controller.CustomUpdate(2f);
+            Assert.Equal(40, player.Model.Hp);
+            controller.CustomUpdate(1.1f);
+            Assert.Equal(60, player.Model.Hp);
+
+            controller.TryToUseAidKit();
+            controller.CustomUpdate(3.1f);
+            Assert.Equal(75, player.Model.Hp);
+            Assert.Equal(1, player.Inventory.Backpack.ItemsCount);
+            Assert.Equal(new[] { 20, 15 }, dailyTasks.Progress.Where(p => p.type == EDailyTasksType.RecoverHpWithAidKitsInBatlleRoyale)
+                .Select(p => p.value));
+        }
+
+        private class DailyTasksRecorder : IDailyTasksProgressStorage
+        {
+            public readonly List<(EDailyTasksType type, int value)> Progress = new List<(EDailyTasksType, int)>();
+
+            public void Initialization()
+            {
+            }
+
+            public IEnumerable<DailyTaskProgressData> GetDailyTaskProgressDatas() => new DailyTaskProgressData[0];
+
+            public void AddProgress(EDailyTasksType taskType, int value = 1) => Progress.Add((taskType, value));
+
+            public void SaveTasks()
+            {
+            }
+
+            public void SetDailyTaskProgressData(DailyTaskProgressData progressData)
+            {
+            }
+        }
+    }
+}
