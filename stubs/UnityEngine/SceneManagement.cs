@@ -99,6 +99,7 @@ namespace UnityEngine.SceneManagement
                 Engine.NoAwake--;
             }
             foreach (var go in roots) Engine.Activate(go);
+            Debug.Log("SceneManager: scene '" + name + "' loaded");
             foreach (var handler in sceneLoaded?.GetInvocationList() ?? new Delegate[0])
             {
                 try

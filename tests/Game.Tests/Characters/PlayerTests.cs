@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Game.Tests.Network;
-using GameCore.Enums;
 using GameCore.Game.Characters.AidKits.Controllers;
 using GameCore.Game.Characters.AidKits.Views;
 using GameCore.Game.Characters.Containers.Builders;

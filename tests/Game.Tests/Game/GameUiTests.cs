@@ -6,12 +6,15 @@ using GameCore.Game.Characters.CharacterStorage.Interfaces;
 using GameCore.Game.Characters.Interfaces;
 using GameCore.Game.Characters.Player.Interfaces;
 using GameCore.Game.Characters.Weapons.Enums;
+using GameCore.Game.CrosshairHit.Controllers;
 using GameCore.Game.DamageIndicator.Controllers;
 using GameCore.Game.DamageIndicator.Enums;
 using GameCore.Game.Enums;
 using GameCore.Game.GameEventsInfo.Controllers;
 using GameCore.Game.GameEventsInfo.Data;
 using GameCore.Game.GameEventsInfo.Enums;
+using GameCore.Game.HudController.Enums;
+using GameCore.Game.HudController.Interfaces;
 using GameCore.Game.PlayersTable.Controllers;
 using GameCore.Game.PlayersTable.Enums;
 using GameCore.Game.Pool;
@@ -152,6 +155,31 @@ namespace Game.Tests.Game
             Assert.NotNull(cameraFake.CallsTo(setLockTarget).Last()[0]);
             Fake.Of(target).Raise(nameof(IPlayer.OnDie));
             Assert.Null(cameraFake.CallsTo(setLockTarget).Last()[0]);
+        }
+
+        [Fact]
+        public void TheCrosshairShowsTheLocalPlayersHitsForAMoment()
+        {
+            ICharacter local = Character(0, isLocal: true, id: 1);
+            ICharacter enemy = Character(0, id: 2);
+            ICharactersStorage storage = Fake.Of<ICharactersStorage>(out Fake storageFake);
+            storageFake.Return(nameof(ICharactersStorage.GetCharacters), new[] { local, enemy })
+                .Return(nameof(ICharactersStorage.GetLocalCharacter), local);
+            IHudController hud = Fake.Of<IHudController>(out Fake hudFake);
+            var crosshair = new CrosshairHitController(hud, storage);
+            crosshair.Inititalize();
+
+            Fake.Of(enemy.Model).Raise(nameof(ICharacterModel.OnTakeDamage), EHitType.Normal, EWeaponType.Rifle, 3, 10);
+            Fake.Of(local.Model).Raise(nameof(ICharacterModel.OnTakeDamage), EHitType.Normal, EWeaponType.Rifle, 1, 10);
+            Assert.Empty(hudFake.Calls);
+
+            Fake.Of(enemy.Model).Raise(nameof(ICharacterModel.OnTakeDamage), EHitType.Normal, EWeaponType.Rifle, 1, 10);
+            crosshair.CustomUpdate(0.1f);
+            Assert.Equal(new[] { new object[] { EHudControllerElement.CrosshireHit, true } },
+                hudFake.CallsTo(nameof(IHudController.SetElementState)));
+            crosshair.CustomUpdate(0.2f);
+            Assert.Equal(new object[] { EHudControllerElement.CrosshireHit, false },
+                hudFake.CallsTo(nameof(IHudController.SetElementState)).Last());
         }
     }
 }

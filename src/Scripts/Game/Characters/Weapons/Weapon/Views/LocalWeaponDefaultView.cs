@@ -124,7 +124,7 @@ namespace GameCore.Game.Characters.Weapons.Weapon.Views
 
         private void Destroy(object someObject)
         {
-            Destroy(gameObject);
+            UnityEngine.Object.Destroy(gameObject);
             if (_binder != null)
                 _binder.Dispose();
             _poolWrapper.Despawn(gameObject);

@@ -168,7 +168,7 @@ namespace GameCore.Game.Characters.Weapons.Weapon.Views
         
         private void Destroy(object someObject)
         {
-            Destroy(this);
+            UnityEngine.Object.Destroy(this);
             if (_binder != null)
                 _binder.Dispose();
             _poolWrapper.Despawn(gameObject);

@@ -75,7 +75,7 @@ namespace GameCore.Game.Characters.Weapons.Weapon.Views
 		
 		private void Destroy(object someObject)
 		{
-			Destroy(this);
+			UnityEngine.Object.Destroy(this);
 			_binder?.Dispose();
 			_poolWrapper.Despawn(gameObject);
 		}

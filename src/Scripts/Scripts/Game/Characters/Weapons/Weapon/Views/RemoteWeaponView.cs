@@ -72,7 +72,7 @@ namespace GameCore.Game.Characters.Weapons.Weapon.Views
 
 		private void Destroy(object someObject)
 		{
-			Destroy(gameObject);
+			UnityEngine.Object.Destroy(gameObject);
 			_binder?.Dispose();
 			_poolWrapper.Despawn(gameObject);
 		}
