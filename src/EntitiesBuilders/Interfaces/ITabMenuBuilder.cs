@@ -1,4 +1,3 @@
-
 namespace GameCore.Game.EntitiesBuilders.Interfaces
 {
     public interface ITabMenuBuilder

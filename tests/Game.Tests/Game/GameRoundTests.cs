@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GameCore.Game.Characters.Player.Interfaces;
+using GameCore.Game.EntitiesBuilders.Builders;
 using GameCore.Game.Enums;
 using GameCore.Game.GameRound.Controller;
 using GameCore.Game.GameRound.Enums;
@@ -106,6 +108,14 @@ namespace Game.Tests.Game
             Assert.Equal(1, completed);
             Assert.Equal(true, values["roomIsClosed"]);
             Assert.Equal(0, view.ValuesOf(EGameRoundLandingAreaLogicUnit.SetTimeLeft).Last());
+        }
+
+        [Fact]
+        public void ARoomWithoutAKnownGameModeHasNoGameModeState()
+        {
+            var builder = new GameModeStateBuilder(new Zenject.DiContainer());
+
+            Assert.Throws<Exception>(() => builder.BuildGameModeState(EGameMode.Nothing, Fake.Of<IPlayer>()));
         }
     }
 }

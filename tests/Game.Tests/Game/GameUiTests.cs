@@ -7,7 +7,11 @@ using GameCore.Game.Characters.Interfaces;
 using GameCore.Game.Characters.Player.Interfaces;
 using GameCore.Game.Characters.Weapons.Enums;
 using GameCore.Game.CrosshairHit.Controllers;
+using GameCore.Game.Characters.Weapons.Weapon.Interfaces;
+using GameCore.Game.Characters.Weapons.WeaponSelector.Interfaces;
+using GameCore.Game.Characters.Weapons.WeaponSelector.Views;
 using GameCore.Game.DamageIndicator.Controllers;
+using GameCore.Game.EntitiesBuilders.Builders;
 using GameCore.Game.DamageIndicator.Enums;
 using GameCore.Game.Enums;
 using GameCore.Game.GameEventsInfo.Controllers;
@@ -22,12 +26,16 @@ using GameCore.Game.TargetLock.Controllers;
 using GameCore.Game.TargetLock.Enums;
 using GameCore.Game.TargetLock.Interfaces;
 using GameCore.Game.UiLayoutDataProvider.Implementations;
+using GameCore.Infrastructures.MonoBehaviorStorages;
+using GameCore.Shared;
+using General.ResourceProviders.Interfaces;
 using General.ResourceProviders;
 using General.WindowFSM.Interfaces;
 using MVC;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Zenject;
 using static Game.Tests.Game.Characters;
 
 namespace Game.Tests.Game
@@ -180,6 +188,38 @@ namespace Game.Tests.Game
             crosshair.CustomUpdate(0.2f);
             Assert.Equal(new object[] { EHudControllerElement.CrosshireHit, false },
                 hudFake.CallsTo(nameof(IHudController.SetElementState)).Last());
+        }
+
+        [Fact]
+        public void TheWeaponSelectorShownIsTheOneOfTheLayoutModeAndFollowsItsChange()
+        {
+            Engine.Reset();
+            var container = new DiContainer();
+            var sharedData = SharedData.GetDefault();
+            var storage = new GameObject("Storage").AddComponent<GameMonoBehaviorStorage>();
+            storage.WeaponSelectorParent = new GameObject("WeaponSelectorParent").transform;
+            container.Bind<SharedData>().FromInstance(sharedData);
+            container.Bind<GameMonoBehaviorStorage>().FromInstance(storage);
+            container.Bind<IResourceProvider>().FromInstance(new UnityResourceProvider());
+            container.Bind<IWeaponDataProvider>().FromInstance(Fake.Of<IWeaponDataProvider>());
+            container.Bind<IWeaponDefaultSelector>().FromInstance(Fake.Of<IWeaponDefaultSelector>());
+            var builder = new WeaponSelectorBuilder(container);
+
+            builder.Build(Character<IPlayer>(0, isLocal: true));
+            var defaultView = storage.WeaponSelectorParent.GetComponentInChildren<WeaponSelectorViewDefault>(true);
+            var alternateView = storage.WeaponSelectorParent.GetComponentInChildren<WeaponSelectorViewAlternate>(true);
+            Assert.True(defaultView.gameObject.activeSelf);
+            Assert.False(alternateView.gameObject.activeSelf);
+            Assert.Same(builder.CurrentWeaponSelector, container.Resolve<IWeaponSelector>());
+
+            var defaultSelector = builder.CurrentWeaponSelector;
+            sharedData.GameUiLayoutMode = EGameUiLayoutMode.UiLayoutAlternate;
+            sharedData.Save();
+
+            Assert.False(defaultView.gameObject.activeSelf);
+            Assert.True(alternateView.gameObject.activeSelf);
+            Assert.NotSame(defaultSelector, builder.CurrentWeaponSelector);
+            Assert.Same(builder.CurrentWeaponSelector, container.Resolve<IWeaponSelector>());
         }
     }
 }

@@ -1,12 +1,18 @@
+using System.Collections.Generic;
+using System.Linq;
 using GameCore.Game.Characters.Avatars.Interfaces;
 using GameCore.Game.Characters.Player.Interfaces;
 using GameCore.Game.Enums;
 using GameCore.Game.InputController.Controllers;
 using GameCore.Game.InputController.Enums;
+using GameCore.Game.InputController.Views;
 using GameCore.Game.Landing.Airplane.Interfaces;
 using General.WindowFSM.Interfaces;
 using MVC;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests.Game
@@ -64,6 +70,38 @@ namespace Game.Tests.Game
             Assert.Equal(1, jumps);
             Assert.False(locked);
             Assert.Equal(new object[] { true }, view.ValuesOf(EInputLogicUnit.SetLockCursor).ToArray());
+        }
+
+        [Fact]
+        public void TheSceneViewSendsButtonsTheMoveStickAndItsDoubleTapToTheSubscribers()
+        {
+            Engine.Reset();
+            SceneManager.RegisterScene("Input", typeof(InputControllerView));
+            SceneManager.LoadScene("Input");
+            Engine.Tick(0.1f);
+            var view = Object.FindObjectOfType<InputControllerView>();
+            var input = new InputController();
+            input.Bind(view);
+            var moves = new List<Vector2>();
+            var buttons = new List<EInputEvents>();
+            input.SubscribeAxis(EInputEvents.MoveAxis, moves.Add);
+            foreach (var button in new[] { EInputEvents.JumpButton, EInputEvents.MoveAreaDoubleTapStart, EInputEvents.MoveAreaDoubleTapFinish })
+            {
+                input.SubscribeButtons(button, () => buttons.Add(button));
+            }
+            var stick = view.GetComponentInChildren<Common.StickController>();
+
+            view.GetComponentsInChildren<Button>().First(b => b.gameObject.name == "_jumpButton").onClick.Invoke();
+            stick.OnPointerDown(new PointerEventData { position = Vector2.zero });
+            stick.OnDrag(new PointerEventData { position = new Vector2(0f, 300f) });
+            Engine.Tick(0.1f);
+            stick.OnPointerUp(new PointerEventData());
+            stick.OnPointerDown(new PointerEventData());
+            Engine.Tick(1f);
+            stick.OnPointerDown(new PointerEventData());
+
+            Assert.Equal(new Vector2(0f, 1f), moves.Last(m => m != Vector2.zero));
+            Assert.Equal(new[] { EInputEvents.JumpButton, EInputEvents.MoveAreaDoubleTapStart, EInputEvents.MoveAreaDoubleTapFinish }, buttons);
         }
     }
 }

@@ -1,6 +1,19 @@
 using System;
 using System.Collections.Generic;
 using Game.Tests.Network;
+using GameCore.Enums;
+using GameCore.Game.BattlePerfomace.Interfaces;
+using GameCore.Game.BattleResults.Interfaces;
+using GameCore.Game.Characters.Bots.Interfaces;
+using GameCore.Game.Characters.CharacterStorage.Interfaces;
+using GameCore.Game.Characters.Player.Interfaces;
+using GameCore.Game.GameRound.Interfaces;
+using GameCore.Game.HudController.Interfaces;
+using GameCore.Game.InputController.Interfaces;
+using General.AnalyticsEvents.Interfaces;
+using General.MessageBox.Interfaces;
+using General.SceneNavigation.Interfaces;
+using PluginWrappers.Localization.Interfaces;
 using GameCore.Game.EntitiesBuilders.Builders;
 using Network.Interfaces;
 using Network.PhotonCloud;
@@ -73,6 +86,31 @@ namespace Game.Tests.Game
             Assert.Equal(new object[] { float.MaxValue }, observerFake.CallsTo(nameof(INetworkDiconnectObserver.SetDisconnectBackgroundTimeout))[0]);
             Assert.Empty(observerFake.CallsTo(nameof(INetworkDiconnectObserver.SetMaxPingForDisconnect)));
             Assert.Equal(true, values["roomIsClosed"]);
+        }
+
+        [Fact]
+        public void ADisconnectInTheRoundLocksTheInputRemovesTheBotsAndLeadsBackToTheLogin()
+        {
+            IInputController input = Fake.Of<IInputController>(out Fake inputFake);
+            IBotManager bots = Fake.Of<IBotManager>(out Fake botsFake);
+            IBattleResultsController results = Fake.Of<IBattleResultsController>(out Fake resultsFake);
+            IMessageBox messageBox = Fake.Of<IMessageBox>(out Fake messageBoxFake);
+            ISceneNavigation<ESceneType> navigation = Fake.Of<ISceneNavigation<ESceneType>>(out Fake navigationFake);
+            var disconnect = new DisconnectEventBuilder(input, bots, Fake.Of<ICharactersStorage>(), results,
+                Fake.Of<IBattlePerfomanceController>(), Fake.Of<IAnalyticsEvents>(), Fake.Of<IGameRoundController>(),
+                messageBox, Fake.Of<ITranslator>(), navigation, Fake.Of<IHudController>());
+            disconnect.Build(Characters.Character<IPlayer>(0, isLocal: true));
+
+            disconnect.Diconnect();
+            ((Action)messageBoxFake.CallsTo(nameof(IMessageBox.ShowMessage))[0][2]).Invoke();
+
+            Assert.Equal(new object[] { true }, inputFake.CallsTo(nameof(IInputController.SetInputLockState))[0]);
+            Assert.Single(botsFake.CallsTo(nameof(IBotManager.RemoveAllBots)));
+            Assert.Equal(new object[] { ESceneType.Login }, navigationFake.CallsTo(nameof(ISceneNavigation<ESceneType>.LoadSceneAsync))[0]);
+
+            resultsFake.Return(nameof(IBattleResultsController.IsOpen), true);
+            disconnect.Diconnect();
+            Assert.Single(messageBoxFake.CallsTo(nameof(IMessageBox.ShowMessage)));
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Game.Tests.Lobby
             Assert.Equal("Respect: 0", Text(rig.Storage.LobbyPlayerInfoView, "_playerDangerText"));
             Assert.Equal("1 700", Text(rig.Storage.DrawBalanceView, "_softCurrencyCountText"));
             Assert.Equal("Island", Text(rig.Storage.MapSelectorControllerView, "_mapNameText"));
-            Assert.Equal(3, Get<Transform>(rig.Storage.ShopSkinsView, "_skinsParent").childCount);
+            Assert.Equal(6, Get<Transform>(rig.Storage.ShopSkinsView, "_skinsParent").childCount);
             Assert.Equal("Soldier", sharedData.SkinName);
             Assert.Equal(3, Get<Transform>(rig.Storage.ShopBankView, "_iapsParent").childCount);
             Assert.Equal(3, Get<Transform>(rig.Storage.DailyTasksWindowView, "_parent").childCount);
