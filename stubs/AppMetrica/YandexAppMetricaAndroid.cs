@@ -1,11 +1,13 @@
 // Stands in for Yandex AppMetrica's Android implementation YandexAppMetricaAndroid. Nothing is sent anywhere: the
-// reported events are kept in ReportedEvents (a hook tests read and clear).
+// reported events and errors are kept in ReportedEvents and ReportedErrors (hooks tests read and clear).
 using System.Collections.Generic;
 
 public class YandexAppMetricaAndroid : IYandexAppMetrica
 {
     public static readonly List<KeyValuePair<string, Dictionary<string, object>>> ReportedEvents =
         new List<KeyValuePair<string, Dictionary<string, object>>>();
+
+    public static readonly List<string> ReportedErrors = new List<string>();
 
     public void ActivateWithConfiguration(YandexAppMetricaConfig config)
     {
@@ -31,5 +33,6 @@ public class YandexAppMetricaAndroid : IYandexAppMetrica
 
     public void ReportError(string condition, string stackTrace)
     {
+        ReportedErrors.Add(condition);
     }
 }

@@ -65,6 +65,10 @@ namespace Game.Tests
             var sharedData = new SharedDataLoader().Load();
             Assert.Equal(CloudRegionCode.eu, sharedData.PreferredRegion);
             Assert.Equal(sharedData.PlayerNickname, PhotonNetwork.player.NickName);
+
+            YandexAppMetricaAndroid.ReportedErrors.Clear();
+            Debug.LogException(new InvalidOperationException("crash in a frame"));
+            Assert.Contains(YandexAppMetricaAndroid.ReportedErrors, error => error.Contains("crash in a frame"));
         }
 
         [Fact]

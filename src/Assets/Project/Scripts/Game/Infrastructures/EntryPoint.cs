@@ -1,6 +1,10 @@
+using System.Linq;
 using GameCore.Enums;
 using GameCore.Infrastructures.Interfaces;
+using General.Interfaces;
 using General.SceneNavigation;
+using PluginWrappers.Advertisings.Interfaces;
+using PluginWrappers.Analitica.Interface;
 using Unity.API;
 using UnityEngine;
 
@@ -10,6 +14,7 @@ namespace GameCore.Infrastructures
     {
         private SceneNavigation<ESceneType> _sceneNavigation;
         private IInfrastructure _currentInfrastructure;
+        private object[] _plugins = new object[0];
 
         private void Start()
         {
@@ -26,6 +31,8 @@ namespace GameCore.Infrastructures
             _sceneNavigation = new SceneNavigation<ESceneType>(unityApi);
             var sharedContainer = new SharedContainer(unityApi, _sceneNavigation);
             new PluginWrappers.PluginsBootstrapper(sharedContainer.Container).Bind();
+            _plugins = new object[] { sharedContainer.Container.Resolve<IAnalitycs>(), sharedContainer.Container.Resolve<IAds>() };
+            OnEnable();
             Debug.Log("EntryPoint: shared services built");
 
             _sceneNavigation.SetLoadingScene(ESceneType.Loading, new Scene(() => Use(new LoadingInfrastructure(sharedContainer))));
@@ -52,16 +59,19 @@ namespace GameCore.Infrastructures
         private void OnEnable()
         {
             _currentInfrastructure?.OnEnable();
+            foreach (var plugin in _plugins.OfType<IEnableListener>()) plugin.OnEnable();
         }
 
         private void OnDisable()
         {
             _currentInfrastructure?.OnDisable();
+            foreach (var plugin in _plugins.OfType<IDisableListener>()) plugin.OnDisable();
         }
 
         private void OnApplicationPause(bool pauseStatus)
         {
             _currentInfrastructure?.ApplicationPause(pauseStatus);
+            foreach (var plugin in _plugins.OfType<IApplicationPauseListener>()) plugin.ApplicationPause(pauseStatus);
         }
 
         private void OnApplicationQuit()
