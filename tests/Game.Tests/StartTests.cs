@@ -1,64 +1,31 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using GameCore.Enums;
 using GameCore.Game.Enums;
 using GameCore.Infrastructures;
 using GameCore.Infrastructures.MonoBehaviorStorages;
 using GameCore.Shared;
-using GameCore.Shared.Data;
-using General.SceneNavigation;
-using PluginWrappers;
 using Shared.Interfaces;
-using Unity.API;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using Scene = General.SceneNavigation.Scene;
 
 namespace Game.Tests
 {
     public class StartTests
     {
-        // SceneNavigation keeps the loading and loaded scene in static fields, as the game does across its scenes.
-        private static void ResetEngineAndNavigation()
-        {
-            Engine.Reset();
-            foreach (var field in typeof(SceneNavigation<ESceneType>).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            {
-                if (!field.FieldType.IsValueType)
-                {
-                    field.SetValue(null, null);
-                }
-            }
-        }
-
-        private static void RegisterScenes(params Type[] loginRoots)
-        {
-            SceneManager.RegisterScene("Login", loginRoots);
-            SceneManager.RegisterScene("Loading", typeof(LoadingMonoBehaviorStorage));
-            SceneManager.RegisterScene("Lobby", typeof(LobbyMonoBehaviourStorage));
-            SceneManager.RegisterScene("Game", typeof(GameMonoBehaviorStorage));
-        }
-
-        private static void RunUntil(Func<bool> done, Action eachFrame = null)
-        {
-            for (var frame = 0; frame < 300 && !done(); frame++)
-            {
-                Engine.Tick(1f / 30f);
-                eachFrame?.Invoke();
-            }
-        }
-
         [Fact]
         public void StartRunsLoginToTheLobbyConnectedToTheBestRegion()
         {
-            ResetEngineAndNavigation();
-            RegisterScenes(typeof(EntryPoint), typeof(LoginMonoBehaviorStorage));
+            RestartRig.ResetEngineAndNavigation();
+            SceneManager.RegisterScene("Login", typeof(EntryPoint), typeof(LoginMonoBehaviorStorage));
+            SceneManager.RegisterScene("Lobby", typeof(LobbyMonoBehaviourStorage));
 
             SceneManager.LoadScene("Login");
-            RunUntil(() => SceneManager.GetActiveScene().name == "Lobby");
+            for (var frame = 0; frame < 300 && SceneManager.GetActiveScene().name != "Lobby"; frame++)
+            {
+                Engine.Tick(1f / 30f);
+            }
 
             Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
             Assert.True(PhotonNetwork.insideLobby);
@@ -74,31 +41,13 @@ namespace Game.Tests
         [Fact]
         public void RestartDataJoinsARoomAndLoadsTheGameThroughTheLoadingScene()
         {
-            ResetEngineAndNavigation();
-            RegisterScenes(typeof(LoginMonoBehaviorStorage));
-            SceneManager.LoadScene("Login");
-            Engine.Tick(1f / 30f);
-
-            var unityApi = new GameObject().AddComponent<UnityAPI>();
-            var sceneNavigation = new SceneNavigation<ESceneType>(unityApi);
-            var sharedContainer = new SharedContainer(unityApi, sceneNavigation);
-            new PluginsBootstrapper(sharedContainer.Container).Bind();
-            sharedContainer.Container.Resolve<ISharedRestartGameDataController>()
-                .SetData(new SharedRestartGameData("Map01", EGameMode.Deathmatch));
-            BaseInfrastructure current = null;
-            sceneNavigation.SetLoadingScene(ESceneType.Loading, new Scene(() => current = new LoadingInfrastructure(sharedContainer)));
-            sceneNavigation.AddScene(ESceneType.Login, new Scene(() => current = new LoginInfrastructure(sharedContainer)));
-            sceneNavigation.AddScene(ESceneType.Game, new Scene(() => current = new GameInfrastructure(sharedContainer)));
-            UnityEngine.Object.DontDestroyOnLoad(unityApi.gameObject);
-
+            var rig = new RestartRig(EGameMode.Deathmatch, shared => new GameInfrastructure(shared));
             var progress = new List<float>();
-            sceneNavigation.LoadScene(ESceneType.Login);
-            RunUntil(() => SceneManager.GetActiveScene().name == "Game", () =>
+
+            rig.Run(() => SceneManager.GetActiveScene().name == "Game", () =>
             {
-                sceneNavigation.CustomUpdate(1f / 30f);
-                current?.CustomUpdate(1f / 30f);
                 var loading = UnityEngine.Object.FindObjectOfType<LoadingMonoBehaviorStorage>();
-                if (loading != null && sceneNavigation.SceneIsLoading)
+                if (loading != null && rig.Navigation.SceneIsLoading)
                 {
                     progress.Add(loading.ProgressBarControllerView.GetComponentInChildren<Image>().fillAmount);
                 }
@@ -106,7 +55,7 @@ namespace Game.Tests
 
             Assert.Equal("Game", SceneManager.GetActiveScene().name);
             Assert.True(PhotonNetwork.inRoom);
-            Assert.False(sharedContainer.Container.Resolve<ISharedRestartGameDataController>().HasData);
+            Assert.False(rig.Shared.Container.Resolve<ISharedRestartGameDataController>().HasData);
             Assert.True(progress.Count > 1 && progress[progress.Count - 1] > progress[0]);
         }
     }

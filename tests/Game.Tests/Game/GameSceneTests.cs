@@ -1,9 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Game.Tests.Lobby;
-using GameCore.Enums;
 using GameCore.Game.Characters.CharacterStorage.Interfaces;
 using GameCore.Game.Characters.Player.Interfaces;
 using GameCore.Game.Enums;
@@ -11,16 +8,10 @@ using GameCore.Game.GameRound.Interfaces;
 using GameCore.Infrastructures;
 using GameCore.Infrastructures.MonoBehaviorStorages;
 using GameCore.Shared;
-using GameCore.Shared.Data;
-using General.SceneNavigation;
-using PluginWrappers;
-using Shared.Interfaces;
-using Unity.API;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Zenject;
-using Scene = General.SceneNavigation.Scene;
 
 namespace Game.Tests.Game
 {
@@ -61,47 +52,18 @@ namespace Game.Tests.Game
 
         private SharedData PlayRound(EGameMode gameMode)
         {
-            Engine.Reset();
-            foreach (var field in typeof(SceneNavigation<ESceneType>).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            {
-                if (!field.FieldType.IsValueType)
-                {
-                    field.SetValue(null, null);
-                }
-            }
-            SceneManager.RegisterScene("Login", typeof(LoginMonoBehaviorStorage));
-            SceneManager.RegisterScene("Loading", typeof(LoadingMonoBehaviorStorage));
-            SceneManager.RegisterScene("Game", typeof(GameMonoBehaviorStorage));
-            SceneManager.LoadScene("Login");
-            Engine.Tick(1f / 30f);
-
-            var unityApi = new GameObject().AddComponent<UnityAPI>();
-            UnityEngine.Object.DontDestroyOnLoad(unityApi.gameObject);
-            var navigation = new SceneNavigation<ESceneType>(unityApi);
-            var shared = new SharedContainer(unityApi, navigation);
-            new PluginsBootstrapper(shared.Container).Bind();
-            var sharedData = shared.Container.Resolve<SharedData>();
-            sharedData.SkinName = "Soldier"; // the default skin, as the Lobby's shop selects it
-            shared.Container.Resolve<ISharedRestartGameDataController>().SetData(new SharedRestartGameData("Map01", gameMode));
-            BaseInfrastructure current = null;
-            navigation.SetLoadingScene(ESceneType.Loading, new Scene(() => current = new LoadingInfrastructure(shared)));
-            navigation.AddScene(ESceneType.Login, new Scene(() => current = new LoginInfrastructure(shared)));
-            navigation.AddScene(ESceneType.Game, new Scene(() =>
+            var rig = new RestartRig(gameMode, shared =>
             {
                 AddGameSceneContent();
                 var game = new GameInfrastructure(shared);
                 _game = LobbyRig.Get<DiContainer>(game, "_container");
-                return current = game;
-            }));
+                return game;
+            });
+            var sharedData = rig.Shared.Container.Resolve<SharedData>();
+            sharedData.SkinName = "Soldier"; // the default skin, as the Lobby's shop selects it
 
             Application.logMessageReceived += OnLog;
-            navigation.LoadScene(ESceneType.Login);
-            for (var frame = 0; frame < 300; frame++)
-            {
-                Engine.Tick(1f / 30f);
-                navigation.CustomUpdate(1f / 30f);
-                current?.CustomUpdate(1f / 30f);
-            }
+            rig.Run(() => false);
             Application.logMessageReceived -= OnLog;
             Assert.Equal("Game", SceneManager.GetActiveScene().name);
             return sharedData;
