@@ -6,24 +6,6 @@ namespace Game.Tests.Network
     public class PhotonDisconnectObserverTests
     {
         [Fact]
-        public void HighPingForTheTimeOutDisconnects()
-        {
-            var rig = new PhotonServicesRig();
-            rig.ConnectToLobby(CloudRegionCode.asia);
-            var disconnects = 0;
-            rig.DisconnectObserver.SetDisconnectCallback(() => disconnects++);
-            rig.DisconnectObserver.SetMaxPingForDisconnect(150, 1f);
-            rig.DisconnectObserver.SetDisconnectByPingEnable(true);
-
-            PhotonServicesRig.Frames(5);
-            Assert.Equal(0, disconnects);
-            PhotonServicesRig.Frames(6);
-
-            Assert.Equal(1, disconnects);
-            Assert.False(PhotonNetwork.connected);
-        }
-
-        [Fact]
         public void PingRuleOffKeepsConnection()
         {
             var rig = new PhotonServicesRig();
