@@ -12,7 +12,6 @@ namespace Unity
         public void SetState(bool state)
         {
             gameObject.SetActive(state);
-            Debug.Log($"FPSDisplay: {(state ? "shown" : "hidden")}");
         }
 
         private void Update()

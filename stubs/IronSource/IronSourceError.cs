@@ -3,7 +3,7 @@ public class IronSourceError
 {
     private readonly int _code;
 
-    public IronSourceError(int code)
+    internal IronSourceError(int code)
     {
         _code = code;
     }

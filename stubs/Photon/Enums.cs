@@ -13,7 +13,6 @@ public enum CloudRegionCode
 
 public enum ClientState
 {
-    PeerCreated,
     ConnectingToNameServer,
     ConnectedToNameServer,
     ConnectingToMasterserver,
@@ -27,8 +26,7 @@ public enum ClientState
 public enum PhotonLogLevel
 {
     ErrorsOnly,
-    Informational,
-    Full
+    Informational
 }
 
 public enum PhotonTargets
@@ -39,9 +37,7 @@ public enum PhotonTargets
 
 public enum ReceiverGroup
 {
-    Others,
-    All,
-    MasterClient
+    Others
 }
 
 public enum DisconnectCause
@@ -55,10 +51,6 @@ namespace ExitGames.Client.Photon
 {
     public enum DebugLevel
     {
-        OFF,
-        ERROR,
-        WARNING,
-        INFO,
-        ALL
+        ERROR
     }
 }

@@ -15,15 +15,15 @@ public class NetworkingPeer
     private int _connection;
     private int _lastViewId;
 
-    public ClientState State { get; internal set; } = ClientState.PeerCreated;
+    public ClientState State { get; internal set; } = ClientState.Disconnected;
 
     public List<Region> AvailableRegions { get; private set; }
 
     public CloudRegionCode CloudRegion { get; private set; } = CloudRegionCode.none;
 
-    public ExitGames.Client.Photon.DebugLevel DebugOut { get; set; } = ExitGames.Client.Photon.DebugLevel.ERROR;
+    public ExitGames.Client.Photon.DebugLevel DebugOut { get; set; }
 
-    public int DisconnectTimeout { get; set; } = 10000;
+    public int DisconnectTimeout { get; set; }
 
     public TrafficStats TrafficStatsIncoming { get; private set; } = new TrafficStats();
 
@@ -107,7 +107,7 @@ public class NetworkingPeer
         }
         Deliver(() =>
         {
-            LobbyName = lobby?.Name ?? "default";
+            LobbyName = lobby.Name;
             State = ClientState.JoinedLobby;
             SendMonoMessage("OnJoinedLobby");
             SendMonoMessage("OnReceivedRoomListUpdate");
@@ -115,26 +115,18 @@ public class NetworkingPeer
         return true;
     }
 
-    internal bool CreateRoom(string roomName, RoomOptions options, TypedLobby lobby)
+    // The game creates its rooms without a name (the server names them) in the current lobby.
+    internal bool CreateRoom(RoomOptions options)
     {
-        var previous = State;
         if (!StartJoining("CreateRoom"))
         {
             return false;
         }
-        CountOutgoing(options?.CustomRoomProperties);
-        var lobbyName = lobby?.Name ?? LobbyName;
+        CountOutgoing(options.CustomRoomProperties);
         Deliver(() =>
         {
-            var name = roomName ?? Guid.NewGuid().ToString();
-            if (PhotonNetwork.Server.FindRoom(CloudRegion, name) != null)
-            {
-                State = previous;
-                SendMonoMessage("OnPhotonCreateRoomFailed", new object[] { new object[] { (short)32766, "A game with the specified id already exist." } });
-                return;
-            }
-            var room = PhotonNetwork.Server.AddRoom(CloudRegion, lobbyName, name, options?.MaxPlayers ?? 0,
-                options?.CustomRoomProperties, options?.CustomRoomPropertiesForLobby);
+            var room = PhotonNetwork.Server.AddRoom(CloudRegion, LobbyName, Guid.NewGuid().ToString(), options.MaxPlayers,
+                options.CustomRoomProperties, options.CustomRoomPropertiesForLobby);
             EnterRoom(room);
             SendMonoMessage("OnCreatedRoom");
             SendMonoMessage("OnJoinedRoom");
@@ -153,7 +145,6 @@ public class NetworkingPeer
         {
             var room = PhotonNetwork.Server.FindRoom(CloudRegion, roomName);
             var error = room == null ? new object[] { (short)32758, "Game does not exist" }
-                : !room.IsOpen ? new object[] { (short)32764, "Game closed" }
                 : room.IsFull ? new object[] { (short)32765, "Game full" }
                 : null;
             if (error != null)
@@ -168,7 +159,7 @@ public class NetworkingPeer
         return true;
     }
 
-    internal bool JoinRandomRoom(Hashtable expectedProperties, byte expectedMaxPlayers)
+    internal bool JoinRandomRoom(Hashtable expectedProperties)
     {
         var previous = State;
         if (!StartJoining("JoinRandomRoom"))
@@ -178,10 +169,8 @@ public class NetworkingPeer
         Deliver(() =>
         {
             var room = PhotonNetwork.Server.Rooms.FirstOrDefault(r => r.Region == CloudRegion && r.Lobby == LobbyName
-                && r.IsOpen && r.IsVisible && !r.IsFull
-                && (expectedMaxPlayers == 0 || r.MaxPlayers == expectedMaxPlayers)
-                && (expectedProperties == null || expectedProperties.Cast<DictionaryEntry>()
-                    .All(e => r.Properties.ContainsKey(e.Key) && Equals(r.Properties[e.Key], e.Value))));
+                && !r.IsFull && expectedProperties.Cast<DictionaryEntry>()
+                    .All(e => r.Properties.ContainsKey(e.Key) && Equals(r.Properties[e.Key], e.Value)));
             if (room == null)
             {
                 State = previous;
@@ -201,7 +190,7 @@ public class NetworkingPeer
             return new RoomInfo[0];
         }
         return PhotonNetwork.Server.Rooms
-            .Where(r => r.Region == CloudRegion && r.Lobby == LobbyName && r.IsVisible)
+            .Where(r => r.Region == CloudRegion && r.Lobby == LobbyName)
             .Select(r => new RoomInfo(r, true)).ToArray();
     }
 
@@ -213,7 +202,7 @@ public class NetworkingPeer
             Deliver(() => SendMonoMessage("OnDisconnectedFromPhoton"));
             return;
         }
-        if (State == ClientState.PeerCreated || State == ClientState.Disconnected)
+        if (State == ClientState.Disconnected)
         {
             return;
         }
@@ -224,7 +213,7 @@ public class NetworkingPeer
     // The server has lost this client (a test's DropConnection): PUN reports OnConnectionFail, then OnDisconnectedFromPhoton.
     internal void ConnectionLost()
     {
-        if (State == ClientState.PeerCreated || State == ClientState.Disconnected)
+        if (State == ClientState.Disconnected)
         {
             return;
         }
@@ -258,7 +247,8 @@ public class NetworkingPeer
         }
     }
 
-    internal bool RaiseEvent(byte eventCode, object eventContent, RaiseEventOptions options)
+    // The game sends its events to the others only (ReceiverGroup.Others), so none comes back to this client.
+    internal bool RaiseEvent(object eventContent)
     {
         if (CurrentRoom == null)
         {
@@ -266,12 +256,6 @@ public class NetworkingPeer
             return false;
         }
         CountOutgoing(eventContent);
-        var receivers = options?.Receivers ?? ReceiverGroup.Others;
-        if (receivers == ReceiverGroup.All || (receivers == ReceiverGroup.MasterClient && LocalPlayer.IsMasterClient))
-        {
-            var senderId = LocalPlayer.ID;
-            Deliver(() => OnEventCall?.Invoke(eventCode, eventContent, senderId), eventContent);
-        }
         return true;
     }
 
@@ -389,7 +373,7 @@ public class NetworkingPeer
             Debug.LogWarning("Connect disabled the offline mode. No longer offline.");
             SetOfflineMode(false);
         }
-        if (State == ClientState.PeerCreated || State == ClientState.Disconnected
+        if (State == ClientState.Disconnected
             || (fromNameServer && State == ClientState.ConnectedToNameServer))
         {
             return true;

@@ -1,19 +1,20 @@
 // Stands in for Photon PUN 1's PhotonHandler: the hidden MonoBehaviour that, every frame, dispatches what the server
-// sent and, at sendRateOnSerialize, lets the observed components of this client's views write their state for the others.
+// sent and, ten times a second (PUN's sendRateOnSerialize), lets the observed components of this client's views write their state for the others.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-public class PhotonHandler : MonoBehaviour
+internal class PhotonHandler : MonoBehaviour
 {
+    private const float SerializeInterval = 0.1f;
     private float _serializeTimer;
 
     private void Update()
     {
         PhotonNetwork.Peer.Dispatch();
         _serializeTimer += Time.deltaTime;
-        if (_serializeTimer < 1f / PhotonNetwork.sendRateOnSerialize)
+        if (_serializeTimer < SerializeInterval)
         {
             return;
         }

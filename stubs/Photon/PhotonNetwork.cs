@@ -38,8 +38,6 @@ public static class PhotonNetwork
         }
     }
 
-    public static int sendRateOnSerialize { get; set; } = 10;
-
     public static NetworkingPeer networkingPeer => Peer;
 
     public static EventCallback OnEventCall
@@ -62,11 +60,10 @@ public static class PhotonNetwork
 
     public static bool NetworkStatisticsEnabled
     {
-        get => Peer.StatisticsEnabled;
         set => Peer.StatisticsEnabled = value;
     }
 
-    public static bool connected => Peer.OfflineMode || (Peer.State != ClientState.PeerCreated && Peer.State != ClientState.Disconnected
+    public static bool connected => Peer.OfflineMode || (Peer.State != ClientState.Disconnected
         && Peer.State != ClientState.ConnectingToNameServer && Peer.State != ClientState.ConnectingToMasterserver);
 
     public static bool insideLobby => Peer.State == ClientState.JoinedLobby;
@@ -79,7 +76,6 @@ public static class PhotonNetwork
 
     public static string playerName
     {
-        get => player.NickName;
         set => player.NickName = value;
     }
 
@@ -117,7 +113,7 @@ public static class PhotonNetwork
 
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
-        return Peer.CreateRoom(roomName, roomOptions, typedLobby);
+        return Peer.CreateRoom(roomOptions);
     }
 
     public static bool JoinRoom(string roomName)
@@ -127,7 +123,7 @@ public static class PhotonNetwork
 
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers)
     {
-        return Peer.JoinRandomRoom(expectedCustomRoomProperties, expectedMaxPlayers);
+        return Peer.JoinRandomRoom(expectedCustomRoomProperties);
     }
 
     public static RoomInfo[] GetRoomList()
@@ -142,7 +138,7 @@ public static class PhotonNetwork
 
     public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
     {
-        return Peer.RaiseEvent(eventCode, eventContent, options);
+        return Peer.RaiseEvent(eventContent);
     }
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)

@@ -1,6 +1,6 @@
 // Stand-in for the Photon Cloud (name server, regional master servers and game servers) in this process: the regions
 // with their round trip times (a setting), the rooms in memory, and the other clients of a room as a test plays them
-// (CreateRemoteRoom, AddRemotePlayer, RaiseEventFrom, RpcFrom, InstantiateFrom, RemoveRemotePlayer, DropConnection). Not part of PUN's API.
+// (CreateRemoteRoom, AddRemotePlayer, RaiseEventFrom, InstantiateFrom, RemoveRemotePlayer, DropConnection). Not part of PUN's API.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,18 +15,16 @@ public class PhotonStandInServer
 
     public class ServerRoom
     {
-        public CloudRegionCode Region { get; internal set; }
-        public string Lobby { get; internal set; }
-        public string Name { get; internal set; }
-        public byte MaxPlayers { get; internal set; }
-        public bool IsOpen { get; set; } = true;
-        public bool IsVisible { get; set; } = true;
-        public Hashtable Properties { get; } = new Hashtable();
-        public string[] PropertiesListedInLobby { get; internal set; }
+        internal CloudRegionCode Region { get; set; }
+        internal string Lobby { get; set; }
+        internal string Name { get; set; }
+        internal byte MaxPlayers { get; set; }
+        internal Hashtable Properties { get; } = new Hashtable();
+        internal string[] PropertiesListedInLobby { get; set; }
         public List<PhotonPlayer> Players { get; } = new List<PhotonPlayer>();
-        public int MasterClientId { get; internal set; }
+        internal int MasterClientId { get; set; }
         internal int LastActorId { get; set; }
-        public bool IsFull => MaxPlayers != 0 && Players.Count >= MaxPlayers;
+        internal bool IsFull => MaxPlayers != 0 && Players.Count >= MaxPlayers;
     }
 
     public static PhotonStandInServer Instance => PhotonNetwork.Server;
@@ -44,22 +42,22 @@ public class PhotonStandInServer
 
     public bool Reachable { get; set; } = true;
 
-    public List<ServerRoom> Rooms { get; } = new List<ServerRoom>();
+    internal List<ServerRoom> Rooms { get; } = new List<ServerRoom>();
 
     // Server time in seconds: the engine's real-time clock, which the frame loop advances.
     internal double Time => UnityEngine.Time.realtimeSinceStartup;
 
-    public static string HostOf(CloudRegionCode region) => region + HostSuffix + ":5055";
+    internal static string HostOf(CloudRegionCode region) => region + HostSuffix + ":5055";
 
     // What a ping to a master server's host answers (-1: no such host); UnityEngine.Ping answers with it.
-    public static int PingTime(string host)
+    internal static int PingTime(string host)
     {
         var server = Instance;
         return server.RegionPings.Keys.Where(c => host == c + HostSuffix).Select(c => server.RegionPings[c])
             .DefaultIfEmpty(-1).First();
     }
 
-    public ServerRoom FindRoom(CloudRegionCode region, string name)
+    internal ServerRoom FindRoom(CloudRegionCode region, string name)
     {
         return Rooms.FirstOrDefault(r => r.Region == region && r.Name == name);
     }
@@ -90,13 +88,6 @@ public class PhotonStandInServer
     public void RaiseEventFrom(ServerRoom room, PhotonPlayer sender, byte eventCode, object content)
     {
         ToLocalIn(room, () => PhotonNetwork.OnEventCall?.Invoke(eventCode, content, sender.ID), content);
-    }
-
-    // An RPC that another client of the room sends to a networked object (by view ID) with a target that includes this client.
-    public void RpcFrom(ServerRoom room, PhotonPlayer sender, int viewId, string methodName, params object[] parameters)
-    {
-        ToLocalIn(room, () => UnityEngine.Object.FindObjectsOfType<PhotonView>().FirstOrDefault(v => v.viewID == viewId)
-            ?.ExecuteRpc(methodName, parameters, sender), parameters);
     }
 
     public void InstantiateFrom(ServerRoom room, PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)

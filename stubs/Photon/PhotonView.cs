@@ -25,13 +25,13 @@ public class PhotonView : Photon.MonoBehaviour
         PhotonNetwork.Peer.CountOutgoing(parameters);
         if (target == PhotonTargets.All)
         {
-            ExecuteRpc(methodName, parameters, PhotonNetwork.player);
+            ExecuteRpc(methodName, parameters);
         }
     }
 
-    internal void ExecuteRpc(string methodName, object[] parameters, PhotonPlayer sender)
+    private void ExecuteRpc(string methodName, object[] parameters)
     {
-        var info = new PhotonMessageInfo(sender, PhotonNetwork.time, this);
+        var info = new PhotonMessageInfo(PhotonNetwork.player, PhotonNetwork.time, this);
         var called = false;
         foreach (var behaviour in GetComponents<MonoBehaviour>())
         {
@@ -62,7 +62,7 @@ public class PhotonView : Photon.MonoBehaviour
 
 public struct PhotonMessageInfo
 {
-    public PhotonMessageInfo(PhotonPlayer sender, double timestamp, PhotonView photonView)
+    internal PhotonMessageInfo(PhotonPlayer sender, double timestamp, PhotonView photonView)
     {
         this.sender = sender;
         this.timestamp = timestamp;

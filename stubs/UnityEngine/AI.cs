@@ -3,20 +3,14 @@ namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
     {
-        [SerializeField] private bool m_UpdateRotation = true;
-
-        public bool updateRotation { get => m_UpdateRotation; set => m_UpdateRotation = value; }
+        public bool updateRotation { get; set; }
 
         public bool isStopped { get; set; }
 
-        public Vector3 velocity { get; set; }
+        public Vector3 velocity => Vector3.zero;
 
-        internal Vector3 destination { get; private set; }
-
-        public bool SetDestination(Vector3 target)
+        public void SetDestination(Vector3 target)
         {
-            destination = target;
-            return true;
         }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
     public enum AudioRolloffMode
     {
         Logarithmic,
-        Linear,
         Custom
     }
 
@@ -25,10 +24,6 @@ namespace UnityEngine
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private float m_Volume = 1f;
         [SerializeField] private bool m_Loop;
-        [SerializeField] private bool m_PlayOnAwake = true;
-        [SerializeField] private float m_SpatialBlend;
-        [SerializeField] private float m_DopplerLevel = 1f;
-        [SerializeField] private AudioRolloffMode m_RolloffMode;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
 
@@ -36,13 +31,13 @@ namespace UnityEngine
 
         public bool loop { get => m_Loop; set => m_Loop = value; }
 
-        public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
+        public bool playOnAwake { get; set; }
 
-        public float spatialBlend { get => m_SpatialBlend; set => m_SpatialBlend = value; }
+        public float spatialBlend { get; set; }
 
-        public float dopplerLevel { get => m_DopplerLevel; set => m_DopplerLevel = value; }
+        public float dopplerLevel { get; set; }
 
-        public AudioRolloffMode rolloffMode { get => m_RolloffMode; set => m_RolloffMode = value; }
+        public AudioRolloffMode rolloffMode { get; set; }
 
         public bool isPlaying { get; private set; }
 
@@ -51,10 +46,6 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
 
         public void PlayOneShot(AudioClip clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
         {
         }
 
@@ -67,41 +58,14 @@ namespace UnityEngine
     {
         public Keyframe(float time, float value)
         {
-            this.time = time;
-            this.value = value;
         }
-
-        public float time { get; set; }
-
-        public float value { get; set; }
     }
 
-    // Keys with flat tangents, as Keyframe(time, value) makes them: a smooth step between neighbouring keys.
-    [System.Serializable]
+    // Only handed to AudioSource.SetCustomCurve, which plays nothing: the keys are not kept.
     public class AnimationCurve
     {
-        public AnimationCurve() : this(new Keyframe[0])
-        {
-        }
-
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys;
-        }
-
-        private readonly Keyframe[] keys;
-
-        public float Evaluate(float time)
-        {
-            if (keys.Length == 0) return 0f;
-            if (time <= keys[0].time) return keys[0].value;
-            for (int i = 1; i < keys.Length; i++)
-            {
-                if (time > keys[i].time) continue;
-                float t = (time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time);
-                return keys[i - 1].value + (keys[i].value - keys[i - 1].value) * t * t * (3f - 2f * t);
-            }
-            return keys[keys.Length - 1].value;
         }
     }
 }

@@ -3,7 +3,7 @@
 //   Engine.Tick(float deltaTime): one frame: finish scene loads, Start for new behaviours, FixedUpdate, Update,
 //     coroutines, LateUpdate, pending Destroy.
 //   Engine.Reset(): clear all engine state (objects, scenes registry, active scene, PlayerPrefs, Time, pending loads).
-//   Engine.Pause(bool) / Engine.Quit(): call OnApplicationPause(bool) / OnApplicationQuit() on live behaviours.
+//   Engine.Pause(bool): call OnApplicationPause(bool) on live behaviours.
 //   SceneManager.RegisterScene(name, params Type[] rootComponents): see SceneManagement.cs.
 // Every transform is a RectTransform. Lifecycle methods are found by name (private ones too) as Unity does;
 // an exception thrown in one is logged (Debug.LogException) and the frame goes on.
@@ -31,7 +31,7 @@ namespace UnityEngine
             Frame++;
             Time.Advance(deltaTime);
             SceneManager.ProcessLoads();
-            foreach (var b in Behaviours().Where(b => !b._started && b.isActiveAndEnabled))
+            foreach (var b in Behaviours())
             {
                 if (b._started || !b.isActiveAndEnabled) continue;
                 b._started = true;
@@ -77,11 +77,6 @@ namespace UnityEngine
         public static void Pause(bool paused)
         {
             foreach (var b in Behaviours().Where(b => b.gameObject.activeInHierarchy)) Call(b, "OnApplicationPause", paused);
-        }
-
-        public static void Quit()
-        {
-            foreach (var b in Behaviours().Where(b => b.gameObject.activeInHierarchy)) Call(b, "OnApplicationQuit");
         }
 
         internal static List<MonoBehaviour> Behaviours()
@@ -323,9 +318,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component AddComponent(Type type) => AddComponent(type, true);
-
-        internal Component AddComponent(Type type, bool required)
+        internal Component AddComponent(Type type, bool required = true)
         {
             if (typeof(Transform).IsAssignableFrom(type)) return _transform;
             foreach (RequireComponent r in required ? type.GetCustomAttributes(typeof(RequireComponent), true) : new object[0])
@@ -371,11 +364,7 @@ namespace UnityEngine
 
         public override string name { get => _gameObject?.name; set => _gameObject.name = value; }
 
-        public bool CompareTag(string t) => gameObject.tag == t;
-
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
 
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 
@@ -424,11 +413,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.Done = true;
-        }
-
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (var c in Engine.Coroutines.Where(c => c._owner == this && c._root == routine)) c.Done = true;
@@ -440,7 +424,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();
@@ -448,7 +432,7 @@ namespace UnityEngine
         private Quaternion _localRotation = Quaternion.identity;
         private Vector3 _localScale = Vector3.one;
 
-        public Transform parent { get => _parent; set => SetParent(value, true); }
+        public Transform parent => _parent;
 
         internal Transform root => _parent == null ? this : _parent.root;
 
@@ -509,16 +493,6 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => _children[index];
 
-        public Transform Find(string path)
-        {
-            var t = this;
-            foreach (var part in path.Split('/'))
-            {
-                t = t?._children.FirstOrDefault(c => c.name == part);
-            }
-            return t;
-        }
-
         public int GetSiblingIndex() => _parent == null ? 0 : _parent._children.IndexOf(this);
 
         public void SetSiblingIndex(int index)
@@ -551,8 +525,6 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers) => _localRotation = _localRotation * Quaternion.Euler(eulers);
 
-        public IEnumerator GetEnumerator() => _children.ToList().GetEnumerator();
-
         private static float Div(float a, float b) => b == 0f ? 0f : a / b;
     }
 
@@ -568,11 +540,9 @@ namespace UnityEngine
 
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
 
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax { get; set; }
 
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect(-0.5f * sizeDelta.x, -0.5f * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
         public void GetWorldCorners(Vector3[] fourCornersArray)
         {
@@ -599,7 +569,6 @@ namespace UnityEngine
                 {
                     copy = CopyTree(go, map);
                     copy.name = go.name + "(Clone)";
-                    copy._activeSelf = go._activeSelf;
                     place?.Invoke(copy.transform);
                     foreach (var pair in map.Where(p => p.Key is Component && !(p.Key is Transform)))
                     {
@@ -630,8 +599,6 @@ namespace UnityEngine
             dst.localScale = src.localScale;
             dst.sizeDelta = src.sizeDelta;
             dst.anchorMin = src.anchorMin;
-            dst.anchorMax = src.anchorMax;
-            dst.pivot = src.pivot;
             foreach (var c in go._components.Where(c => !(c is Transform)))
             {
                 var cc = copy.AddComponent(c.GetType(), false);

@@ -1,10 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.EventSystems): pointer event interfaces and data; no input is read.
 namespace UnityEngine.EventSystems
 {
-    public abstract class UIBehaviour : MonoBehaviour
-    {
-    }
-
     public interface IEventSystemHandler
     {
     }

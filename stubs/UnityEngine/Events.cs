@@ -10,19 +10,12 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public abstract class UnityEventBase
-    {
-    }
-
     [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
-        [NonSerialized]
         private readonly List<UnityAction> _listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => _listeners.Add(call);
-
-        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
 
         public void RemoveAllListeners() => _listeners.Clear();
 
@@ -33,18 +26,13 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
-        [NonSerialized]
         private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
 
-        public void RemoveListener(UnityAction<T0> call) => _listeners.Remove(call);
-
-        public void RemoveAllListeners() => _listeners.Clear();
-
-        public void Invoke(T0 arg0)
+        internal void Invoke(T0 arg0)
         {
             foreach (var l in _listeners.ToArray()) l(arg0);
         }

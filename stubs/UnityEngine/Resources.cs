@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Resources, assets, AsyncOperation, Application; plain state.
 // Resources.Load reads AppContext.BaseDirectory/Resources/<path>.<any extension>: a TextAsset from a text file
-// (.json/.txt/.bytes...), a GameObject prefab from <name>.prefab whose lines name the component types it carries (full type
+// (.json/.txt), a GameObject prefab from <name>.prefab whose lines name the component types it carries (full type
 // names; serialized references filled as in a scene), any other asset type (Sprite, AudioClip...) as a blank asset when a file
 // of that name exists. A missing asset is null. A prefab is a template: not live, no Awake, until Instantiate copies it.
 using System;
@@ -19,10 +19,10 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object
         {
-            var dir = Folder(Path.GetDirectoryName(path ?? ""));
+            var dir = Folder(Path.GetDirectoryName(path));
             var name = Path.GetFileName(path);
             if (dir == null) return null;
-            return Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f).Equals(name, StringComparison.OrdinalIgnoreCase) && !f.EndsWith(".meta"))
+            return Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f).Equals(name, StringComparison.OrdinalIgnoreCase))
                 .Select(f => FromFile(f, typeof(T)) as T).FirstOrDefault(o => o != null);
         }
 
@@ -30,16 +30,13 @@ namespace UnityEngine
         {
             var dir = Folder(path);
             if (dir == null) return new T[0];
-            return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Where(f => !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal)
+            return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
                 .Select(f => FromFile(f, typeof(T)) as T).Where(o => o != null).ToArray();
         }
 
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { progress = 1f, isDone = true };
 
-        internal static void ResetState()
-        {
-            _cache.Clear();
-        }
+        internal static void ResetState() => _cache.Clear();
 
         // Resource paths ignore case, as in Unity.
         private static string Folder(string path)
@@ -65,7 +62,7 @@ namespace UnityEngine
             {
                 if (type.IsAssignableFrom(typeof(GameObject))) asset = Prefab(file, name);
             }
-            else if (type.IsAssignableFrom(typeof(TextAsset)) && (ext == ".json" || ext == ".txt" || ext == ".bytes" || ext == ".xml" || ext == ".csv"))
+            else if (type.IsAssignableFrom(typeof(TextAsset)) && (ext == ".json" || ext == ".txt"))
             {
                 asset = new TextAsset(File.ReadAllBytes(file)) { name = name };
             }
@@ -122,12 +119,12 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        private readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
-
-        public void SetColor(string name, Color value) => _colors[name] = value;
+        public void SetColor(string name, Color value)
+        {
+        }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal bool _async;
 
@@ -136,8 +133,6 @@ namespace UnityEngine
         public float progress { get; internal set; }
 
         public bool allowSceneActivation { get; set; } = true;
-
-
     }
 
     public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -157,8 +152,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
-
         public static event LogCallback logMessageReceived;
 
         internal static void Raise(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);

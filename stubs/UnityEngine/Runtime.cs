@@ -5,11 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float _seconds;
 
@@ -19,7 +15,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour _owner;
         internal readonly IEnumerator _root;
@@ -100,7 +96,7 @@ namespace UnityEngine
 
         public static float realtimeSinceStartup { get; private set; }
 
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime => 0.02f;
 
         internal static void Advance(float dt)
         {
@@ -112,14 +108,12 @@ namespace UnityEngine
         internal static void Reset()
         {
             deltaTime = time = realtimeSinceStartup = 0f;
-            fixedDeltaTime = 0.02f;
         }
     }
 
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception

@@ -1,22 +1,20 @@
 // Stand-in for the Unity engine (UnityEngine.UI, Canvas, CanvasGroup): UI controls as plain state, no rendering.
-// Setting a control's value (Toggle.isOn, Slider.value, InputField.text) fires its onValueChanged as Unity does.
+// Setting Slider.value fires its onValueChanged as Unity does.
 // A Selectable with no target graphic takes the Graphic on its GameObject, adding an Image if there is none (as the
 // default Button of a scene carries one).
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
     public sealed class CanvasGroup : Behaviour
     {
         [SerializeField] private float m_Alpha = 1f;
-        [SerializeField] private bool m_Interactable = true;
         [SerializeField] private bool m_BlocksRaycasts = true;
 
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
 
-        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+        public bool interactable { get; set; }
 
         public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
     }
@@ -41,7 +39,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         [SerializeField] private Color m_Color = Color.white;
 
@@ -55,18 +53,14 @@ namespace UnityEngine.UI
         public Canvas canvas => GetComponentInParent<Canvas>() ?? transform.root.gameObject.AddComponent<Canvas>();
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] private string m_Text = "";
 
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private float m_FillAmount = 1f;
@@ -78,25 +72,21 @@ namespace UnityEngine.UI
         public bool preserveAspect { get; set; }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         [SerializeField] private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
 
         public Rect uvRect { get => m_UVRect; set => m_UVRect = value; }
     }
 
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private Graphic m_TargetGraphic;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
 
-        public Image image
-        {
-            get => (m_TargetGraphic != null ? m_TargetGraphic : m_TargetGraphic = GetComponent<Graphic>() ?? gameObject.AddComponent<Image>()) as Image;
-            set => m_TargetGraphic = value;
-        }
+        public Image image => (m_TargetGraphic != null ? m_TargetGraphic : m_TargetGraphic = GetComponent<Graphic>() ?? gameObject.AddComponent<Image>()) as Image;
     }
 
     public class Button : Selectable
@@ -108,7 +98,7 @@ namespace UnityEngine.UI
 
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        public ButtonClickedEvent onClick => m_OnClick;
     }
 
     public class Toggle : Selectable
@@ -118,20 +108,7 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] private bool m_IsOn;
-
         public ToggleEvent onValueChanged = new ToggleEvent();
-
-        public bool isOn
-        {
-            get => m_IsOn;
-            set
-            {
-                if (m_IsOn == value) return;
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
-            }
-        }
     }
 
     public class Slider : Selectable
@@ -146,11 +123,11 @@ namespace UnityEngine.UI
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public float minValue { get => m_MinValue; set => m_MinValue = value; }
+        public float minValue { set => m_MinValue = value; }
 
-        public float maxValue { get => m_MaxValue; set => m_MaxValue = value; }
+        public float maxValue { set => m_MaxValue = value; }
 
-        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public SliderEvent onValueChanged => m_OnValueChanged;
 
         public virtual float value
         {
@@ -172,30 +149,12 @@ namespace UnityEngine.UI
         {
         }
 
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
-
         [SerializeField] private string m_Text = "";
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
-        public string text
-        {
-            get => m_Text;
-            set
-            {
-                var v = value ?? "";
-                if (m_Text == v) return;
-                m_Text = v;
-                m_OnValueChanged.Invoke(v);
-            }
-        }
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
 
-        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
-
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public SubmitEvent onEndEdit => m_OnEndEdit;
 
         public bool isFocused { get; private set; }
 
@@ -211,10 +170,10 @@ namespace UnityEngine.UI
         public float value { get => m_Value; set => m_Value = Mathf.Clamp01(value); }
     }
 
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : MonoBehaviour
     {
         [SerializeField] private Scrollbar m_VerticalScrollbar;
 
-        public Scrollbar verticalScrollbar { get => m_VerticalScrollbar; set => m_VerticalScrollbar = value; }
+        public Scrollbar verticalScrollbar => m_VerticalScrollbar;
     }
 }

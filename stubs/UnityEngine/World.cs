@@ -12,22 +12,21 @@ namespace UnityEngine
     {
         [SerializeField] private float m_FieldOfView = 60f;
         [SerializeField] private float m_NearClipPlane = 0.3f;
-        [SerializeField] private float m_FarClipPlane = 1000f;
 
         public static Camera main
         {
             get
             {
                 var cameras = Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToList();
-                return cameras.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? cameras.FirstOrDefault();
+                return cameras.FirstOrDefault(c => c.gameObject.CompareTag("MainCamera")) ?? cameras.FirstOrDefault();
             }
         }
 
         public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
 
-        public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
+        public float nearClipPlane { set => m_NearClipPlane = value; }
 
-        public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
+        public float farClipPlane { get; set; }
 
         private float aspect => (float)Screen.width / Screen.height;
 
@@ -55,10 +54,9 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] private bool m_Enabled = true;
         [SerializeField] private Material m_Material;
 
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+        public bool enabled { get; set; }
 
         public Material material { get => m_Material ?? (m_Material = new Material()); set => m_Material = value; }
     }
@@ -77,21 +75,16 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play() => isPlaying = true;
-
-        public void Stop() => isPlaying = false;
+        public void Play()
+        {
+        }
     }
 
     public class Collider : Component
     {
-        [SerializeField] private bool m_Enabled = true;
-        [SerializeField] private bool m_IsTrigger;
+        public bool enabled { get; set; }
 
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-
-        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
+        public bool isTrigger { get; }
     }
 
     public class SphereCollider : Collider
@@ -104,17 +97,12 @@ namespace UnityEngine
 
     public enum ForceMode
     {
-        Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
+        Impulse
     }
 
     public class Rigidbody : Component
     {
-        [SerializeField] private bool m_UseGravity = true;
-
-        public bool useGravity { get => m_UseGravity; set => m_UseGravity = value; }
+        public bool useGravity { get; set; }
 
         public Vector3 velocity { get; set; }
 
@@ -126,26 +114,25 @@ namespace UnityEngine
 
         public void MoveRotation(Quaternion rot) => transform.rotation = rot;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 force, ForceMode mode)
         {
-            if (mode == ForceMode.Impulse || mode == ForceMode.VelocityChange) velocity += force;
         }
     }
 
     public struct ContactPoint
     {
-        public Vector3 point { get; set; }
+        public Vector3 point { get; }
 
-        public Vector3 normal { get; set; }
+        public Vector3 normal { get; }
 
-        public Collider thisCollider { get; set; }
+        public Collider thisCollider { get; }
     }
 
     public class Collision
     {
-        public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
+        public ContactPoint[] contacts { get; }
 
-        public GameObject gameObject { get; set; }
+        public GameObject gameObject { get; }
     }
 
     public struct Ray
@@ -165,11 +152,11 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
+        public Vector3 point { get; }
 
-        public float distance { get; set; }
+        public float distance { get; }
 
-        public Transform transform { get; set; }
+        public Transform transform { get; }
     }
 
     // Unity's built-in layers; any other name gets the next free layer from 8 on, the same number each time it is asked.
@@ -190,17 +177,16 @@ namespace UnityEngine
 
     public struct Plane
     {
+        private readonly Vector3 _normal;
+        private readonly float _distance;
+
         public Plane(Vector3 inNormal, Vector3 inPoint)
         {
-            normal = inNormal.normalized;
-            distance = -Vector3.Dot(normal, inPoint);
+            _normal = inNormal.normalized;
+            _distance = -Vector3.Dot(_normal, inPoint);
         }
 
-        public Vector3 normal { get; set; }
-
-        public float distance { get; set; }
-
-        public bool GetSide(Vector3 point) => Vector3.Dot(normal, point) + distance > 0f;
+        public bool GetSide(Vector3 point) => Vector3.Dot(_normal, point) + _distance > 0f;
     }
 
     public static class Physics
@@ -244,22 +230,29 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
-        private readonly Dictionary<int, float> _layerWeights = new Dictionary<int, float>();
+        public void SetBool(string name, bool value)
+        {
+        }
 
-        public void SetBool(string name, bool value) => _parameters[name] = value;
+        public void SetFloat(string name, float value)
+        {
+        }
 
-        public void SetFloat(string name, float value) => _parameters[name] = value;
+        public void SetTrigger(string name)
+        {
+        }
 
-        public void SetTrigger(string name) => _parameters[name] = true;
-
-        public void ResetTrigger(string name) => _parameters.Remove(name);
+        public void ResetTrigger(string name)
+        {
+        }
 
         public void Play(string stateName)
         {
         }
 
-        public void Rebind() => _parameters.Clear();
+        public void Rebind()
+        {
+        }
 
         public void SetLookAtWeight(float weight, float bodyWeight = 0f, float headWeight = 1f, float eyesWeight = 0f, float clampWeight = 0.5f)
         {
@@ -269,7 +262,9 @@ namespace UnityEngine
         {
         }
 
-        public void SetLayerWeight(int layerIndex, float weight) => _layerWeights[layerIndex] = weight;
+        public void SetLayerWeight(int layerIndex, float weight)
+        {
+        }
 
         public Transform GetBoneTransform(HumanBodyBones humanBoneId) => null;
 
@@ -306,9 +301,9 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1920;
+        public static int width => 1920;
 
-        public static int height { get; set; } = 1080;
+        public static int height => 1080;
     }
 
     public class LocationService

@@ -3,7 +3,7 @@ namespace UnityEngine.Purchasing
 {
     public class ProductDefinition
     {
-        public ProductDefinition(string id)
+        internal ProductDefinition(string id)
         {
             this.id = id;
         }

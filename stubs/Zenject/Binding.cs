@@ -3,14 +3,14 @@ using System;
 
 namespace Zenject
 {
-    public class Binding
+    internal class Binding
     {
         private Type _concrete;
         private object _instance;
         private bool _single;
         private bool _hasInstance;
 
-        public Binding(Type contract)
+        internal Binding(Type contract)
         {
             _concrete = contract;
         }
@@ -50,7 +50,7 @@ namespace Zenject
     {
         private readonly Binding _binding;
 
-        public BindingBinder(Binding binding)
+        internal BindingBinder(Binding binding)
         {
             _binding = binding;
         }
@@ -71,7 +71,7 @@ namespace Zenject
     {
         private readonly Binding _binding;
 
-        public ScopeBinder(Binding binding)
+        internal ScopeBinder(Binding binding)
         {
             _binding = binding;
         }

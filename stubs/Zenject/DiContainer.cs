@@ -45,13 +45,13 @@ namespace Zenject
             {
                 if (list.Count > 1)
                 {
-                    throw new ZenjectException($"Found multiple matches when only one was expected for type '{type}'");
+                    throw new InvalidOperationException($"Found multiple matches when only one was expected for type '{type}'");
                 }
                 return list[0].GetInstance(this);
             }
             if (requireBinding || type.IsAbstract || type.IsInterface || type.IsValueType || type == typeof(string))
             {
-                throw new ZenjectException($"Unable to resolve '{type}'");
+                throw new InvalidOperationException($"Unable to resolve '{type}'");
             }
             return Instantiate(type);
         }
@@ -63,7 +63,7 @@ namespace Zenject
                 .FirstOrDefault();
             if (constructor == null)
             {
-                throw new ZenjectException($"No public constructor on '{type}'");
+                throw new InvalidOperationException($"No public constructor on '{type}'");
             }
             // A parameter with a default value that nothing is bound for takes its default, as in Zenject.
             var args = constructor.GetParameters()

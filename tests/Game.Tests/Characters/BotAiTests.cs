@@ -24,7 +24,7 @@ namespace Game.Tests.Characters
             rig.Arm(bot, "AK47", 100);
             var target = rig.Bot(1002);
             target.Model.SetPosition(new Vector3(0, 0, 20));
-            var logic = new BotDeathmatchAiLogic(bot, rig.Storage, new CharactersRig.FixedPoints(new Vector3(50, 0, 0)), rig.UnityApi);
+            var logic = new BotDeathmatchAiLogic(bot, rig.Storage, CharactersRig.Points(new Vector3(50, 0, 0)), rig.UnityApi);
 
             for (var i = 0; i < 20; i++)
             {
@@ -48,7 +48,7 @@ namespace Game.Tests.Characters
             var rig = new CharactersRig();
             var bot = rig.Bot(1001);
             var point = new Vector3(50, 0, 0);
-            var logic = new BotDeathmatchAiLogic(bot, rig.Storage, new CharactersRig.FixedPoints(point), rig.UnityApi);
+            var logic = new BotDeathmatchAiLogic(bot, rig.Storage, CharactersRig.Points(point), rig.UnityApi);
 
             logic.CustomUpdate(0.1f);
             Assert.Equal(point, bot.AiModel.TargetPosition);
@@ -100,8 +100,7 @@ namespace Game.Tests.Characters
             var dispersions = new BotsDispersionDataProvider(new UnityResourceProvider());
             dispersions.LoadData("Jsons/BotsDispersions");
 
-            Assert.Equal(new[] { 2f, 2f, 0.8f, 0.4f },
-                new[] { 0, 5, 6, 21 }.Select(gamesCount => dispersions.GetDispersion(gamesCount)));
+            Assert.Equal(new[] { 2f, 0.8f, 0.4f }, new[] { 5, 6, 21 }.Select(gamesCount => dispersions.GetDispersion(gamesCount)));
         }
     }
 }

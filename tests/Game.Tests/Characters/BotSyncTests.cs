@@ -1,6 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
+using Game.Tests.Game;
 using Game.Tests.Network;
 using GameCore.Enums;
 using GameCore.Game.Characters.Avatars.Enums;
@@ -21,16 +21,14 @@ namespace Game.Tests.Characters
         public void MasterBotStateReachesTheOtherClientThroughTheEventSystem()
         {
             var network = new PhotonServicesRig();
-            var room = PhotonServicesRig.RemoteRoom(CloudRegionCode.eu, "Room", EGameMode.Deathmatch, false);
-            network.ConnectToLobby(CloudRegionCode.eu);
-            network.Joiner.JoinToRoom("Room", _ => PhotonNetwork.isMessageQueueRunning = true);
-            PhotonServicesRig.Frames();
+            var room = network.JoinRemoteRoom(EGameMode.Deathmatch);
             Assert.True(PhotonNetwork.inRoom);
 
             // The master client (the room's other player): its bots and the sender.
             var master = new CharactersRig(false);
             var masterBots = new BotMediator();
-            var outgoing = new OutgoingEvents();
+            INetworkEventSystem outgoing = Fake.Of<INetworkEventSystem>(out Fake outgoingFake);
+            outgoingFake.Return(nameof(INetworkEventSystem.LocalPlayerIsMaster), true);
             var sender = new BotSyncSender(new BotManager(null, null, null, masterBots), master.Storage, outgoing);
             sender.BindSendEvents();
             var masterBot = master.Bot(1001);
@@ -57,9 +55,9 @@ namespace Game.Tests.Characters
             sender.CustomUpdate(0.5f);
             masterBot.Model.TakeDamage(100, EHitType.Headshot, EWeaponType.Rifle, "AK47", 1002);
             sender.CustomUpdate(0.5f);
-            foreach (var (eventId, content) in outgoing.Sent.Where(e => e.id != ENetworkEvents.AddBot))
+            foreach (var args in outgoingFake.CallsTo(nameof(INetworkEventSystem.MasterRaiseEvent)).Where(a => (byte)a[0] != ENetworkEvents.AddBot))
             {
-                PhotonServicesRig.Server.RaiseEventFrom(room, room.Players[0], eventId, content);
+                PhotonServicesRig.Server.RaiseEventFrom(room, room.Players[0], (byte)args[0], (IDictionary<byte, object>)args[1]);
             }
             PhotonServicesRig.Frames();
 
@@ -69,27 +67,6 @@ namespace Game.Tests.Characters
             Assert.False(bot.Model.IsLive);
             var kill = Assert.Single(kills);
             Assert.Equal((target, bot, EHitType.Headshot), (kill.killer, kill.killed, kill.hit));
-        }
-
-        // What the master's sender hands to its network event system, to be delivered by the stand-in server.
-        private class OutgoingEvents : INetworkEventSystem
-        {
-            public readonly List<(byte id, IDictionary<byte, object> content)> Sent = new List<(byte, IDictionary<byte, object>)>();
-
-            public event Action<int> OnPlayerConnected;
-            public event Action<int> OnPlayerDisconnected;
-            public event NetworkEventDelegate OnReciveEvent;
-            public event Action<int> OnChangeMaster;
-
-            public bool LocalPlayerIsMaster => true;
-
-            public void RaiseEvent(byte eventId, IDictionary<byte, object> content, ETargetGroup targetGroup) => Sent.Add((eventId, content));
-
-            public void MasterRaiseEvent(byte eventId, IDictionary<byte, object> content, ETargetGroup targetGroup) => Sent.Add((eventId, content));
-
-            public void Dispose()
-            {
-            }
         }
     }
 }

@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using Game.Tests.Game;
 using GameCore.Game.Characters;
 using GameCore.Game.Characters.AidKits.Controllers;
 using GameCore.Game.Characters.Armor.Controllers;
@@ -48,19 +48,19 @@ namespace Game.Tests.Characters
             UnityApi = new GameObject("UnityAPI").AddComponent<UnityAPI>();
             WeaponData = new WeaponDataProvider(resources);
             WeaponData.LoadData("Jsons/Weapons");
-            var ammoData = new AmmoDataProvider(resources);
-            ammoData.LoadData("Jsons/Ammo");
-            var aidKitsData = new AidKitsDataProvider(resources);
-            aidKitsData.LoadData("Jsons/AidKits");
-            var armorData = new ArmorDataProvider(resources);
-            armorData.LoadData("Jsons/Armor");
+            AmmoData = new AmmoDataProvider(resources);
+            AmmoData.LoadData("Jsons/Ammo");
+            AidKitsData = new AidKitsDataProvider(resources);
+            AidKitsData.LoadData("Jsons/AidKits");
+            ArmorData = new ArmorDataProvider(resources);
+            ArmorData.LoadData("Jsons/Armor");
             Skins = new SkinsDataProvider(resources);
             Skins.LoadData("Jsons/ShopSkins");
             var pool = new PoolWrapper();
             WeaponFactory = new WeaponFactory(WeaponData, new BulletFactory(pool, new GameObjectParentStorage(pool)), pool, Time,
                 Mediator, null, null, UnityApi, null, Audio, Storage);
-            ItemFactory = new InventoryItemFactory(WeaponFactory, new AmmoFactory(ammoData), new AidKitsFactory(aidKitsData),
-                new ArmorFactory(armorData));
+            ItemFactory = new InventoryItemFactory(WeaponFactory, new AmmoFactory(AmmoData), new AidKitsFactory(AidKitsData),
+                new ArmorFactory(ArmorData));
             BotBuilder = new BotBuilder(Skins, ItemFactory, Mediator, Storage, new BotViewsFactory(resources),
                 new ParachuteFactory(pool, Audio), WeaponFactory, resources);
         }
@@ -72,6 +72,9 @@ namespace Game.Tests.Characters
         public AudioController Audio { get; }
         public UnityAPI UnityApi { get; }
         public WeaponDataProvider WeaponData { get; }
+        public AmmoDataProvider AmmoData { get; }
+        public AidKitsDataProvider AidKitsData { get; }
+        public ArmorDataProvider ArmorData { get; }
         public WeaponFactory WeaponFactory { get; }
         public InventoryItemFactory ItemFactory { get; }
         public BotBuilder BotBuilder { get; }
@@ -107,27 +110,15 @@ namespace Game.Tests.Characters
             public float Time { get; set; }
         }
 
-        internal class FixedPoints : ISpawnPointProvider
+        // Spawn points that all are the one given.
+        public static ISpawnPointProvider Points(Vector3 position)
         {
-            private readonly List<SpawnPointInfo> _points = new List<SpawnPointInfo>();
-
-            public FixedPoints(params Vector3[] positions)
-            {
-                foreach (var position in positions)
-                {
-                    _points.Add(new SpawnPointInfo(position, Quaternion.identity, position.ToString()));
-                }
-            }
-
-            public void Initialize()
-            {
-            }
-
-            public SpawnPointInfo GetRandomSpawnPoint() => _points[0];
-
-            public SpawnPointInfo GetRandomFreeSpawnPoint(float minDistance) => _points[0];
-
-            public IEnumerable<SpawnPointInfo> GetAllSpawnPoints() => _points;
+            var points = Fake.Of<ISpawnPointProvider>(out Fake fake);
+            var point = new SpawnPointInfo(position, Quaternion.identity, position.ToString());
+            fake.Return(nameof(ISpawnPointProvider.GetRandomSpawnPoint), point)
+                .Return(nameof(ISpawnPointProvider.GetRandomFreeSpawnPoint), point)
+                .Return(nameof(ISpawnPointProvider.GetAllSpawnPoints), new[] { point });
+            return points;
         }
     }
 }

@@ -1,5 +1,4 @@
-using System.Collections.Generic;
-using System.Linq;
+using Game.Tests.Game;
 using Game.Tests.Network;
 using GameCore.Game.Characters.AidKits.Controllers;
 using GameCore.Game.Characters.AidKits.Views;
@@ -11,7 +10,6 @@ using GameCore.Game.InputController.Controllers;
 using GameCore.Game.Inventory.Structure.Enums;
 using GameCore.Game.Inventory.Structure.Implementations;
 using GameCore.Shared;
-using General.DailyTasks.General.Data;
 using General.DailyTasks.General.Enums;
 using General.DailyTasks.General.Interfaces;
 using MVC;
@@ -27,10 +25,7 @@ namespace Game.Tests.Characters
         public void RemotePlayerIsBuiltWhenTheNetworkReportsItCreated()
         {
             var network = new PhotonServicesRig();
-            var room = PhotonServicesRig.RemoteRoom(CloudRegionCode.eu, "Room", EGameMode.Deathmatch, false);
-            network.ConnectToLobby(CloudRegionCode.eu);
-            network.Joiner.JoinToRoom("Room", _ => PhotonNetwork.isMessageQueueRunning = true);
-            PhotonServicesRig.Frames();
+            var room = network.JoinRemoteRoom(EGameMode.Deathmatch);
             var rig = new CharactersRig(false);
             var builder = new PlayerBuilder(new PlayerFactory(new InventoryFactory()),
                 new AvatarsContainerBuilder(new PlayerViewsFactory(null, rig.Storage, rig.Audio), null),
@@ -52,7 +47,7 @@ namespace Game.Tests.Characters
         {
             var rig = new CharactersRig();
             var player = new PlayerFactory(new InventoryFactory()).CreatePlayer("Me", true);
-            var dailyTasks = new DailyTasksRecorder();
+            var dailyTasks = Fake.Of<IDailyTasksProgressStorage>(out Fake dailyTasksFake);
             var controller = new AidKitsController(new InputController(), null, dailyTasks, rig.Audio);
             controller.Bind(new GameObject("AidKits").AddComponent<AidKitsView>());
             controller.Initialize(player);
@@ -72,29 +67,9 @@ namespace Game.Tests.Characters
             controller.CustomUpdate(3.1f);
             Assert.Equal(75, player.Model.Hp);
             Assert.Equal(1, player.Inventory.Backpack.ItemsCount);
-            Assert.Equal(new[] { 20, 15 }, dailyTasks.Progress.Where(p => p.type == EDailyTasksType.RecoverHpWithAidKitsInBatlleRoyale)
-                .Select(p => p.value));
-        }
-
-        private class DailyTasksRecorder : IDailyTasksProgressStorage
-        {
-            public readonly List<(EDailyTasksType type, int value)> Progress = new List<(EDailyTasksType, int)>();
-
-            public void Initialization()
-            {
-            }
-
-            public IEnumerable<DailyTaskProgressData> GetDailyTaskProgressDatas() => new DailyTaskProgressData[0];
-
-            public void AddProgress(EDailyTasksType taskType, int value = 1) => Progress.Add((taskType, value));
-
-            public void SaveTasks()
-            {
-            }
-
-            public void SetDailyTaskProgressData(DailyTaskProgressData progressData)
-            {
-            }
+            Assert.Equal(new[] { new object[] { EDailyTasksType.RecoverHpWithAidKitsInBatlleRoyale, 20 },
+                new object[] { EDailyTasksType.RecoverHpWithAidKitsInBatlleRoyale, 15 } },
+                dailyTasksFake.CallsTo(nameof(IDailyTasksProgressStorage.AddProgress)));
         }
     }
 }

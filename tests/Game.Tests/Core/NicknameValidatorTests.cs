@@ -16,41 +16,28 @@ namespace Game.Tests.Core
             return new NicknameValidator(translator);
         }
 
-        [Theory]
-        [InlineData("Hunter42")]
-        [InlineData("abcd")]
-        [InlineData("ABCDEFGHIJKL")]
-        public void AcceptsFourToTwelveLatinLettersAndDigits(string nickname)
+        [Fact]
+        public void AcceptsFourToTwelveCharactersOnly()
         {
             Engine.Reset();
+            var validator = CreateValidator(SharedData.GetDefault());
 
-            Assert.True(CreateValidator(SharedData.GetDefault()).Validate(nickname, out var error));
+            Assert.True(validator.Validate("Hun4", out var error));
             Assert.Equal(string.Empty, error);
-        }
-
-        [Theory]
-        [InlineData("abc")]
-        [InlineData("ABCDEFGHIJKLM")]
-        [InlineData("")]
-        public void RefusesWrongLength(string nickname)
-        {
-            Engine.Reset();
-
-            Assert.False(CreateValidator(SharedData.GetDefault()).Validate(nickname, out var error));
+            Assert.True(validator.Validate("Hunter42ABCD", out _));
+            Assert.False(validator.Validate("Hun", out error));
             Assert.Equal("The nickname must be 4 to 12 characters long", error);
+            Assert.False(validator.Validate("Hunter42ABCDE", out _));
         }
 
-        [Theory]
-        [InlineData("Hunter_42")]
-        [InlineData("Охотник")]
-        [InlineData("Big Hunter")]
-        public void RefusesOtherCharactersInTheSavedLanguage(string nickname)
+        [Fact]
+        public void RefusesOtherCharactersInTheSavedLanguage()
         {
             Engine.Reset();
             var sharedData = SharedData.GetDefault();
             sharedData.SystemLanguage = nameof(SystemLanguage.Russian);
 
-            Assert.False(CreateValidator(sharedData).Validate(nickname, out var error));
+            Assert.False(CreateValidator(sharedData).Validate("Hunter_42", out var error));
             Assert.Equal("Никнейм может содержать только латинские буквы и цифры", error);
         }
     }

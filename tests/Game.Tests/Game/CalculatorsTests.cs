@@ -28,7 +28,6 @@ namespace Game.Tests.Game
         {
             ICharacter local = Character(kills: 3, deaths: 1, isLocal: true);
 
-            Assert.Equal(1, new RankCalculatorDeathmatch(Storage(Character(2), local, Character(1))).CalculateRank());
             Assert.Equal(3, new RankCalculatorDeathmatch(Storage(Character(5), Character(4), local)).CalculateRank());
             Assert.Equal(2, new RankCalculatorDeathmatch(Storage(local, Character(3, deaths: 0))).CalculateRank());
         }

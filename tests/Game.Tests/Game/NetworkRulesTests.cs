@@ -51,7 +51,6 @@ namespace Game.Tests.Game
 
             Assert.Equal(1, disconnects);
             Assert.False(PhotonNetwork.connected);
-            PhotonServicesRig.Frames(5);
         }
 
         [Fact]

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using Game.Tests.Game;
 using GameCore.Enums;
-using GameCore.Game.Enums;
 using GameCore.Infrastructures;
 using GameCore.Infrastructures.MonoBehaviorStorages;
 using General.SceneNavigation.Interfaces;
@@ -12,7 +11,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Zenject;
-using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 namespace Game.Tests.Lobby
 {
@@ -59,24 +57,12 @@ namespace Game.Tests.Lobby
             {
                 Frames(1);
             }
-            Assert(PhotonNetwork.insideLobby, "connected to the lobby");
+            Xunit.Assert.True(PhotonNetwork.insideLobby, "connected to the lobby");
         }
 
         public bool Loaded(ESceneType scene, string how = "LoadSceneAsync")
         {
             return Navigation.CallsTo(how).Exists(args => (ESceneType)args[0] == scene);
-        }
-
-        public static PhotonStandInServer.ServerRoom RemoteRoom(string name, EGameMode gameMode, bool closed, byte maxPlayers)
-        {
-            var properties = new Hashtable
-            {
-                ["roomName"] = name, ["mapKey"] = "Map01", ["gameMode"] = gameMode, ["roomIsClosed"] = closed,
-                ["gamePropertySetted"] = true
-            };
-            var room = PhotonStandInServer.Instance.CreateRemoteRoom(PhotonNetwork.networkingPeer.CloudRegion, name, maxPlayers,
-                properties, new[] { "roomName", "mapKey", "gameMode", "roomIsClosed", "gamePropertySetted" }, "Remote");
-            return room;
         }
 
         public static T Get<T>(object owner, string field)
@@ -97,7 +83,5 @@ namespace Game.Tests.Lobby
         public static string Text(object view, string text) => Get<Text>(view, text).text;
 
         public static bool Shown(object view) => Get<CanvasGroup>(view, "_canvasGroup").blocksRaycasts;
-
-        private static void Assert(bool condition, string what) => Xunit.Assert.True(condition, what);
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using Game.Tests.Network;
 using GameCore.Enums;
 using GameCore.Game.Enums;
 using GameCore.Shared;
@@ -80,9 +81,10 @@ namespace Game.Tests.Lobby
         {
             var rig = new LobbyRig();
             rig.Connect();
-            var full = RemoteRoom("Full", EGameMode.Deathmatch, false, 1);
-            RemoteRoom("Closed", EGameMode.Survival, true, 10);
-            RemoteRoom("Open", EGameMode.Deathmatch, false, 10);
+            var region = PhotonNetwork.networkingPeer.CloudRegion;
+            var full = PhotonServicesRig.RemoteRoom(region, "Full", EGameMode.Deathmatch, false, 1);
+            PhotonServicesRig.RemoteRoom(region, "Closed", EGameMode.Survival, true);
+            PhotonServicesRig.RemoteRoom(region, "Open", EGameMode.Deathmatch, false);
             PhotonStandInServer.Instance.AddRemotePlayer(full, "Other");
             rig.Frames(25);
 

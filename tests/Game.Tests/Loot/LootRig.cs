@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Game.Tests.Characters;
 using Game.Tests.Game;
-using GameCore.Game.Characters.AidKits.Controllers;
-using GameCore.Game.Characters.Armor.Controllers;
-using GameCore.Game.Characters.Weapons.Ammo.Controllers;
 using GameCore.Game.DropItems.Implementations;
 using GameCore.Game.GameObjectParentStorage.Controllers;
 using GameCore.Game.Pool;
 using GameCore.Game.SpawnPoints.Interfaces;
-using General.ResourceProviders;
 using Network.Interfaces;
 
 namespace Game.Tests.Loot
@@ -22,16 +17,10 @@ namespace Game.Tests.Loot
         public LootRig(CharactersRig characters = null)
         {
             Characters = characters ?? new CharactersRig();
-            var resources = new UnityResourceProvider();
-            var ammoData = new AmmoDataProvider(resources);
-            ammoData.LoadData("Jsons/Ammo");
-            var aidKitsData = new AidKitsDataProvider(resources);
-            aidKitsData.LoadData("Jsons/AidKits");
-            var armorData = new ArmorDataProvider(resources);
-            armorData.LoadData("Jsons/Armor");
             var parents = new GameObjectParentStorage(Pool);
             parents.CreateGameObject("_DropItemsParent");
-            Factory = new DropItemFactory(Pool, parents, Characters.WeaponData, ammoData, Characters.ItemFactory, aidKitsData, armorData);
+            Factory = new DropItemFactory(Pool, parents, Characters.WeaponData, Characters.AmmoData, Characters.ItemFactory,
+                Characters.AidKitsData, Characters.ArmorData);
             Spawner = new DropItemSpawner(Fake.Of<ISpawnPointProviderDropItem>(), Factory, Mediator);
         }
 
@@ -40,11 +29,6 @@ namespace Game.Tests.Loot
         public DropItemMediator Mediator { get; } = new DropItemMediator();
         public DropItemFactory Factory { get; }
         public DropItemSpawner Spawner { get; }
-
-        public static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
     }
 
     // Peers of one room: room properties shared with their change subscribers; an event one peer raises reaches the others.

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Game.Tests.Characters;
 using Game.Tests.Game;
+using Game.Tests.Lobby;
 using GameCore.Game.Characters.Avatars.Enums;
 using GameCore.Game.Characters.Interfaces;
 using GameCore.Game.Characters.Player.Interfaces;
@@ -91,8 +92,8 @@ namespace Game.Tests.Loot
             window.Draw(drop.GetItems());
 
             var m4 = Object.FindObjectsOfType<TakeBackpackItemView>().Single(v => v.Name == "M4");
-            LootRig.Field<Button>(m4, "_selectItemButton").onClick.Invoke();
-            LootRig.Field<Button>(view, "_takeButton").onClick.Invoke();
+            LobbyRig.Get<Button>(m4, "_selectItemButton").onClick.Invoke();
+            LobbyRig.Get<Button>(view, "_takeButton").onClick.Invoke();
             Assert.Equal(new[] { "M4" }, taken);
             Assert.Equal(6, drop.Count);
 
@@ -133,15 +134,15 @@ namespace Game.Tests.Loot
             window.SetOnThrowCallback(itemData => thrown.Add(itemData.Name));
             window.Initialize(bot.Inventory);
 
-            bot.Inventory.Weapons.PushItem(Weapon("AK47"));
-            bot.Inventory.Weapons.PushItem(Weapon("M4"));
+            bot.Inventory.Weapons.PushItem(items.CreateItem(bot, EInventoryItemType.Weapon, "AK47"));
+            bot.Inventory.Weapons.PushItem(items.CreateItem(bot, EInventoryItemType.Weapon, "M4"));
             var ammo = items.CreateItem(bot, EInventoryItemType.Ammo, "7.62mm");
             bot.Inventory.Backpack.PushItem(ammo);
             Assert.Equal(new object[] { ammo.Data }, backpackView.ValuesOf(EInventoryGroupWindowLogicUnit.Add));
             Assert.Equal("1/30", windowView.ValuesOf(EInventoryWindowLogicUnit.UpdateBackbackCapacity).Last());
 
             weaponView.Binder.InvokeEvent(EInventoryGroupWeaponWindowLogicUnit.RemoveWeaponFromView, "AK47");
-            bot.Inventory.Weapons.PushItem(Weapon("Glock"));
+            bot.Inventory.Weapons.PushItem(items.CreateItem(bot, EInventoryItemType.Weapon, "Glock"));
             var slots = (IList<IWeapon>)weaponView.ValuesOf(EInventoryGroupWeaponWindowLogicUnit.SetWeapons).Last();
             Assert.Equal(new[] { "Glock", "M4" }, slots.Select(w => w.Name));
 
@@ -150,15 +151,6 @@ namespace Game.Tests.Loot
             Assert.Empty(bot.Inventory.Backpack.GetContainsItems());
             Assert.Equal(new object[] { ammo.Data }, backpackView.ValuesOf(EInventoryGroupWindowLogicUnit.Remove));
             Assert.Equal("0/30", windowView.ValuesOf(EInventoryWindowLogicUnit.UpdateBackbackCapacity).Last());
-        }
-
-        // A weapon as the inventory sees it (a real one's view cannot be despawned yet: LocalWeaponView.Destroy calls itself).
-        private static IWeapon Weapon(string name)
-        {
-            var weapon = Fake.Of<IWeapon>(out var fake);
-            fake.Return("Name", name).Return("Data", new InventoryItemData(name, null, EInventoryItemType.Weapon, 1));
-            fake.Returns["Accept"] = args => { ((IInventoryVisitor)args[0]).VisitWeapon(weapon); return null; };
-            return weapon;
         }
 
         [Fact]

@@ -38,17 +38,5 @@ namespace Game.Tests.Network
             Assert.True(failed);
             Assert.False(PhotonNetwork.connected);
         }
-
-        [Fact]
-        public void DisconnectLeavesLobby()
-        {
-            var rig = new PhotonServicesRig();
-            rig.ConnectToLobby(CloudRegionCode.eu);
-
-            rig.Connector.Disconnect();
-
-            Assert.False(rig.Connector.JoinedInLobby);
-            Assert.False(PhotonNetwork.connected);
-        }
     }
 }

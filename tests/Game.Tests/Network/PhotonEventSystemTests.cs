@@ -7,20 +7,11 @@ namespace Game.Tests.Network
 {
     public class PhotonEventSystemTests
     {
-        private static (PhotonServicesRig rig, PhotonStandInServer.ServerRoom room) JoinedRoom()
-        {
-            var rig = new PhotonServicesRig();
-            var room = PhotonServicesRig.RemoteRoom(CloudRegionCode.eu, "Room", EGameMode.Deathmatch, false);
-            rig.ConnectToLobby(CloudRegionCode.eu);
-            rig.Joiner.JoinToRoom("Room", _ => PhotonNetwork.isMessageQueueRunning = true);
-            PhotonServicesRig.Frames();
-            return (rig, room);
-        }
-
         [Fact]
         public void EventsOfOtherPlayersArriveAndOwnEventsForOthersDoNotComeBack()
         {
-            var (rig, room) = JoinedRoom();
+            var rig = new PhotonServicesRig();
+            var room = rig.JoinRemoteRoom(EGameMode.Deathmatch);
             var received = new List<(byte id, IDictionary<byte, object> content, int sender)>();
             rig.EventSystem.OnReciveEvent += (id, content, sender) => received.Add((id, content, sender));
             var remote = room.Players[0];
@@ -36,36 +27,30 @@ namespace Game.Tests.Network
         }
 
         [Fact]
-        public void MasterLeavingMakesLocalPlayerMaster()
+        public void PlayerArrivalDepartureAndTheNewMasterAreReported()
         {
-            var (rig, room) = JoinedRoom();
-            var changedMaster = -1;
-            rig.EventSystem.OnChangeMaster += id => changedMaster = id;
-
-            Assert.False(rig.EventSystem.LocalPlayerIsMaster);
-            PhotonServicesRig.Server.RemoveRemotePlayer(room, room.Players[0]);
-            PhotonServicesRig.Frames();
-
-            Assert.Equal(PhotonNetwork.player.ID, changedMaster);
-            Assert.True(rig.EventSystem.LocalPlayerIsMaster);
-        }
-
-        [Fact]
-        public void PlayerArrivalAndDepartureAreReported()
-        {
-            var (rig, room) = JoinedRoom();
+            var rig = new PhotonServicesRig();
+            var room = rig.JoinRemoteRoom(EGameMode.Deathmatch);
+            var master = room.Players[0];
             var connected = new List<int>();
             var disconnected = new List<int>();
+            var changedMaster = -1;
             rig.EventSystem.OnPlayerConnected += connected.Add;
             rig.EventSystem.OnPlayerDisconnected += disconnected.Add;
+            rig.EventSystem.OnChangeMaster += id => changedMaster = id;
 
             var newcomer = PhotonServicesRig.Server.AddRemotePlayer(room, "Newcomer");
             PhotonServicesRig.Frames();
             PhotonServicesRig.Server.RemoveRemotePlayer(room, newcomer);
             PhotonServicesRig.Frames();
+            Assert.False(rig.EventSystem.LocalPlayerIsMaster);
+            PhotonServicesRig.Server.RemoveRemotePlayer(room, master);
+            PhotonServicesRig.Frames();
 
             Assert.Equal(new[] { newcomer.ID }, connected);
-            Assert.Equal(new[] { newcomer.ID }, disconnected);
+            Assert.Equal(new[] { newcomer.ID, master.ID }, disconnected);
+            Assert.Equal(PhotonNetwork.player.ID, changedMaster);
+            Assert.True(rig.EventSystem.LocalPlayerIsMaster);
         }
     }
 }

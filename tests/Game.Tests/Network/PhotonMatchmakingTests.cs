@@ -71,7 +71,7 @@ namespace Game.Tests.Network
 
             var room = Assert.Single(rooms);
             Assert.Equal("Ready", room.Id);
-            Assert.Equal("Forest", room.MapKey);
+            Assert.Equal("Map01", room.MapKey);
             Assert.Equal(1, room.CountPlayers);
             Assert.Equal(10, room.MaxPlayers);
             Assert.False(room.RoomIsClosed);

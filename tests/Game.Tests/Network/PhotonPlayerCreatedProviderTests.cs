@@ -14,10 +14,7 @@ namespace Game.Tests.Network
         public void RemotePlayerObjectIsAnnouncedWithNicknameOwnObjectIsNot()
         {
             var rig = new PhotonServicesRig();
-            var room = PhotonServicesRig.RemoteRoom(CloudRegionCode.eu, "Room", EGameMode.Survival, false);
-            rig.ConnectToLobby(CloudRegionCode.eu);
-            rig.Joiner.JoinToRoom("Room", _ => PhotonNetwork.isMessageQueueRunning = true);
-            PhotonServicesRig.Frames();
+            var room = rig.JoinRemoteRoom(EGameMode.Survival);
             var created = new List<(string nickname, GameObject playerObject)>();
             rig.PlayerCreatedProvider.Subscribe((nickname, playerObject) => created.Add((nickname, playerObject)));
 

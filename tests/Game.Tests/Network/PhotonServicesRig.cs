@@ -57,18 +57,29 @@ namespace Game.Tests.Network
         }
 
         // A room of another player, with the properties its master sets (as PhotonRoomCreator does).
-        public static PhotonStandInServer.ServerRoom RemoteRoom(CloudRegionCode region, string name, EGameMode gameMode, bool closed)
+        public static PhotonStandInServer.ServerRoom RemoteRoom(CloudRegionCode region, string name, EGameMode gameMode, bool closed,
+            byte maxPlayers = 10)
         {
             var properties = new Hashtable
             {
                 ["roomName"] = name,
-                ["mapKey"] = "Forest",
+                ["mapKey"] = "Map01",
                 ["gameMode"] = gameMode,
                 ["roomIsClosed"] = closed,
                 ["gamePropertySetted"] = true
             };
-            return Server.CreateRemoteRoom(region, name, 10, properties,
+            return Server.CreateRemoteRoom(region, name, maxPlayers, properties,
                 new[] { "roomName", "mapKey", "gameMode", "roomRoundTimeLeft", "roomIsClosed", "gamePropertySetted" }, "Remote");
+        }
+
+        // Connected to the lobby and joined to a remote room of the region, with the message queue running.
+        public PhotonStandInServer.ServerRoom JoinRemoteRoom(EGameMode gameMode)
+        {
+            var room = RemoteRoom(CloudRegionCode.eu, "Room", gameMode, false);
+            ConnectToLobby(CloudRegionCode.eu);
+            Joiner.JoinToRoom("Room", _ => PhotonNetwork.isMessageQueueRunning = true);
+            Frames();
+            return room;
         }
     }
 }

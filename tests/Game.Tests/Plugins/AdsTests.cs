@@ -11,8 +11,6 @@ namespace Game.Tests.Plugins
 {
     public class AdsTests
     {
-        private const int Reward = 100;
-
         [Fact]
         public void RewardedVideoThatDoesNotFinishGivesNoReward()
         {
@@ -20,19 +18,13 @@ namespace Game.Tests.Plugins
             var ads = rig.Container.Resolve<IAds>();
             var adOpen = new List<bool>();
             ads.SetOnShowAd(adOpen.Add);
-            var balance = 0;
+            var results = new List<EShowResult>();
             IronSource.RewardedVideoAvailable = true;
 
             Assert.True(ads.IsReadyRewarded);
-            ads.ShowRewarded(result =>
-            {
-                if (result == EShowResult.Finished)
-                {
-                    balance += Reward;
-                }
-            });
+            ads.ShowRewarded(results.Add);
 
-            Assert.Equal(0, balance);
+            Assert.Empty(results);
             Assert.Equal(new[] { true }, adOpen);
             ads.Dispose();
         }

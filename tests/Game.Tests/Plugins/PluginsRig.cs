@@ -1,19 +1,16 @@
-using GameCore.Lobby.Shop.Skins.Controllers;
-using GameCore.Lobby.Shop.Skins.Interfaces;
-using General.ResourceProviders;
-using General.ResourceProviders.Interfaces;
-using General.SkinsDataProvider.Controllers;
-using General.SkinsDataProvider.Interfaces;
+using Game.Tests.Game;
+using GameCore.Enums;
+using GameCore.Infrastructures;
+using General.SceneNavigation.Interfaces;
 using PluginWrappers;
 using Unity.API;
-using Unity.API.Interfaces;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Zenject;
 
 namespace Game.Tests.Plugins
 {
-    // The shared services the plug-ins need, bound as the start binds them, then the plug-ins bootstrapper.
+    // The shared services as the start builds them, then the plug-ins bootstrapper.
     internal class PluginsRig
     {
         public PluginsRig()
@@ -24,14 +21,7 @@ namespace Game.Tests.Plugins
             Advertisement.ShownAdResult = ShowResult.Skipped;
             YandexAppMetricaAndroid.ReportedEvents.Clear();
 
-            Container = new DiContainer();
-            Container.Bind<IUnityAPI>().FromInstance(new GameObject("Start").AddComponent<UnityAPI>());
-            Container.Bind<IResourceProvider>().To<UnityResourceProvider>().AsSingle();
-            var skinsDataProvider = new SkinsDataProvider(Container.Resolve<IResourceProvider>());
-            skinsDataProvider.LoadData("Jsons/ShopSkins");
-            Container.Bind<ISkinsDataProvider>().FromInstance(skinsDataProvider);
-            Container.Bind<IShopSkinsStorage>().To<ShopSkinsStorage>().AsSingle();
-
+            Container = new SharedContainer(new GameObject("Start").AddComponent<UnityAPI>(), Fake.Of<ISceneNavigation<ESceneType>>()).Container;
             new PluginsBootstrapper(Container).Bind();
         }
 

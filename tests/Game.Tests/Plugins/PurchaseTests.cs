@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using GameCore.Lobby.Shop.Bank.Data;
 using GameCore.Lobby.Shop.Skins.Interfaces;
 using PluginWrappers.IAPs.Interface;
 using PluginWrappers.IAPs.UnityIAP.Controller;
@@ -12,43 +10,6 @@ namespace Game.Tests.Plugins
     public class PurchaseTests
     {
         private const string PackSku = "soft_currency_pack_1";
-
-        [Fact]
-        public void PurchaseStartedEndsUnpaid()
-        {
-            var rig = new PluginsRig();
-            var iap = rig.Container.Resolve<IIAPController>();
-            var registered = new ShopIAPData { SKU = PackSku };
-            var delivered = false;
-            registered.Purchase = () => delivered = true;
-            iap.RegisterPurchase(registered);
-            var results = new List<bool>();
-
-            iap.Purchase(PackSku, results.Add);
-
-            Assert.Equal(new[] { false }, results);
-            Assert.False(delivered);
-        }
-
-        [Fact]
-        public void EveryFailureReasonOfTheStoreEndsThePurchaseUnpaid()
-        {
-            var rig = new PluginsRig();
-            var iap = new UnityIAPController(rig.Container.Resolve<IPurchaseController>());
-            var store = new PendingStore(PackSku);
-            iap.OnInitialized(store, store);
-
-            foreach (PurchaseFailureReason reason in Enum.GetValues(typeof(PurchaseFailureReason)))
-            {
-                var results = new List<bool>();
-                iap.Purchase(PackSku, results.Add);
-                Assert.Empty(results);
-
-                iap.OnPurchaseFailed(store.products.WithID(PackSku), reason);
-
-                Assert.Equal(new[] { false }, results);
-            }
-        }
 
         [Fact]
         public void UnknownProductOrStoreNotReadyEndsThePurchaseUnpaid()

@@ -5,8 +5,6 @@ namespace General.SceneNavigation.Interfaces
         bool SceneIsLoading { get; }
         float SceneLoadingProgress { get; }
 
-        void AddScene(TSceneType sceneType, IScene scene);
-        void SetLoadingScene(TSceneType sceneType, IScene loadingScene);
         void LoadScene(TSceneType sceneType);
         void LoadSceneAsync(TSceneType sceneType);
     }

@@ -2,7 +2,6 @@ using System;
 using PluginWrappers.Advertisings.Emuns;
 using PluginWrappers.Advertisings.Interfaces;
 using Unity.API.Interfaces;
-using Unity.API.Interfaces;
 using UnityEngine;
 using UnityEngine.Advertisements;
 

@@ -1,13 +1,6 @@
-using System;
-using GameCore.Login.Enums;
-using MVC.Interfaces;
-
 namespace GameCore.Login.Interfaces
 {
-	public interface ILoginController : ILogic<ELoginLogicUnit>
+	public interface ILoginController
 	{
-		void SetOnValidateNickname(Action<string> callback);
-		void ShowErrorText(string error);
-		void SetNicknameToView(string nickname);
 	}
 }
