@@ -9,6 +9,8 @@ using GameCore.Game.Characters.Bots.Implementations;
 using GameCore.Game.Characters.Bots.Sync;
 using GameCore.Game.Characters.Interfaces;
 using GameCore.Game.Characters.Weapons.Enums;
+using GameCore.Game.Characters.Weapons.Weapon.Enums;
+using MVC;
 using GameCore.Game.Enums;
 using Network.Interfaces;
 using Xunit;
@@ -49,6 +51,14 @@ namespace Game.Tests.Characters
             var kills = new List<(ICharacter killer, ICharacter killed, EHitType hit)>();
             local.Events.OnKill += (killer, killed, assists, hit, weapon) => kills.Add((killer, killed, hit));
 
+            // Both sides' bots hold a weapon, as deathmatch bots are built; the client's plays its reload when the master's reloads.
+            var masterWeapon = master.Arm(masterBot, "AK47", 40);
+            var reloads = new RecordingView<EWeaponAnimatorLogicUnit>();
+            local.Arm(bot, "AK47", 40).WeaponAnimatorController.Bind(reloads);
+            master.Time.Time = 10f;
+            masterWeapon.ShotToWeaponDirection();
+            masterWeapon.WeaponMagazine.Reload();
+
             masterBot.AiModel.SetTargetCharacter(masterTarget);
             masterBot.AiModel.SetCurrentAiMoveState(EBotAiState.Stopping);
             masterTarget.Model.TakeDamage(35, EHitType.Normal, EWeaponType.Rifle, "AK47", 1001);
@@ -64,6 +74,7 @@ namespace Game.Tests.Characters
             Assert.Same(target, bot.AiModel.TargetCharacter);
             Assert.Equal(EBotAiState.Stopping, bot.AiModel.CurrentAiMoveState);
             Assert.Equal(65, target.Model.Hp);
+            Assert.Single(reloads.ValuesOf(EWeaponAnimatorLogicUnit.Reload));
             Assert.False(bot.Model.IsLive);
             var kill = Assert.Single(kills);
             Assert.Equal((target, bot, EHitType.Headshot), (kill.killer, kill.killed, kill.hit));

@@ -74,6 +74,7 @@ namespace Game.Tests.Lobby
             Assert.Equal("Map02", room.GetMapKey());
             Assert.Equal(EGameMode.Survival, room.GetGameMode());
             Assert.Equal("MyRoom", room.GetRoomName());
+            Assert.Equal(600f, room.GetRoomRoundTimeLeft());
         }
 
         [Fact]

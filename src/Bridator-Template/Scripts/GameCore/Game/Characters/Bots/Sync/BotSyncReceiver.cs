@@ -262,6 +262,12 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void BotReloadEvent(IDictionary<byte, object> content)
         {
+            var botId = (int)content[0];
+            var bot = _botManager.GetBotById(botId);
+            if (bot == null || bot.WeaponsContainer.CurrentWeapon == null)
+                return;
+
+            bot.WeaponsContainer.CurrentWeapon.WeaponAnimatorController.Reload();
         }
 
         private void BotAirdropEvent(IDictionary<byte, object> content)
