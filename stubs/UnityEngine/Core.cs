@@ -460,7 +460,7 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
-        internal Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
+        internal Vector3 lossyScale => _parent == null ? _localScale : Mul(_parent.lossyScale, _localScale);
 
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 
@@ -506,7 +506,7 @@ namespace UnityEngine
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
-        internal Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
+        internal Vector3 TransformPoint(Vector3 point) => position + rotation * Mul(lossyScale, point);
 
         public Vector3 InverseTransformPoint(Vector3 point)
         {
@@ -526,6 +526,8 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers) => _localRotation = _localRotation * Quaternion.Euler(eulers);
 
         private static float Div(float a, float b) => b == 0f ? 0f : a / b;
+
+        private static Vector3 Mul(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
     }
 
     public class RectTransform : Transform
@@ -549,8 +551,8 @@ namespace UnityEngine
             var r = rect;
             fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
             fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
+            fourCornersArray[2] = TransformPoint(new Vector3(r.x + r.width, r.yMax, 0f));
+            fourCornersArray[3] = TransformPoint(new Vector3(r.x + r.width, r.yMin, 0f));
         }
     }
 

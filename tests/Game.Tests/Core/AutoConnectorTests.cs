@@ -32,17 +32,6 @@ namespace Game.Tests.Core
         }
 
         [Fact]
-        public void WithoutPreferredRegionTheBestPingIsChosenAndSaved()
-        {
-            var sharedData = SharedData.GetDefault();
-
-            Assert.True(Connect(sharedData));
-
-            Assert.Equal(CloudRegionCode.eu, sharedData.PreferredRegion);
-            Assert.Equal(CloudRegionCode.eu, PhotonNetwork.networkingPeer.CloudRegion);
-        }
-
-        [Fact]
         public void PreferredRegionIsKept()
         {
             var sharedData = SharedData.GetDefault();

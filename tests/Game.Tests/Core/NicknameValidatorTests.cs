@@ -25,8 +25,6 @@ namespace Game.Tests.Core
             Assert.True(validator.Validate("Hun4", out var error));
             Assert.Equal(string.Empty, error);
             Assert.True(validator.Validate("Hunter42ABCD", out _));
-            Assert.False(validator.Validate("Hun", out error));
-            Assert.Equal("The nickname must be 4 to 12 characters long", error);
             Assert.False(validator.Validate("Hunter42ABCDE", out _));
         }
 

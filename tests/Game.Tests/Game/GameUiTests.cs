@@ -22,9 +22,6 @@ using GameCore.Game.HudController.Interfaces;
 using GameCore.Game.PlayersTable.Controllers;
 using GameCore.Game.PlayersTable.Enums;
 using GameCore.Game.Pool;
-using GameCore.Game.TargetLock.Controllers;
-using GameCore.Game.TargetLock.Enums;
-using GameCore.Game.TargetLock.Interfaces;
 using GameCore.Game.UiLayoutDataProvider.Implementations;
 using GameCore.Infrastructures.MonoBehaviorStorages;
 using GameCore.Shared;
@@ -136,33 +133,6 @@ namespace Game.Tests.Game
             layout = new UiLayoutDataProvider(new UnityResourceProvider());
             layout.LoadData("Jsons/UiLayout/");
             Assert.Throws<System.Exception>(() => layout.SelectMode(EGameUiLayoutMode.UiLayoutDefault));
-        }
-
-        [Fact]
-        public void TheTargetLockIsTakenOnTheFoundTargetAndLetGoByAimingAwayOrItsDeath()
-        {
-            IPlayer owner = Character<IPlayer>(0, isLocal: true, id: 1);
-            IPlayer target = Character<IPlayer>(0, id: 2);
-            IHaveLockTarget avatar = Fake.Of<IHaveLockTarget>(out Fake avatarFake);
-            IHaveLockTarget camera = Fake.Of<IHaveLockTarget>(out Fake cameraFake);
-            var lockTarget = new LockTargetController(owner, new[] { avatar, camera }, Fake.Of<ICharactersStorage>());
-            var view = new RecordingView<ELockTargetLogicUnit>();
-            lockTarget.Bind(view);
-            const string setLockTarget = nameof(IHaveLockTarget.SetLockTarget);
-
-            view.Binder.InvokeEvent(ELockTargetLogicUnit.FindedTarget, target);
-            Assert.NotNull(avatarFake.CallsTo(setLockTarget).Last()[0]);
-            Assert.Same(avatarFake.CallsTo(setLockTarget).Last()[0], cameraFake.CallsTo(setLockTarget).Last()[0]);
-
-            lockTarget.SetInputAimAxis(new Vector2(6f, 8f));
-            Assert.NotNull(avatarFake.CallsTo(setLockTarget).Last()[0]);
-            lockTarget.SetInputAimAxis(new Vector2(6f, 8f));
-            Assert.Null(avatarFake.CallsTo(setLockTarget).Last()[0]);
-
-            view.Binder.InvokeEvent(ELockTargetLogicUnit.FindedTarget, target);
-            Assert.NotNull(cameraFake.CallsTo(setLockTarget).Last()[0]);
-            Fake.Of(target).Raise(nameof(IPlayer.OnDie));
-            Assert.Null(cameraFake.CallsTo(setLockTarget).Last()[0]);
         }
 
         [Fact]

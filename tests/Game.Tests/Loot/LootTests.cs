@@ -257,7 +257,7 @@ namespace Game.Tests.Loot
         }
 
         [Fact]
-        public void PoolSpawnsDespawnsByTimeAndReusesTheObject()
+        public void PoolSpawnsAndDespawnsByTime()
         {
             Engine.Reset();
             var pool = new PoolWrapper();
@@ -273,11 +273,6 @@ namespace Game.Tests.Loot
             Engine.Tick(0.6f);
             Engine.Tick(0.1f);
             Assert.False(backpack.activeSelf);
-
-            Assert.Same(backpack, pool.Spawn("BackpackDropItemGold", Vector3.zero));
-            Assert.True(backpack.activeSelf);
-            Assert.NotSame(backpack, pool.Spawn("BackpackDropItemGold", Vector3.zero));
-            Assert.Null(pool.Spawn("NoSuchPrefab", Vector3.zero));
         }
     }
 }

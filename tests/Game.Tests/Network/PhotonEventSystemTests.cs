@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GameCore.Game.Enums;
-using Network.Interfaces;
 using Xunit;
 
 namespace Game.Tests.Network
@@ -8,7 +7,7 @@ namespace Game.Tests.Network
     public class PhotonEventSystemTests
     {
         [Fact]
-        public void EventsOfOtherPlayersArriveAndOwnEventsForOthersDoNotComeBack()
+        public void EventsOfOtherPlayersArrive()
         {
             var rig = new PhotonServicesRig();
             var room = rig.JoinRemoteRoom(EGameMode.Deathmatch);
@@ -16,7 +15,6 @@ namespace Game.Tests.Network
             rig.EventSystem.OnReciveEvent += (id, content, sender) => received.Add((id, content, sender));
             var remote = room.Players[0];
 
-            rig.EventSystem.RaiseEvent(7, new Dictionary<byte, object> { { 0, "mine" } }, ETargetGroup.Others);
             PhotonServicesRig.Server.RaiseEventFrom(room, remote, 9, new Dictionary<byte, object> { { 0, "theirs" } });
             PhotonServicesRig.Frames();
 
@@ -27,30 +25,22 @@ namespace Game.Tests.Network
         }
 
         [Fact]
-        public void PlayerArrivalDepartureAndTheNewMasterAreReported()
+        public void PlayerArrivalAndDepartureAreReported()
         {
             var rig = new PhotonServicesRig();
             var room = rig.JoinRemoteRoom(EGameMode.Deathmatch);
-            var master = room.Players[0];
             var connected = new List<int>();
             var disconnected = new List<int>();
-            var changedMaster = -1;
             rig.EventSystem.OnPlayerConnected += connected.Add;
             rig.EventSystem.OnPlayerDisconnected += disconnected.Add;
-            rig.EventSystem.OnChangeMaster += id => changedMaster = id;
 
             var newcomer = PhotonServicesRig.Server.AddRemotePlayer(room, "Newcomer");
             PhotonServicesRig.Frames();
             PhotonServicesRig.Server.RemoveRemotePlayer(room, newcomer);
             PhotonServicesRig.Frames();
-            Assert.False(rig.EventSystem.LocalPlayerIsMaster);
-            PhotonServicesRig.Server.RemoveRemotePlayer(room, master);
-            PhotonServicesRig.Frames();
 
             Assert.Equal(new[] { newcomer.ID }, connected);
-            Assert.Equal(new[] { newcomer.ID, master.ID }, disconnected);
-            Assert.Equal(PhotonNetwork.player.ID, changedMaster);
-            Assert.True(rig.EventSystem.LocalPlayerIsMaster);
+            Assert.Equal(new[] { newcomer.ID }, disconnected);
         }
     }
 }

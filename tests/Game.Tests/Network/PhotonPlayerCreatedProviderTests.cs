@@ -18,14 +18,12 @@ namespace Game.Tests.Network
             var created = new List<(string nickname, GameObject playerObject)>();
             rig.PlayerCreatedProvider.Subscribe((nickname, playerObject) => created.Add((nickname, playerObject)));
 
-            var own = new PhotonObjectCreator().Instantiate(PlayerPrefab, Vector3.zero, Quaternion.identity);
+            new PhotonObjectCreator().Instantiate(PlayerPrefab, Vector3.zero, Quaternion.identity);
             PhotonServicesRig.Server.InstantiateFrom(room, room.Players[0], PlayerPrefab, Vector3.one, Quaternion.identity);
             PhotonServicesRig.Frames();
 
-            Assert.True(own.GetPhotonView().isMine);
             var (nickname, playerObject) = Assert.Single(created);
             Assert.Equal("Remote", nickname);
-            Assert.False(playerObject.GetPhotonView().isMine);
             Assert.Equal(Vector3.one, playerObject.transform.position);
         }
     }

@@ -5,7 +5,6 @@ using General.SceneNavigation.Interfaces;
 using PluginWrappers;
 using Unity.API;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using Zenject;
 
 namespace Game.Tests.Plugins
@@ -17,8 +16,6 @@ namespace Game.Tests.Plugins
         {
             Engine.Reset();
             IronSource.RewardedVideoAvailable = false;
-            Advertisement.ReadyPlacements.Clear();
-            Advertisement.ShownAdResult = ShowResult.Skipped;
             YandexAppMetricaAndroid.ReportedEvents.Clear();
 
             Container = new SharedContainer(new GameObject("Start").AddComponent<UnityAPI>(), Fake.Of<ISceneNavigation<ESceneType>>()).Container;

@@ -32,7 +32,11 @@ namespace PluginWrappers.Localization.Controllers
         public void Initialize()
         {
             var jsonAsset = _resourceProvider.LoadAsset<TextAsset>(LanguagesJsonPath);
-            if (jsonAsset == null) throw new Exception($"Error. Json: {LanguagesJsonPath} - not found in resources.");
+
+            if (jsonAsset == null)
+            {
+                throw new Exception($"Error. Json: {LanguagesJsonPath} - not found in resources.");
+            }
 
             _languages = JsonMapper.ToObject<Dictionary<string, Dictionary<string, string>>>(jsonAsset.text);
 
@@ -43,8 +47,6 @@ namespace PluginWrappers.Localization.Controllers
 
         public void SetLanguage(SystemLanguage language)
         {
-            if (!_languages.ContainsKey(language.ToString())) throw new ArgumentException($"Error. Language {language} - not found.");
-
             Select(language);
             _sharedData.SystemLanguage = language.ToString();
             _sharedData.Save();

@@ -3,6 +3,7 @@ using GameCore.Enums;
 using GameCore.Infrastructures.Interfaces;
 using General.Interfaces;
 using General.SceneNavigation;
+using PluginWrappers;
 using PluginWrappers.Advertisings.Interfaces;
 using PluginWrappers.Analitica.Interface;
 using Unity.API;
@@ -30,7 +31,7 @@ namespace GameCore.Infrastructures
             var unityApi = gameObject.AddComponent<UnityAPI>();
             _sceneNavigation = new SceneNavigation<ESceneType>(unityApi);
             var sharedContainer = new SharedContainer(unityApi, _sceneNavigation);
-            new PluginWrappers.PluginsBootstrapper(sharedContainer.Container).Bind();
+            new PluginsBootstrapper(sharedContainer.Container).Bind();
             _plugins = new object[] { sharedContainer.Container.Resolve<IAnalitycs>(), sharedContainer.Container.Resolve<IAds>() };
             OnEnable();
             Debug.Log("EntryPoint: shared services built");
@@ -59,19 +60,31 @@ namespace GameCore.Infrastructures
         private void OnEnable()
         {
             _currentInfrastructure?.OnEnable();
-            foreach (var plugin in _plugins.OfType<IEnableListener>()) plugin.OnEnable();
+
+            foreach (var plugin in _plugins.OfType<IEnableListener>())
+            {
+                plugin.OnEnable();
+            }
         }
 
         private void OnDisable()
         {
             _currentInfrastructure?.OnDisable();
-            foreach (var plugin in _plugins.OfType<IDisableListener>()) plugin.OnDisable();
+
+            foreach (var plugin in _plugins.OfType<IDisableListener>())
+            {
+                plugin.OnDisable();
+            }
         }
 
         private void OnApplicationPause(bool pauseStatus)
         {
             _currentInfrastructure?.ApplicationPause(pauseStatus);
-            foreach (var plugin in _plugins.OfType<IApplicationPauseListener>()) plugin.ApplicationPause(pauseStatus);
+
+            foreach (var plugin in _plugins.OfType<IApplicationPauseListener>())
+            {
+                plugin.ApplicationPause(pauseStatus);
+            }
         }
 
         private void OnApplicationQuit()

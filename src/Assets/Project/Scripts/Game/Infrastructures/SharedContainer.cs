@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using GameCore.Enums;
+using GameCore.Lobby.Shop.Skins.Controllers;
+using GameCore.Lobby.Shop.Skins.Interfaces;
 using GameCore.Shared;
 using GameCore.Shared.Interfaces;
+using General.ConfigsProvider.ConfigsProvider;
 using General.ConfigsProvider.Interfaces;
 using General.ResourceProviders;
 using General.ResourceProviders.Interfaces;
@@ -11,11 +14,19 @@ using General.SkinsDataProvider.Controllers;
 using General.SkinsDataProvider.Interfaces;
 using General.TimeProvider;
 using General.TimeProvider.Interfaces;
+using Network.Interfaces;
+using Network.PhotonCloud;
+using PluginWrappers.Advertisings.Interfaces;
+using PluginWrappers.Analitica.Interface;
+using PluginWrappers.Crashlytics.Interface;
+using PluginWrappers.IAPs.Interface;
 using PluginWrappers.Localization.Controllers;
 using PluginWrappers.Localization.Interfaces;
 using Shared.Interfaces;
 using Unity.API.Interfaces;
+using UnityEngine;
 using Zenject;
+using Object = UnityEngine.Object;
 
 namespace GameCore.Infrastructures
 {
@@ -41,7 +52,7 @@ namespace GameCore.Infrastructures
             Share(Container.Resolve<ISharedDataLoader>().Load());
             Share<ISharedRestartGameDataController, SharedRestartGameDataController>();
 
-            var configsProvider = new General.ConfigsProvider.ConfigsProvider.ConfigsProvider(Container.Resolve<IResourceProvider>());
+            var configsProvider = new ConfigsProvider(Container.Resolve<IResourceProvider>());
             configsProvider.LoadData(ConfigsJsonPath);
             Share<IConfigsProvider>(configsProvider);
 
@@ -53,39 +64,37 @@ namespace GameCore.Infrastructures
             Container.Resolve<ITranslator>().Initialize();
 
             // Network services
-            var photonObject = new UnityEngine.GameObject("PhotonServices");
-            UnityEngine.Object.DontDestroyOnLoad(photonObject);
-            photonObject.AddComponent<Network.PhotonCloud.PhotonService>();
+            var photonObject = new GameObject("PhotonServices");
+            Object.DontDestroyOnLoad(photonObject);
+            photonObject.AddComponent<PhotonService>();
             photonObject.AddComponent<PhotonView>();
-            var networkRoomJoiner = photonObject.AddComponent<Network.PhotonCloud.PhotonRoomJoiner>();
-            var networkRoomCreator = photonObject.AddComponent<Network.PhotonCloud.PhotonRoomCreator>();
-            var networkMatchmaking = new Network.PhotonCloud.PhotonMatchmaking();
+            var networkRoomJoiner = photonObject.AddComponent<PhotonRoomJoiner>();
+            var networkRoomCreator = photonObject.AddComponent<PhotonRoomCreator>();
+            var networkMatchmaking = new PhotonMatchmaking();
             networkMatchmaking.SetNetworkRoomJoiner(networkRoomJoiner);
             networkMatchmaking.SetNetworkRoomCreator(networkRoomCreator);
-            Share<Network.Interfaces.INetworkRoomJoiner>(networkRoomJoiner);
-            Share<Network.Interfaces.INetworkRoomCreator>(networkRoomCreator);
-            Share<Network.Interfaces.INetworkMatchmaking>(networkMatchmaking);
-            Share<Network.Interfaces.INetworkConnector>(photonObject.AddComponent<Network.PhotonCloud.PhotonConnector>());
-            Share<Network.Interfaces.INetworkPingProvider<CloudRegionCode>>(photonObject.AddComponent<Network.PhotonCloud.PhotonPingProvider>());
-            Share<Network.Interfaces.INetworkRoomsProvider>(photonObject.AddComponent<Network.PhotonCloud.PhotonRoomsProvider>());
-            Share<Network.Interfaces.INetworkEventSystem>(photonObject.AddComponent<Network.PhotonCloud.PhotonEventSystem>());
-            Share<Network.Interfaces.INetworkDiconnectObserver>(photonObject.AddComponent<Network.PhotonCloud.PhotonDisconnectObserver>());
-            Share<Network.Interfaces.INetworkProperties>(photonObject.AddComponent<Network.PhotonCloud.PhotonRoomProperties>());
-            Share<Network.Interfaces.INetworkPlayerCreatedProvider>(photonObject.AddComponent<Network.PhotonCloud.PhotonPlayerCreatedProvider>());
-            Share<Network.Interfaces.INetworkRoomDataProvider, Network.PhotonCloud.PhotonRoomDataProvider>();
-            Share<Network.Interfaces.INetworkObjectCreator, Network.PhotonCloud.PhotonObjectCreator>();
+            Share<INetworkRoomJoiner>(networkRoomJoiner);
+            Share<INetworkRoomCreator>(networkRoomCreator);
+            Share<INetworkMatchmaking>(networkMatchmaking);
+            Share<INetworkConnector>(photonObject.AddComponent<PhotonConnector>());
+            Share<INetworkPingProvider<CloudRegionCode>>(photonObject.AddComponent<PhotonPingProvider>());
+            Share<INetworkRoomsProvider>(photonObject.AddComponent<PhotonRoomsProvider>());
+            Share<INetworkEventSystem>(photonObject.AddComponent<PhotonEventSystem>());
+            Share<INetworkDiconnectObserver>(photonObject.AddComponent<PhotonDisconnectObserver>());
+            Share<INetworkProperties>(photonObject.AddComponent<PhotonRoomProperties>());
+            Share<INetworkPlayerCreatedProvider>(photonObject.AddComponent<PhotonPlayerCreatedProvider>());
+            Share<INetworkRoomDataProvider, PhotonRoomDataProvider>();
+            Share<INetworkObjectCreator, PhotonObjectCreator>();
 
             // Plug-in services
-            Share<PluginWrappers.Analitica.Interface.IAnalitycs>();
-            Share<PluginWrappers.Crashlytics.Interface.ICrashlytics>();
-            Share<PluginWrappers.Advertisings.Interfaces.IAds>();
-            Share<PluginWrappers.IAPs.Interface.IIAPController>();
+            Share<IAnalitycs>();
+            Share<ICrashlytics>();
+            Share<IAds>();
+            Share<IIAPController>();
 
             // Lobby services
-            Share<GameCore.Lobby.Shop.Skins.Interfaces.IShopSkinsStorage, GameCore.Lobby.Shop.Skins.Controllers.ShopSkinsStorage>();
-            Container.Resolve<GameCore.Lobby.Shop.Skins.Interfaces.IShopSkinsStorage>().Load();
-
-            // Game services
+            Share<IShopSkinsStorage, ShopSkinsStorage>();
+            Container.Resolve<IShopSkinsStorage>().Load();
         }
 
         public DiContainer Container { get; }

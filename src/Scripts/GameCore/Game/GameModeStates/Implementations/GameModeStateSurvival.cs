@@ -38,7 +38,6 @@ namespace GameCore.Game.GameModeStates.Implementations
     using Inventory.InventoryWindow.InventoryOperations.Interfaces;
     using DangerCalculator.Implementations;
     using DangerCalculator.Interfaces;
-    using Firestore.Interfaces;
     using InputController.Controllers;
     using InputController.Enums;
     using InputController.Interfaces;
