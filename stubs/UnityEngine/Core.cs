@@ -4,6 +4,9 @@
 //     coroutines, LateUpdate, pending Destroy.
 //   Engine.Reset(): clear all engine state (objects, scenes registry, active scene, PlayerPrefs, Time, pending loads).
 //   Engine.Pause(bool): call OnApplicationPause(bool) on live behaviours.
+//   Engine.Collide(Collider a, Collider b), Engine.Trigger(Collider trigger, Collider other, bool enter): what physics
+//     sends when two colliders touch: OnCollisionEnter(Collision) or OnTriggerEnter/OnTriggerExit(Collider) to the
+//     behaviours of both objects, each naming the other.
 //   SceneManager.RegisterScene(name, params Type[] rootComponents): see SceneManagement.cs.
 // Every transform is a RectTransform. Lifecycle methods are found by name (private ones too) as Unity does;
 // an exception thrown in one is logged (Debug.LogException) and the frame goes on.
@@ -77,6 +80,24 @@ namespace UnityEngine
         public static void Pause(bool paused)
         {
             foreach (var b in Behaviours().Where(b => b.gameObject.activeInHierarchy)) Call(b, "OnApplicationPause", paused);
+        }
+
+        public static void Collide(Collider a, Collider b)
+        {
+            Send(a.gameObject, "OnCollisionEnter", new Collision(b.gameObject, new ContactPoint(b.transform.position, a)));
+            Send(b.gameObject, "OnCollisionEnter", new Collision(a.gameObject, new ContactPoint(a.transform.position, b)));
+        }
+
+        public static void Trigger(Collider trigger, Collider other, bool enter)
+        {
+            var message = enter ? "OnTriggerEnter" : "OnTriggerExit";
+            Send(trigger.gameObject, message, other);
+            Send(other.gameObject, message, trigger);
+        }
+
+        private static void Send(GameObject go, string message, object argument)
+        {
+            foreach (var b in go._components.OfType<MonoBehaviour>().ToList().Where(b => b.isActiveAndEnabled)) Call(b, message, argument);
         }
 
         internal static List<MonoBehaviour> Behaviours()

@@ -121,6 +121,13 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
+        internal ContactPoint(Vector3 point, Collider thisCollider)
+        {
+            this.point = point;
+            this.thisCollider = thisCollider;
+            normal = Vector3.zero;
+        }
+
         public Vector3 point { get; }
 
         public Vector3 normal { get; }
@@ -130,6 +137,12 @@ namespace UnityEngine
 
     public class Collision
     {
+        internal Collision(GameObject gameObject, ContactPoint contact)
+        {
+            this.gameObject = gameObject;
+            contacts = new[] { contact };
+        }
+
         public ContactPoint[] contacts { get; }
 
         public GameObject gameObject { get; }

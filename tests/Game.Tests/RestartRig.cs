@@ -26,6 +26,7 @@ namespace Game.Tests
             ResetEngineAndNavigation();
             SceneManager.RegisterScene("Login", typeof(LoginMonoBehaviorStorage));
             SceneManager.RegisterScene("Loading", typeof(LoadingMonoBehaviorStorage));
+            SceneManager.RegisterScene("Lobby", typeof(LobbyMonoBehaviourStorage));
             SceneManager.RegisterScene("Game", typeof(GameMonoBehaviorStorage));
             SceneManager.LoadScene("Login");
             Engine.Tick(1f / 30f);
@@ -38,6 +39,7 @@ namespace Game.Tests
             Shared.Container.Resolve<ISharedRestartGameDataController>().SetData(new SharedRestartGameData("Map01", gameMode));
             Navigation.SetLoadingScene(ESceneType.Loading, new Scene(() => _current = new LoadingInfrastructure(Shared)));
             Navigation.AddScene(ESceneType.Login, new Scene(() => _current = new LoginInfrastructure(Shared)));
+            Navigation.AddScene(ESceneType.Lobby, new Scene(() => _current = new LobbyInfrastructure(Shared)));
             Navigation.AddScene(ESceneType.Game, new Scene(() => _current = createGame(Shared)));
         }
 
@@ -57,15 +59,21 @@ namespace Game.Tests
             }
         }
 
-        // Loads Login, then runs frames as the start does: the engine, the scene navigation and the current scene.
+        // Loads Login, then runs frames.
         public void Run(Func<bool> done, Action eachFrame = null)
         {
             Navigation.LoadScene(ESceneType.Login);
+            Frames(done, eachFrame);
+        }
+
+        // Runs at most 300 frames of the given length as the start does: the engine, the scene navigation and the current scene.
+        public void Frames(Func<bool> done, Action eachFrame = null, float deltaTime = 1f / 30f)
+        {
             for (var frame = 0; frame < 300 && !done(); frame++)
             {
-                Engine.Tick(1f / 30f);
-                Navigation.CustomUpdate(1f / 30f);
-                _current?.CustomUpdate(1f / 30f);
+                Engine.Tick(deltaTime);
+                Navigation.CustomUpdate(deltaTime);
+                _current?.CustomUpdate(deltaTime);
                 eachFrame?.Invoke();
             }
         }

@@ -1,79 +1,191 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
-using Game.Tests.Lobby;
+using GameCore.Currency.Enums;
+using GameCore.Currency.Interfaces;
+using GameCore.Game.CameraControllerSwitcher.Enums;
+using GameCore.Game.CameraControllerSwitcher.Interfaces;
+using GameCore.Game.Characters.Avatars.Views;
+using GameCore.Game.Characters.Bots.AI.Enums;
+using GameCore.Game.Characters.Bots.Avatars.Views;
+using GameCore.Game.Characters.Bots.Interfaces;
+using GameCore.Game.Characters.Bullets.Implementations;
 using GameCore.Game.Characters.CharacterStorage.Interfaces;
 using GameCore.Game.Characters.Player.Interfaces;
+using GameCore.Game.Characters.Weapons.Components;
+using GameCore.Game.DropItems.Items.Views;
 using GameCore.Game.Enums;
-using GameCore.Game.GameRound.Interfaces;
+using GameCore.Game.GameEventsInfo.Views;
+using GameCore.Game.Inventory.InventoryWindow.Views;
+using GameCore.Game.Landing.Airplane.Views;
+using GameCore.Game.Landing.Parachute.Views;
 using GameCore.Infrastructures;
 using GameCore.Infrastructures.MonoBehaviorStorages;
 using GameCore.Shared;
+using General.DailyTasks.General.Data;
+using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 using Zenject;
+using static Game.Tests.Lobby.LobbyRig;
 
 namespace Game.Tests.Game
 {
-    // A room joined on restart data (LoginInfrastructure, the Photon stand-in), the Game scene loaded through Loading, and
-    // GameInfrastructure run on it with the scene content a real Game scene holds: the HUD tree the UI layout data names
-    // and spawn points under the spawn-point parents. The weapon prefabs' hands are blank children without a
-    // SkinnedMeshRenderer, so the round stops where the first weapon is put into the player's hands.
-    public class GameSceneTests
+    // Rounds through the program's own joins: the start's restart path (a room joined on restart data), the Loading
+    // scene, then GameInfrastructure on the Game scene. The content that a real Game scene and its prefabs hold is
+    // supplied here: the HUD tree the UI layout data names, spawn points, a camera tagged MainCamera, the screen fade's
+    // CanvasGroup, the inventory window's two weapon elements, the weapons' hands renderer, the parachute's colours,
+    // the colliders and tags of bullets, avatars and the airplane, and the daily task the Lobby had given. Where physics
+    // would report a collision or a trigger, the test reports it (Engine.Collide, Engine.Trigger) on the objects the game made.
+    public class GameSceneTests : IDisposable
     {
+        private const string DailyTaskProgressKey = "dailyTaskProgress";
+
         private readonly List<string> _exceptions = new List<string>();
-        private readonly List<Vector3> _landingPoints = new List<Vector3>();
+        private RestartRig _rig;
         private DiContainer _game;
+        private GameMonoBehaviorStorage _storage;
 
         [Fact]
-        public void DeathmatchBuildsThePlayerWithItsFirstStartWeaponThenStopsAtTheWeaponPrefabsBlankHands()
+        public void ADeathmatchRoundRunsFromTheStartToItsResultsAndBackToTheLobby()
         {
-            SharedData sharedData = PlayRound(EGameMode.Deathmatch);
+            Start(EGameMode.Deathmatch);
+            var currency = _game.Resolve<ICurrencyStorage>();
+            var balance = currency.GetCurrency(ECurrencyType.Soft);
 
-            Assert.Equal(EGameMode.Deathmatch, _game.Resolve<IGameRoundController>().GetCurrentGameMode());
-            var player = (IPlayer)_game.Resolve<ICharactersStorage>().GetLocalCharacter();
-            Assert.Equal(sharedData.PlayerNickname, player.Nickname);
-            Assert.Equal("AK47", player.Inventory.Weapons.GetContainsItems().Single().Name);
-            Assert.Equal(new Vector2(200, 200), ((RectTransform)GameObject.Find("MoveStick").transform).anchoredPosition);
-            Assert.Contains("LocalWeaponView.SetHandsMaterial", Assert.Single(_exceptions));
+            var names = _game.Resolve<IBotNamesProvider>();
+            Assert.Equal(9, Bots.Count);
+            Assert.All(Bots, bot => Assert.Equal(names.GetRandomBotNameById(bot.Id), bot.Nickname));
+            _rig.Frames(() => Bots.Any(bot => bot.AiModel.CurrentAiAimState == EBotAiState.AttacksTarget && bot.AiModel.TargetCharacter != null));
+            Assert.Contains(Bots, bot => bot.AiModel.CurrentAiAimState == EBotAiState.AttacksTarget && bot.AiModel.TargetCharacter != null);
+
+            var weapon = Player.WeaponsContainer.CurrentWeapon;
+            Assert.Equal("AK47", weapon.Name);
+            var shot = Get<Unity.CustomButton>(_storage.InputControllerView, "_shotButton");
+            shot.OnPointerDown(null);
+            _rig.Frames(() => weapon.WeaponMagazine.BulletCount < weapon.WeaponData.BulletCount - 2);
+            shot.OnPointerUp(null);
+            Assert.True(weapon.WeaponMagazine.BulletCount < weapon.WeaponData.BulletCount);
+            Click(_storage.InputControllerView, "_reloadButton");
+            _rig.Frames(() => !weapon.WeaponMagazine.IsReloading);
+            Assert.Equal(weapon.WeaponData.BulletCount, weapon.WeaponMagazine.BulletCount);
+
+            _rig.Frames(ResultsShown, null, 1f);
+            Assert.Equal("0:00", Texts(_storage.GameRoundTimerView).First());
+            Assert.Matches("#[1-9]", Text(_storage.BattleResultsView, "_rankText"));
+            var reward = int.Parse(Text(_storage.BattleResultsView, "_rewardText"));
+            Assert.True(reward > 0);
+            Assert.Equal(Player.StatisticContainer.Kills.ToString(), Text(_storage.BattleResultsView, "_killsText"));
+            Assert.Equal(balance + reward, currency.GetCurrency(ECurrencyType.Soft));
+            Assert.Contains("soft_currency", YandexAppMetricaAndroid.ReportedEvents.Select(e => e.Key));
+
+            Click(_storage.BattleResultsView, "_closeButton");
+            _rig.Frames(() => SceneManager.GetActiveScene().name == "Lobby");
+            Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
+            Assert.Contains("battle_finish", YandexAppMetricaAndroid.ReportedEvents.Select(e => e.Key));
+            Assert.Equal(1, JsonMapper.ToObject<Dictionary<string, DailyTaskProgressData>>(PlayerPrefs.GetString(DailyTaskProgressKey, ""))["1"].Progress);
+            Assert.Empty(_exceptions);
         }
 
         [Fact]
-        public void SurvivalSpawnsTheBotsInTheLandingAreaThenStopsAtTheDefaultWeaponsBlankHands()
+        public void ThePlayersBulletsHittingABotsColliderKillItAndTheKillIsCountedAndShown()
         {
-            PlayRound(EGameMode.Survival);
+            Start(EGameMode.Deathmatch);
+            var collider = UnityEngine.Object.FindObjectsOfType<BotAvatarControllerView>().First().GetComponent<CapsuleCollider>();
+            var hp = new List<int>();
+            var shot = Get<Unity.CustomButton>(_storage.InputControllerView, "_shotButton");
 
-            Assert.Equal(EGameMode.Survival, _game.Resolve<IGameRoundController>().GetCurrentGameMode());
-            var bots = _game.Resolve<ICharactersStorage>().GetCharacters().Where(c => !(c is IPlayer)).ToList();
-            Assert.Equal(19, bots.Count);
-            Assert.All(bots, bot => Assert.Contains(bot.Model.Position, _landingPoints));
-            Assert.Contains("LocalWeaponDefaultView.SetHandsMaterial", Assert.Single(_exceptions));
+            shot.OnPointerDown(null);
+            _rig.Frames(() => Bots.Any(bot => !bot.Model.IsLive), () =>
+            {
+                foreach (var bullet in UnityEngine.Object.FindObjectsOfType<BulletTemplate>()
+                    .Where(b => b.gameObject.activeInHierarchy && b.OwnerId == Player.Id))
+                {
+                    Engine.Collide(collider, bullet.GetComponent<Collider>());
+                    hp.Add(Bots.Min(bot => bot.Model.Hp));
+                }
+            });
+            shot.OnPointerUp(null);
+
+            var killed = Assert.Single(Bots, bot => !bot.Model.IsLive);
+            Assert.True(hp.Count > 1 && hp[0] < 100 && hp.Last() == 0 && hp.SequenceEqual(hp.OrderByDescending(h => h)));
+            Assert.Equal(1, Player.StatisticContainer.Kills);
+            var feed = Get<GameObject>(_storage.GameEventsInfoView, "_gameEventsInfo").GetComponentsInChildren<GameEventsInfoRowView>();
+            Assert.Contains(new[] { Player.Nickname, killed.Nickname }, feed.Select(Texts));
+            Assert.Empty(_exceptions);
         }
 
-        private SharedData PlayRound(EGameMode gameMode)
+        [Fact]
+        public void ASurvivalRoundLandsFromTheAirplaneAndEndsWithItsResults()
         {
-            var rig = new RestartRig(gameMode, shared =>
+            Start(EGameMode.Survival);
+            var landingPoints = Points(_storage.SpawnPointProviderLandingAreaView);
+            Assert.Equal(19, Bots.Count);
+            Assert.All(Bots, bot => Assert.Contains(bot.Model.Position, landingPoints));
+            Assert.Equal("0:59", Texts(_storage.GameRoundLandingAreaTimerView).First());
+            var cameras = _game.Resolve<ICameraControllerSwitcher>();
+
+            _rig.Frames(() => UnityEngine.Object.FindObjectOfType<AirplaneControllerView>() != null, null, 0.5f);
+            Assert.Equal(ECameraControllerType.AirplaneCamera, cameras.CurrentType);
+            Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<DropItemView>());
+            var airplane = UnityEngine.Object.FindObjectOfType<AirplaneControllerView>();
+            var takeOff = airplane.transform.position;
+            _rig.Frames(() => airplane.transform.position != takeOff);
+            Assert.NotEqual(takeOff, airplane.transform.position);
+            Engine.Trigger(new GameObject("SpawnPointsAirplane").AddComponent<SphereCollider>(), airplane.GetComponent<Collider>(), true);
+            var jumpPoint = airplane.transform.position;
+            Click(_storage.InputControllerView, "_airdropButton");
+            _rig.Frames(() => false, null, 0.1f);
+            Assert.Equal(ECameraControllerType.ThirdPerson, cameras.CurrentType);
+            Assert.Equal(jumpPoint, Player.Model.Position);
+
+            var playerAvatar = UnityEngine.Object.FindObjectsOfType<HitCollider>().Single(h => h.GetComponent<BotAvatarControllerView>() == null);
+            Engine.Collide(playerAvatar.GetComponent<CapsuleCollider>(), new GameObject("Ground").AddComponent<SphereCollider>());
+            _rig.Frames(() => false, null, 0.1f);
+            Assert.Equal(ECameraControllerType.FirstPerson, cameras.CurrentType);
+
+            _rig.Frames(ResultsShown, null, 3f);
+            Assert.Matches("#[1-9]", Text(_storage.BattleResultsView, "_rankText"));
+            Assert.Empty(_exceptions);
+        }
+
+        private IPlayer Player => (IPlayer)_game.Resolve<ICharactersStorage>().GetLocalCharacter();
+
+        private List<IBot> Bots => _game.Resolve<ICharactersStorage>().GetCharacters().OfType<IBot>().ToList();
+
+        private bool ResultsShown() => Text(_storage.BattleResultsView, "_rankText") != "";
+
+        private static string[] Texts(Component view) => view.GetComponentsInChildren<Text>(true).Select(t => t.text).ToArray();
+
+        private static List<Vector3> Points(Component spawnPointProviderView) =>
+            Get<Transform>(spawnPointProviderView, "_spawnPointsParent").GetComponentsInChildren<Transform>().Skip(1).Select(t => t.position).ToList();
+
+        // Runs the start's restart path into the Game scene and on until the local player is alive.
+        private void Start(EGameMode gameMode)
+        {
+            _rig = new RestartRig(gameMode, shared =>
             {
                 AddGameSceneContent();
                 var game = new GameInfrastructure(shared);
-                _game = LobbyRig.Get<DiContainer>(game, "_container");
+                _game = Get<DiContainer>(game, "_container");
                 return game;
             });
-            var sharedData = rig.Shared.Container.Resolve<SharedData>();
-            sharedData.SkinName = "Soldier"; // the default skin, as the Lobby's shop selects it
-
+            _rig.Shared.Container.Resolve<SharedData>().SkinName = "Soldier"; // the default skin, as the Lobby's shop selects it
+            YandexAppMetricaAndroid.ReportedEvents.Clear();
             Application.logMessageReceived += OnLog;
-            rig.Run(() => false);
-            Application.logMessageReceived -= OnLog;
-            Assert.Equal("Game", SceneManager.GetActiveScene().name);
-            return sharedData;
+            _rig.Run(() => _game != null && _game.Resolve<ICharactersStorage>().GetLocalCharacter()?.Model.IsLive == true);
         }
+
+        public void Dispose() => Application.logMessageReceived -= OnLog;
 
         private void OnLog(string condition, string stackTrace, LogType type)
         {
             if (type == LogType.Exception)
             {
-                _exceptions.Add(stackTrace);
+                _exceptions.Add(condition + stackTrace);
             }
         }
 
@@ -88,22 +200,53 @@ namespace Game.Tests.Game
                 new GameObject(name).transform.SetParent(hud.transform);
             }
 
-            var storage = UnityEngine.Object.FindObjectOfType<GameMonoBehaviorStorage>();
-            var views = new MonoBehaviour[] { storage.SpawnPointProviderLandingAreaView, storage.SpawnPointProviderPlayerView,
-                storage.SpawnPointProviderDropItemView, storage.SpawnPointProviderAirplaneView, storage.SpawnPointProviderWalkingCameraView };
+            _storage = UnityEngine.Object.FindObjectOfType<GameMonoBehaviorStorage>();
+            var views = new MonoBehaviour[] { _storage.SpawnPointProviderLandingAreaView, _storage.SpawnPointProviderPlayerView,
+                _storage.SpawnPointProviderDropItemView, _storage.SpawnPointProviderAirplaneView, _storage.SpawnPointProviderWalkingCameraView };
             for (var v = 0; v < views.Length; v++)
             {
                 for (var i = 0; i < 3; i++)
                 {
                     var point = new GameObject("SpawnPoint" + i).transform;
-                    point.SetParent(LobbyRig.Get<Transform>(views[v], "_spawnPointsParent"));
+                    point.SetParent(Get<Transform>(views[v], "_spawnPointsParent"));
                     point.position = new Vector3(10 + 100 * i, v, 50);
-                    if (v == 0)
-                    {
-                        _landingPoints.Add(point.position);
-                    }
                 }
             }
+
+            _storage.ScreenFadeView.gameObject.AddComponent<CanvasGroup>();
+            Set(_storage.InventoryWindowView.InventoryGroupWeaponWindowView, "_elements", new[] { WeaponElement(), WeaponElement() });
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Pool"), "*.prefab"))
+            {
+                var prefab = Resources.Load<GameObject>("Pool/" + Path.GetFileNameWithoutExtension(file));
+                prefab.GetComponent<WeaponPoints>()?.GetHands().AddComponent<SkinnedMeshRenderer>();
+                if (prefab.GetComponent<BulletTemplate>() != null)
+                {
+                    prefab.tag = "Bullet";
+                    prefab.AddComponent<SphereCollider>();
+                }
+            }
+            Set(Resources.Load<GameObject>("Pool/Parachute").GetComponent<ParachuteControllerView>(), "_colors", new[] { Color.white });
+            Resources.Load<GameObject>("Airplane").AddComponent<SphereCollider>();
+            foreach (var avatar in Resources.LoadAll<GameObject>("Characters"))
+            {
+                avatar.tag = "Player";
+                Set(avatar.GetComponent<HitCollider>(), "_hitColliderInfos", new[] { new HitColliderInfo { Collider = avatar.GetComponent<CapsuleCollider>() } });
+            }
+
+            PlayerPrefs.SetString(DailyTaskProgressKey,
+                "{\"1\":{\"Rank\":1,\"TaskId\":2,\"Progress\":0,\"TargetProgress\":3,\"FullValueForDone\":false},\"2\":null,\"3\":null}");
         }
+
+        private static void Set(object owner, string field, object value) =>
+            owner.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(owner, value);
+
+        private static InventoryGroupWeaponElement WeaponElement() => new InventoryGroupWeaponElement
+        {
+            WeaponImage = new GameObject("Weapon").AddComponent<Image>(),
+            NameText = new GameObject("Name").AddComponent<Text>(),
+            BulletCountText = new GameObject("Bullets").AddComponent<Text>(),
+            NoWeaponImage = new GameObject("NoWeapon").AddComponent<Image>(),
+            WeaponRectTransform = new GameObject("Slot").AddComponent<RectTransform>()
+        };
     }
 }
