@@ -71,20 +71,8 @@ namespace GameCore.Lobby.EntitiesBuilders.Builders
                 _stateController.Advance(ELobbyState.Blocked);
                 EMapType mapKey = _mapSelector.GetCurrentMapKey();
 
-                float roomRoundDuration;
-                if (gameMode == EGameMode.Deathmatch)
-                {
-                    roomRoundDuration = _configsProvider.GetFloatValue(EConfigProperty.RoomRoundDurationDeathmatch);
-                }
-                else if (gameMode == EGameMode.Survival)
-                {
-                    roomRoundDuration = _configsProvider.GetFloatValue(EConfigProperty.RoomRoundDurationSurvival);
-                }
-                else
-                {
-                    roomRoundDuration = 99999;
-                }
-
+                float roomRoundDuration = gameMode == EGameMode.Deathmatch ? _configsProvider.GetFloatValue(EConfigProperty.RoomRoundDurationDeathmatch)
+                    : gameMode == EGameMode.Survival ? _configsProvider.GetFloatValue(EConfigProperty.RoomRoundDurationSurvival) : 99999;
                 _networkRoomCreator.Initialize(roomRoundDuration,
                     _configsProvider.GetFloatValue(EConfigProperty.RoomLandingAreaDuration),
                     _configsProvider.GetFloatValue(EConfigProperty.RoomTimeToClose));
