@@ -16,7 +16,7 @@ using Scene = General.SceneNavigation.Scene;
 namespace Game.Tests
 {
     // The start's joins after a finished match with "play again": the shared services with the plug-ins, the restart
-    // data, and the Login, Loading and Game scenes on the scene navigation, the Login scene open.
+    // data, and the Login, Loading, Lobby, Game and PolygonGame scenes on the scene navigation, the Login scene open.
     internal class RestartRig
     {
         private BaseInfrastructure _current;
@@ -28,6 +28,7 @@ namespace Game.Tests
             SceneManager.RegisterScene("Loading", typeof(LoadingMonoBehaviorStorage));
             SceneManager.RegisterScene("Lobby", typeof(LobbyMonoBehaviourStorage));
             SceneManager.RegisterScene("Game", typeof(GameMonoBehaviorStorage));
+            SceneManager.RegisterScene("PolygonGame", typeof(GameMonoBehaviorStorage));
             SceneManager.LoadScene("Login");
             Engine.Tick(1f / 30f);
 
@@ -41,6 +42,7 @@ namespace Game.Tests
             Navigation.AddScene(ESceneType.Login, new Scene(() => _current = new LoginInfrastructure(Shared)));
             Navigation.AddScene(ESceneType.Lobby, new Scene(() => _current = new LobbyInfrastructure(Shared)));
             Navigation.AddScene(ESceneType.Game, new Scene(() => _current = createGame(Shared)));
+            Navigation.AddScene(ESceneType.PolygonGame, new Scene(() => _current = createGame(Shared)));
         }
 
         public SceneNavigation<ESceneType> Navigation { get; }

@@ -14,15 +14,20 @@ using GameCore.Game.Characters.Bullets.Implementations;
 using GameCore.Game.Characters.CharacterStorage.Interfaces;
 using GameCore.Game.Characters.Player.Interfaces;
 using GameCore.Game.Characters.Weapons.Components;
+using GameCore.Game.Characters.Weapons.Enums;
+using GameCore.Game.Characters.Weapons.Weapon.Interfaces;
 using GameCore.Game.DropItems.Items.Views;
 using GameCore.Game.Enums;
 using GameCore.Game.GameEventsInfo.Views;
+using GameCore.Game.Inventory.InventoryWindow.TakeBackpackWindow.Views;
 using GameCore.Game.Inventory.InventoryWindow.Views;
 using GameCore.Game.Landing.Airplane.Views;
 using GameCore.Game.Landing.Parachute.Views;
+using GameCore.Game.SpawnPoints.Views;
 using GameCore.Infrastructures;
 using GameCore.Infrastructures.MonoBehaviorStorages;
 using GameCore.Shared;
+using Shared.Interfaces;
 using General.DailyTasks.General.Data;
 using LitJson;
 using UnityEngine;
@@ -38,8 +43,9 @@ namespace Game.Tests.Game
     // scene, then GameInfrastructure on the Game scene. The content that a real Game scene and its prefabs hold is
     // supplied here: the HUD tree the UI layout data names, spawn points, a camera tagged MainCamera, the screen fade's
     // CanvasGroup, the inventory window's two weapon elements, the weapons' hands renderer, the parachute's colours,
-    // the colliders and tags of bullets, avatars and the airplane, and the daily task the Lobby had given. Where physics
-    // would report a collision or a trigger, the test reports it (Engine.Collide, Engine.Trigger) on the objects the game made.
+    // the colliders and tags of bullets, avatars, drop items and the airplane, the Polygon spawn points, and the daily
+    // task the Lobby had given. Where physics would report a collision or a trigger, the test reports it (Engine.Collide,
+    // Engine.Trigger) on the objects the game made.
     public class GameSceneTests : IDisposable
     {
         private const string DailyTaskProgressKey = "dailyTaskProgress";
@@ -142,8 +148,7 @@ namespace Game.Tests.Game
             Assert.Equal(ECameraControllerType.ThirdPerson, cameras.CurrentType);
             Assert.Equal(jumpPoint, Player.Model.Position);
 
-            var playerAvatar = UnityEngine.Object.FindObjectsOfType<HitCollider>().Single(h => h.GetComponent<BotAvatarControllerView>() == null);
-            Engine.Collide(playerAvatar.GetComponent<CapsuleCollider>(), new GameObject("Ground").AddComponent<SphereCollider>());
+            Engine.Collide(PlayerCollider(), new GameObject("Ground").AddComponent<SphereCollider>());
             _rig.Frames(() => false, null, 0.1f);
             Assert.Equal(ECameraControllerType.FirstPerson, cameras.CurrentType);
 
@@ -152,11 +157,77 @@ namespace Game.Tests.Game
             Assert.Empty(_exceptions);
         }
 
+        [Fact]
+        public void APolygonRoundFromTheLobbysButtonRespawnsAKilledTrainingBotAndIsLeftThroughTheExitButton()
+        {
+            CreateRig(EGameMode.Polygon);
+            _rig.Shared.Container.Resolve<ISharedRestartGameDataController>().RemoveData(); // a first start: Login goes on to the Lobby
+            _rig.Run(() => PhotonNetwork.insideLobby && SceneManager.GetActiveScene().name == "Lobby");
+            var lobby = UnityEngine.Object.FindObjectOfType<LobbyMonoBehaviourStorage>();
+            Click(lobby.MainMenuView, "_battleGameButton");
+            Click(lobby.SelectModeView, "_polygonButton"); // shown in a debug build (IsDebugBuild)
+            _rig.Frames(PlayerAlive);
+
+            var polygon = _storage.SpawnPointProviderPolygonView;
+            var standPoints = PolygonPoints("_spawnPointsStandParent");
+            var standBots = Bots.Where(bot => standPoints.Contains(bot.Model.Position)).ToList();
+            Assert.Equal(standPoints.Count, standBots.Select(bot => bot.Model.Position).Distinct().Count());
+            var areaBot = Assert.Single(Bots, bot => PolygonPoints("_spawnPointsAreaParent").Contains(bot.Model.Position));
+            Assert.NotEqual(areaBot.WeaponsContainer.DefaultWeapon, areaBot.WeaponsContainer.CurrentWeapon);
+            var wayStarts = Get<BotsGroupWayPoints[]>(polygon, "_spawnPointsGroupsForWay")[0].SpawnPointsPairs.Select(pair => pair.StartPoint.transform.position);
+            Assert.Equal(wayStarts, Bots.Except(standBots).Where(bot => bot != areaBot).Select(bot => bot.Model.Position));
+            Assert.Equal(Get<GameObject>(polygon, "_spawnPointForPlayer").transform.position, Player.Model.Position);
+            var dropPoints = PolygonPoints("_spawnPointsDropItemsParent");
+            var weaponTypes = _game.Resolve<IWeaponDataProvider>().GetAllWeaponDatas().Select(w => w.WeaponType).Where(t => t != EWeaponType.Default).Distinct();
+            Assert.Equal(weaponTypes.Select(t => dropPoints[(int)t]).OrderBy(p => p.x),
+                UnityEngine.Object.FindObjectsOfType<DropItemView>().Select(d => d.transform.position).OrderBy(p => p.x));
+
+            var rifles = UnityEngine.Object.FindObjectsOfType<DropItemView>().Single(d => d.DropItem.GetItems().Any(i => i.Name == "AK47"));
+            Engine.Trigger(rifles.GetComponent<Collider>(), PlayerCollider(), true);
+            Get<Button>(UnityEngine.Object.FindObjectsOfType<TakeBackpackItemView>().Single(v => v.Name == "AK47"), "_selectItemButton").onClick.Invoke();
+            Click(_storage.TakeBackpackWindowView, "_takeButton");
+            Assert.Equal("AK47", Player.WeaponsContainer.CurrentWeapon.Name);
+            var target = standBots[0];
+            var collider = UnityEngine.Object.FindObjectsOfType<BotAvatarControllerView>().Single(v => v.transform.position == target.Model.Position).GetComponent<CapsuleCollider>();
+            var shot = Get<Unity.CustomButton>(_storage.InputControllerView, "_shotButton");
+            shot.OnPointerDown(null);
+            _rig.Frames(() => !target.Model.IsLive, () =>
+            {
+                foreach (var bullet in UnityEngine.Object.FindObjectsOfType<BulletTemplate>().Where(b => b.gameObject.activeInHierarchy && b.OwnerId == Player.Id))
+                {
+                    Engine.Collide(collider, bullet.GetComponent<Collider>());
+                }
+            });
+            shot.OnPointerUp(null);
+            Assert.False(target.Model.IsLive);
+            _rig.Frames(() => target.Model.IsLive, null, 0.1f);
+            Assert.True(target.Model.IsLive);
+            Assert.Equal(target.Model.MaxHp, target.Model.Hp);
+
+            Click(_storage.GameSceneLogicView, "_exitButton");
+            Assert.Equal("Leave the room?", Text(_storage.MessageBoxControllerView, "_messageText"));
+            Click(_storage.MessageBoxControllerView, "_cancelButton"); // keeps the round: no battle_finish, no scene load
+            _rig.Frames(() => false, null, 0.1f);
+            Assert.Equal("PolygonGame", SceneManager.GetActiveScene().name);
+            Click(_storage.GameSceneLogicView, "_exitButton");
+            Click(_storage.MessageBoxControllerView, "_actionButton");
+            _rig.Frames(() => SceneManager.GetActiveScene().name == "Lobby");
+            Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
+            Assert.Equal("leave", YandexAppMetricaAndroid.ReportedEvents.Single(e => e.Key == "battle_finish").Value["finish_reason"]);
+            Assert.Empty(_exceptions);
+        }
+
         private IPlayer Player => (IPlayer)_game.Resolve<ICharactersStorage>().GetLocalCharacter();
+
+        private CapsuleCollider PlayerCollider() =>
+            UnityEngine.Object.FindObjectsOfType<HitCollider>().Single(h => h.GetComponent<BotAvatarControllerView>() == null).GetComponent<CapsuleCollider>();
 
         private List<IBot> Bots => _game.Resolve<ICharactersStorage>().GetCharacters().OfType<IBot>().ToList();
 
         private bool ResultsShown() => Text(_storage.BattleResultsView, "_rankText") != "";
+
+        private List<Vector3> PolygonPoints(string parent) =>
+            Get<GameObject>(_storage.SpawnPointProviderPolygonView, parent).GetComponentsInChildren<Transform>().Skip(1).Select(t => t.position).ToList();
 
         private static string[] Texts(Component view) => view.GetComponentsInChildren<Text>(true).Select(t => t.text).ToArray();
 
@@ -164,11 +235,22 @@ namespace Game.Tests.Game
             Get<Transform>(spawnPointProviderView, "_spawnPointsParent").GetComponentsInChildren<Transform>().Skip(1).Select(t => t.position).ToList();
 
         // Runs the start's restart path into the Game scene and on until the local player is alive.
+        // (The Polygon test removes the restart data and goes on from the Lobby.)
         private void Start(EGameMode gameMode)
+        {
+            CreateRig(gameMode);
+            _rig.Run(PlayerAlive);
+        }
+
+        private void CreateRig(EGameMode gameMode)
         {
             _rig = new RestartRig(gameMode, shared =>
             {
                 AddGameSceneContent();
+                if (gameMode == EGameMode.Polygon)
+                {
+                    AddPolygonSpawnPoints();
+                }
                 var game = new GameInfrastructure(shared);
                 _game = Get<DiContainer>(game, "_container");
                 return game;
@@ -176,8 +258,9 @@ namespace Game.Tests.Game
             _rig.Shared.Container.Resolve<SharedData>().SkinName = "Soldier"; // the default skin, as the Lobby's shop selects it
             YandexAppMetricaAndroid.ReportedEvents.Clear();
             Application.logMessageReceived += OnLog;
-            _rig.Run(() => _game != null && _game.Resolve<ICharactersStorage>().GetLocalCharacter()?.Model.IsLive == true);
         }
+
+        private bool PlayerAlive() => _game != null && _game.Resolve<ICharactersStorage>().GetLocalCharacter()?.Model.IsLive == true;
 
         public void Dispose() => Application.logMessageReceived -= OnLog;
 
@@ -219,9 +302,9 @@ namespace Game.Tests.Game
             {
                 var prefab = Resources.Load<GameObject>("Pool/" + Path.GetFileNameWithoutExtension(file));
                 prefab.GetComponent<WeaponPoints>()?.GetHands().AddComponent<SkinnedMeshRenderer>();
-                if (prefab.GetComponent<BulletTemplate>() != null)
+                if (prefab.GetComponent<BulletTemplate>() != null || prefab.GetComponent<DropItemView>() != null)
                 {
-                    prefab.tag = "Bullet";
+                    prefab.tag = prefab.GetComponent<BulletTemplate>() != null ? "Bullet" : "DropItem";
                     prefab.AddComponent<SphereCollider>();
                 }
             }
@@ -236,6 +319,30 @@ namespace Game.Tests.Game
             PlayerPrefs.SetString(DailyTaskProgressKey,
                 "{\"1\":{\"Rank\":1,\"TaskId\":2,\"Progress\":0,\"TargetProgress\":3,\"FullValueForDone\":false},\"2\":null,\"3\":null}");
         }
+
+        // The Polygon scene's points: the player's, ten under each of the drop items', area and stand parents, one way group.
+        private void AddPolygonSpawnPoints()
+        {
+            var view = _storage.SpawnPointProviderPolygonView;
+            Get<GameObject>(view, "_spawnPointForPlayer").transform.position = new Vector3(0, 0, -100);
+            var parents = new[] { "_spawnPointsDropItemsParent", "_spawnPointsAreaParent", "_spawnPointsStandParent" };
+            for (var p = 0; p < parents.Length; p++)
+            {
+                for (var i = 0; i < 10; i++)
+                {
+                    var point = new GameObject("SpawnPoint" + i).transform;
+                    point.SetParent(Get<GameObject>(view, parents[p]).transform);
+                    point.position = new Vector3(10 + 100 * i, 0, 200 * (p + 1));
+                }
+            }
+            Set(view, "_spawnPointsGroupsForWay", new[] { new BotsGroupWayPoints { SpawnPointsPairs = new[] { WayPair(0), WayPair(1) } } });
+        }
+
+        private static SpawnPointsForWayPair WayPair(int i) => new SpawnPointsForWayPair
+        {
+            StartPoint = new GameObject("Start" + i) { transform = { position = new Vector3(10 + 100 * i, 0, 800) } },
+            FinishPoint = new GameObject("Finish" + i) { transform = { position = new Vector3(10 + 100 * i, 0, 900) } }
+        };
 
         private static void Set(object owner, string field, object value) =>
             owner.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(owner, value);
