@@ -105,15 +105,7 @@ namespace Game.Tests.Game
             var shot = Get<Unity.CustomButton>(_storage.InputControllerView, "_shotButton");
 
             shot.OnPointerDown(null);
-            _rig.Frames(() => Bots.Any(bot => !bot.Model.IsLive), () =>
-            {
-                foreach (var bullet in UnityEngine.Object.FindObjectsOfType<BulletTemplate>()
-                    .Where(b => b.gameObject.activeInHierarchy && b.OwnerId == Player.Id))
-                {
-                    Engine.Collide(collider, bullet.GetComponent<Collider>());
-                    hp.Add(Bots.Min(bot => bot.Model.Hp));
-                }
-            });
+            _rig.Frames(() => Bots.Any(bot => !bot.Model.IsLive), () => HitWithPlayersBullets(collider, () => hp.Add(Bots.Min(bot => bot.Model.Hp))));
             shot.OnPointerUp(null);
 
             var killed = Assert.Single(Bots, bot => !bot.Model.IsLive);
@@ -128,7 +120,7 @@ namespace Game.Tests.Game
         public void ASurvivalRoundLandsFromTheAirplaneAndEndsWithItsResults()
         {
             Start(EGameMode.Survival);
-            var landingPoints = Points(_storage.SpawnPointProviderLandingAreaView);
+            var landingPoints = Points(Get<Transform>(_storage.SpawnPointProviderLandingAreaView, "_spawnPointsParent"));
             Assert.Equal(19, Bots.Count);
             Assert.All(Bots, bot => Assert.Contains(bot.Model.Position, landingPoints));
             Assert.Equal("0:59", Texts(_storage.GameRoundLandingAreaTimerView).First());
@@ -191,13 +183,7 @@ namespace Game.Tests.Game
             var collider = UnityEngine.Object.FindObjectsOfType<BotAvatarControllerView>().Single(v => v.transform.position == target.Model.Position).GetComponent<CapsuleCollider>();
             var shot = Get<Unity.CustomButton>(_storage.InputControllerView, "_shotButton");
             shot.OnPointerDown(null);
-            _rig.Frames(() => !target.Model.IsLive, () =>
-            {
-                foreach (var bullet in UnityEngine.Object.FindObjectsOfType<BulletTemplate>().Where(b => b.gameObject.activeInHierarchy && b.OwnerId == Player.Id))
-                {
-                    Engine.Collide(collider, bullet.GetComponent<Collider>());
-                }
-            });
+            _rig.Frames(() => !target.Model.IsLive, () => HitWithPlayersBullets(collider));
             shot.OnPointerUp(null);
             Assert.False(target.Model.IsLive);
             _rig.Frames(() => target.Model.IsLive, null, 0.1f);
@@ -226,13 +212,21 @@ namespace Game.Tests.Game
 
         private bool ResultsShown() => Text(_storage.BattleResultsView, "_rankText") != "";
 
-        private List<Vector3> PolygonPoints(string parent) =>
-            Get<GameObject>(_storage.SpawnPointProviderPolygonView, parent).GetComponentsInChildren<Transform>().Skip(1).Select(t => t.position).ToList();
+        private List<Vector3> PolygonPoints(string parent) => Points(Get<GameObject>(_storage.SpawnPointProviderPolygonView, parent).transform);
 
         private static string[] Texts(Component view) => view.GetComponentsInChildren<Text>(true).Select(t => t.text).ToArray();
 
-        private static List<Vector3> Points(Component spawnPointProviderView) =>
-            Get<Transform>(spawnPointProviderView, "_spawnPointsParent").GetComponentsInChildren<Transform>().Skip(1).Select(t => t.position).ToList();
+        private static List<Vector3> Points(Transform parent) => parent.GetComponentsInChildren<Transform>().Skip(1).Select(t => t.position).ToList();
+
+        // Reports each live bullet the player fired as hitting the target collider, as physics would.
+        private void HitWithPlayersBullets(Collider target, Action eachHit = null)
+        {
+            foreach (var bullet in UnityEngine.Object.FindObjectsOfType<BulletTemplate>().Where(b => b.gameObject.activeInHierarchy && b.OwnerId == Player.Id))
+            {
+                Engine.Collide(target, bullet.GetComponent<Collider>());
+                eachHit?.Invoke();
+            }
+        }
 
         // Runs the start's restart path into the Game scene and on until the local player is alive.
         // (The Polygon test removes the restart data and goes on from the Lobby.)
@@ -288,12 +282,7 @@ namespace Game.Tests.Game
                 _storage.SpawnPointProviderDropItemView, _storage.SpawnPointProviderAirplaneView, _storage.SpawnPointProviderWalkingCameraView };
             for (var v = 0; v < views.Length; v++)
             {
-                for (var i = 0; i < 3; i++)
-                {
-                    var point = new GameObject("SpawnPoint" + i).transform;
-                    point.SetParent(Get<Transform>(views[v], "_spawnPointsParent"));
-                    point.position = new Vector3(10 + 100 * i, v, 50);
-                }
+                AddSpawnPoints(Get<Transform>(views[v], "_spawnPointsParent"), 3, new Vector3(10, v, 50));
             }
 
             _storage.ScreenFadeView.gameObject.AddComponent<CanvasGroup>();
@@ -302,9 +291,10 @@ namespace Game.Tests.Game
             {
                 var prefab = Resources.Load<GameObject>("Pool/" + Path.GetFileNameWithoutExtension(file));
                 prefab.GetComponent<WeaponPoints>()?.GetHands().AddComponent<SkinnedMeshRenderer>();
-                if (prefab.GetComponent<BulletTemplate>() != null || prefab.GetComponent<DropItemView>() != null)
+                var tag = prefab.GetComponent<BulletTemplate>() != null ? "Bullet" : prefab.GetComponent<DropItemView>() != null ? "DropItem" : null;
+                if (tag != null)
                 {
-                    prefab.tag = prefab.GetComponent<BulletTemplate>() != null ? "Bullet" : "DropItem";
+                    prefab.tag = tag;
                     prefab.AddComponent<SphereCollider>();
                 }
             }
@@ -328,14 +318,20 @@ namespace Game.Tests.Game
             var parents = new[] { "_spawnPointsDropItemsParent", "_spawnPointsAreaParent", "_spawnPointsStandParent" };
             for (var p = 0; p < parents.Length; p++)
             {
-                for (var i = 0; i < 10; i++)
-                {
-                    var point = new GameObject("SpawnPoint" + i).transform;
-                    point.SetParent(Get<GameObject>(view, parents[p]).transform);
-                    point.position = new Vector3(10 + 100 * i, 0, 200 * (p + 1));
-                }
+                AddSpawnPoints(Get<GameObject>(view, parents[p]).transform, 10, new Vector3(10, 0, 200 * (p + 1)));
             }
             Set(view, "_spawnPointsGroupsForWay", new[] { new BotsGroupWayPoints { SpawnPointsPairs = new[] { WayPair(0), WayPair(1) } } });
+        }
+
+        // Points 100 apart along x from the first.
+        private static void AddSpawnPoints(Transform parent, int count, Vector3 first)
+        {
+            for (var i = 0; i < count; i++)
+            {
+                var point = new GameObject("SpawnPoint" + i).transform;
+                point.SetParent(parent);
+                point.position = first + new Vector3(100 * i, 0, 0);
+            }
         }
 
         private static SpawnPointsForWayPair WayPair(int i) => new SpawnPointsForWayPair
