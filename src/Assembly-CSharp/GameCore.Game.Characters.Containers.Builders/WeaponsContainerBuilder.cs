@@ -119,7 +119,7 @@ namespace GameCore.Game.Characters.Containers.Builders
 			owner.NetworkContainer.NetworkPlayerProperties.SubscribeChangeProperty(CurrentWeaponPropName, () =>
 			{
 				var weaponKey = owner.NetworkContainer.NetworkPlayerProperties.GetProperty(CurrentWeaponPropName) as string;
-				if (weaponKey == owner.WeaponsContainer?.DefaultWeapon.Name)
+				if (weaponKey == owner.WeaponsContainer?.DefaultWeapon?.Name)
 				{
 					owner.WeaponsContainer.SetCurrentWeapon(owner.WeaponsContainer.DefaultWeapon);
 				}
