@@ -65,6 +65,7 @@ namespace GameCore.Game.Characters.Containers
 			if (kills != null)
 			{
 				Kills = (int)kills;
+				OnChange?.Invoke();
 			}
 		}
 
@@ -75,6 +76,7 @@ namespace GameCore.Game.Characters.Containers
 			if (deaths != null)
 			{
 				Deaths = (int)deaths;
+				OnChange?.Invoke();
 			}
 		}
 
@@ -85,6 +87,7 @@ namespace GameCore.Game.Characters.Containers
 			if (assists != null)
 			{
 				Assists = (int)assists;
+				OnChange?.Invoke();
 			}
 		}
 
