@@ -43,14 +43,23 @@ namespace Network.PhotonCloud
 					if(!regions.Any(r=> r == PhotonNetwork.networkingPeer.AvailableRegions[i].Code))
 						continue;
 					var ping = new Ping(PhotonNetwork.networkingPeer.AvailableRegions[i].HostAndPort.Split(':')[0]);
-					while (!ping.isDone)
+					var pingTime = 0f;
+					while (!ping.isDone && pingTime < timeOut)
+					{
+						pingTime += Time.deltaTime;
 						yield return null;
+					}
+					if (!ping.isDone)
+						continue;
 					pingList.Add(PhotonNetwork.networkingPeer.AvailableRegions[i].Code, ping.time);
 				}
 
-				_getPingCallbacks(pingList.OrderBy(p => p.Value)
-					.ToDictionary<KeyValuePair<CloudRegionCode, float>, CloudRegionCode, int>(pair => pair.Key,
-						pair => (int) pair.Value));
+				if (pingList.Count == 0)
+					_getPingCallbacks(null);
+				else
+					_getPingCallbacks(pingList.OrderBy(p => p.Value)
+						.ToDictionary<KeyValuePair<CloudRegionCode, float>, CloudRegionCode, int>(pair => pair.Key,
+							pair => (int) pair.Value));
 			}
 		}
 
