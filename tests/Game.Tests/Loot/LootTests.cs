@@ -215,6 +215,11 @@ namespace Game.Tests.Loot
             client.Mediator.GetDropItemByPosition(new Vector3(3, 0, 4)).Destroy();
             Assert.Null(master.Mediator.GetDropItemByPosition(new Vector3(3, 0, 4)));
             Assert.Equal((2, 2), (master.Mediator.Count, client.Mediator.Count));
+
+            // An item added on the client to a drop the master doesn't have (taken there meanwhile) is let go.
+            var notOnMaster = client.Spawner.CreateAndSpawnDropItem(new Vector3(7, 0, 8), "Glock&0&1");
+            client.Mediator.AddInnerItem(notOnMaster, bandage);
+            Assert.Null(master.Mediator.GetDropItemByPosition(new Vector3(7, 0, 8)));
         }
 
         [Fact]

@@ -140,6 +140,11 @@ namespace GameCore.Game.DropItems.Implementations
             var inventoryItemData = new InventoryItemData(itemData);
             var dropItem = _dropItemMediator.GetDropItemByPosition(position);
 
+            if (dropItem == null)
+            {
+                return;
+            }
+
             dropItem.AddInnerItem(inventoryItemData);
         }
 
@@ -169,10 +174,11 @@ namespace GameCore.Game.DropItems.Implementations
             var splitter = ':';
             var dropItems = _dropItemMediator.GetDropItems().ToList();
             var counter = 0;
+            var itemsPerPart = Mathf.Max(PropertyPart, Mathf.CeilToInt(dropItems.Count / (float)PropertyPart));
 
             while (dropItems.Count > 0)
             {
-                var part = Mathf.Min(dropItems.Count, PropertyPart);
+                var part = Mathf.Min(dropItems.Count, itemsPerPart);
                 var dataString = new StringBuilder();
 
                 for (int i = 0; i < part; i++)
