@@ -61,6 +61,7 @@ namespace Game.Tests.Loot
             Assert.Equal(45, bot.Inventory.Backpack.GetFirstItem("5.56mm").Quantity);
             Assert.Equal(EInventoryItemType.AidKit, bot.Inventory.Backpack.GetFirstItem("Bandage").ItemType);
             Assert.Equal("Vest", Assert.Single(bot.Inventory.Armor.GetContainsItems()).Name);
+            Assert.Equal(new[] { "AK47", "Glock" }, drop.GetItems().Select(i => i.Name));
         }
 
         [Fact]

@@ -37,8 +37,6 @@ namespace GameCore.Game.DropItems.Items.Implementations
                 return;
             }
 
-            RemoveInnerItem(inventoryItemData);
-
             var inventoryItem = _inventoryItemFactory.CreateItem(character, inventoryItemData);
 
             switch (inventoryItem.ItemType)
@@ -47,6 +45,7 @@ namespace GameCore.Game.DropItems.Items.Implementations
                     if (character.Inventory.Weapons.ItemsCount < character.Inventory.Weapons.MaxItemsCount && character.Inventory.Weapons.GetFirstItem(inventoryItem.Name) == null)
                     {
                         character.Inventory.Weapons.PushItem(inventoryItem);
+                        RemoveInnerItem(inventoryItemData);
                         _dropItemMediator.RemoveInnerItem(this, inventoryItemData);
                     }
                     break;
@@ -54,6 +53,7 @@ namespace GameCore.Game.DropItems.Items.Implementations
                     if (character.Inventory.Armor.ItemsCount < character.Inventory.Armor.MaxItemsCount)
                     {
                         character.Inventory.Armor.PushItem(inventoryItem);
+                        RemoveInnerItem(inventoryItemData);
                         _dropItemMediator.RemoveInnerItem(this, inventoryItemData);
                     }
                     break;
@@ -61,6 +61,7 @@ namespace GameCore.Game.DropItems.Items.Implementations
                     if (character.Inventory.Backpack.ItemsCount < character.Inventory.Backpack.MaxItemsCount)
                     {
                         character.Inventory.Backpack.PushItem(inventoryItem);
+                        RemoveInnerItem(inventoryItemData);
                         _dropItemMediator.RemoveInnerItem(this, inventoryItemData);
                     }
                     break;
