@@ -6,6 +6,7 @@ using GameCore.Game.BattlePerfomace.Interfaces;
 using GameCore.Game.BattleResults.Interfaces;
 using GameCore.Game.Characters.Bots.Interfaces;
 using GameCore.Game.Characters.CharacterStorage.Interfaces;
+using GameCore.Game.Characters.Containers.Interfaces;
 using GameCore.Game.Characters.Player.Interfaces;
 using GameCore.Game.GameRound.Interfaces;
 using GameCore.Game.HudController.Interfaces;
@@ -95,7 +96,11 @@ namespace Game.Tests.Game
             IBattleResultsController results = Fake.Of<IBattleResultsController>(out Fake resultsFake);
             IMessageBox messageBox = Fake.Of<IMessageBox>(out Fake messageBoxFake);
             ISceneNavigation<ESceneType> navigation = Fake.Of<ISceneNavigation<ESceneType>>(out Fake navigationFake);
-            var disconnect = new DisconnectEventBuilder(input, bots, Fake.Of<ICharactersStorage>(), results,
+            var unarmedRemotePlayer = Characters.Character(0, id: 2);
+            Fake.Of(unarmedRemotePlayer.WeaponsContainer).Return(nameof(IWeaponsContainer.CurrentWeapon), null);
+            ICharactersStorage storage = Fake.Of<ICharactersStorage>(out Fake storageFake);
+            storageFake.Return(nameof(ICharactersStorage.GetCharacters), new[] { unarmedRemotePlayer });
+            var disconnect = new DisconnectEventBuilder(input, bots, storage, results,
                 Fake.Of<IBattlePerfomanceController>(), Fake.Of<IAnalyticsEvents>(), Fake.Of<IGameRoundController>(),
                 messageBox, Fake.Of<ITranslator>(), navigation, Fake.Of<IHudController>());
             disconnect.Build(Characters.Character<IPlayer>(0, isLocal: true));

@@ -78,8 +78,8 @@ namespace GameCore.Game.EntitiesBuilders.Builders
                 }
 
                 character.Model.SetVisible(false);
-                character.WeaponsContainer.CurrentWeapon.SetVisible(false);
-                character.WeaponsContainer.CurrentWeapon.SetVisibleHands(false);
+                character.WeaponsContainer.CurrentWeapon?.SetVisible(false);
+                character.WeaponsContainer.CurrentWeapon?.SetVisibleHands(false);
             }
 
             if (!_battleResultsController.IsOpen)
