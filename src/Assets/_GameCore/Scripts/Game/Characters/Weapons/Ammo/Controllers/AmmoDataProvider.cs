@@ -78,7 +78,7 @@ namespace GameCore.Game.Characters.Weapons.Ammo.Controllers
         
         public string GetRandomAmmoKey()
         {
-            return _ammos.OrderBy(a => UnityEngine.Random.value).FirstOrDefault().Value.Name;
+            return _ammos.OrderBy(a => UnityEngine.Random.value).FirstOrDefault().Key;
         }
     }
 }
