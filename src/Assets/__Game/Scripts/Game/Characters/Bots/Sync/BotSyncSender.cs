@@ -21,6 +21,7 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private float _syncHpTimer;
         private readonly IDictionary<int, int> _lastSendBotHps;
+        private readonly HashSet<object> _reloadBoundMagazines = new HashSet<object>();
 
         public BotSyncSender(IBotManager botManager, ICharactersStorage charactersStorage, INetworkEventSystem networkEventSystem)
         {
@@ -120,10 +121,13 @@ namespace GameCore.Game.Characters.Bots.Sync
         {
             if (bot.WeaponsContainer.HasWeapon)
             {
-                bot.WeaponsContainer.CurrentWeapon.WeaponMagazine.OnReload += (reloadState) =>
+                if (_reloadBoundMagazines.Add(bot.WeaponsContainer.CurrentWeapon.WeaponMagazine))
                 {
-                    OnBotWeaponReload(bot);
-                };
+                    bot.WeaponsContainer.CurrentWeapon.WeaponMagazine.OnReload += (reloadState) =>
+                    {
+                        OnBotWeaponReload(bot);
+                    };
+                }
                 var weaponChangeData = new Dictionary<byte, object>
                 {
                     [(byte)BotSyncKeys.Id] = bot.Id,
