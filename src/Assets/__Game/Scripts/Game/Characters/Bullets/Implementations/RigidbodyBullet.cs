@@ -48,6 +48,11 @@ namespace GameCore.Game.Characters.Bullets.Implementations
                         }
                     }
                 }
+                if (_onCollision != null)
+                {
+                    _onCollision();
+                }
+                _onCollision = null;
                 Despawn();
             }
             else

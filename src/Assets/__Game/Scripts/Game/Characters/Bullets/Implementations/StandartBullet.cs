@@ -26,6 +26,11 @@ namespace GameCore.Game.Characters.Bullets.Implementations
                     QuickPool.PoolsManager.Spawn(_groundEffect.name, collision.contacts.FirstOrDefault().point, Quaternion.LookRotation(contactPoint.normal));
                 }
 
+                if (_onCollision != null)
+                {
+                    _onCollision();
+                }
+                _onCollision = null;
                 Despawn();
             }
             else
