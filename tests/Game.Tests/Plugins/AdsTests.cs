@@ -20,8 +20,8 @@ namespace Game.Tests.Plugins
             Assert.True(ads.IsReadyRewarded);
             ads.ShowRewarded(results.Add);
 
-            Assert.Empty(results);
-            Assert.Equal(new[] { true }, adOpen);
+            Assert.Equal(new[] { EShowResult.Failed }, results);
+            Assert.Equal(new[] { true, false }, adOpen);
             ads.Dispose();
         }
 

@@ -40,6 +40,8 @@ namespace PluginWrappers.Advertisings.IronSourceSDK
 
         private void OnAdClosedEvent()
         {
+            _onComplited?.Invoke(EShowResult.Failed);
+            _onComplited = null;
         }
 
         private void OnAvailabilityChangedEvent(bool available)
