@@ -111,8 +111,12 @@ namespace PluginWrappers.Advertisings.UnityAdsSDK
                 return;
             }
             
-            Advertisement.Show(PlacementID);
-            onComplited?.Invoke(EShowResult.Finished);
+            var options = new ShowOptions
+            {
+                resultCallback = result => { onComplited?.Invoke((EShowResult) result); }
+            };
+            
+            Advertisement.Show(PlacementID, options);
         }
 
         public void Dispose()
