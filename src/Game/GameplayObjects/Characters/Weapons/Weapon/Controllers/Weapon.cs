@@ -45,7 +45,7 @@ namespace GameCore.Game.Characters.Weapons.Weapon.Controllers
                     _binder.InvokeEvent(EWeaponLogicUnit.Reload);
                     WeaponAnimatorController?.Reload();
                 }
-                else if (reloadState == EReloadState.Done) WeaponAnimatorController.ResetTriggers();
+                else if (reloadState == EReloadState.Done) WeaponAnimatorController?.ResetTriggers();
             };
             
             if (Owner.IsLocal)
@@ -227,7 +227,7 @@ namespace GameCore.Game.Characters.Weapons.Weapon.Controllers
                 _audioController.ReturnAudioSource(_shotAudioSource);
             
             _binder.InvokeEvent(EWeaponLogicUnit.Destroy);
-            _dispersionBehavior.Dispose();
+            _dispersionBehavior?.Dispose();
             WeaponMagazine.Dispose();
             
             OnShot = null;
