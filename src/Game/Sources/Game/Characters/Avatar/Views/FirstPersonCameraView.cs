@@ -17,6 +17,7 @@ namespace GameCore.Game.Characters.Avatars.Views
 		private Quaternion _rotation;
 		private TransformRotator _transformRotator;
 		private IEnumerator _coroutineShotUp;
+		private Vector3 _shotUpStartRotation;
 		
 		private float ShotUpDurationShift = 0.04f;
 		private float ShotUpDurationRevers = 0.25f;
@@ -57,6 +58,7 @@ namespace GameCore.Game.Characters.Avatars.Views
 			if (_coroutineShotUp != null)
 			{
 				StopCoroutine(_coroutineShotUp);
+				Camera.main.transform.localRotation = Quaternion.Euler(_shotUpStartRotation);
 			}
 			
 			_coroutineShotUp = ShotUpCoroutine(shakePoint, () => { _coroutineShotUp = null; });
@@ -66,11 +68,12 @@ namespace GameCore.Game.Characters.Avatars.Views
 		private IEnumerator ShotUpCoroutine(Vector3 shutUpShift, Action onComplited)
 		{
 			var startPosition = Camera.main.transform.localRotation.eulerAngles;
+			_shotUpStartRotation = startPosition;
 			var shiftPosition = startPosition + shutUpShift;
 
-			yield return StartCoroutine(ShotUpShiftCoroutine(startPosition, shiftPosition, ShotUpDurationShift));
+			yield return ShotUpShiftCoroutine(startPosition, shiftPosition, ShotUpDurationShift);
 			
-			yield return StartCoroutine(ShotUpReverseCoroutine(shiftPosition, startPosition, ShotUpDurationRevers));
+			yield return ShotUpReverseCoroutine(shiftPosition, startPosition, ShotUpDurationRevers);
 
 			onComplited?.Invoke();
 		}
