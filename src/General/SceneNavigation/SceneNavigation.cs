@@ -157,6 +157,15 @@ namespace General.SceneNavigation
                 yield return null;
             }
 
+            _loadingScene.Infrastructure.Dispose();
+
+            if (_currentLoadingScene == null)
+            {
+                _asyncOperation = null;
+                SceneIsLoading = false;
+                yield break;
+            }
+
             _currentLoadingScene.CreateInfrastucture();
             _currentLoadingScene.Infrastructure.Initialization();
             _currentLoadedScene = _scenes[_currentLoadingSceneName];
