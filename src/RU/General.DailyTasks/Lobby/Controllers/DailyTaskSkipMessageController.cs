@@ -93,7 +93,7 @@ namespace General.DailyTasks.Lobby.Controllers
             {
                 return _adsController.IsReadyRewarded;
             }
-            else if (currency == ECurrencyType.Soft)
+            else if (currency != ECurrencyType.Ad)
             {
                 return _currencyStorage.HaveCurrencyForCost(currency, price);
             }
