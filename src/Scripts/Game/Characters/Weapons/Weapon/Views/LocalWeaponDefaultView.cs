@@ -124,7 +124,7 @@ namespace GameCore.Game.Characters.Weapons.Weapon.Views
 
         private void Destroy(object someObject)
         {
-            UnityEngine.Object.Destroy(gameObject);
+            UnityEngine.Object.Destroy(this);
             if (_binder != null)
                 _binder.Dispose();
             _poolWrapper.Despawn(gameObject);
