@@ -52,7 +52,7 @@ namespace GameCore.Game.SpawnPoints.Controllers
 		public SpawnPointInfo GetRandomFreeSpawnPoint(float minDistance)
 		{
 			var players = _charactersStorage.GetCharacters();
-			var param = _spawnPointsInfo.Where(s => players.Min(p => Vector3.Distance(p.Model.Position, s.Position)) >= minDistance)
+			var param = _spawnPointsInfo.Where(s => players.Select(p => Vector3.Distance(p.Model.Position, s.Position)).DefaultIfEmpty(float.MaxValue).Min() >= minDistance)
 			                         .ToArray();
 			
 			var point = param.Length > 0
