@@ -213,7 +213,7 @@ namespace GameCore.Game.Inventory.InventoryWindow.TakeBackpackWindow.Implementat
 
 		public int GetCountOfState(EInventoryGroupBackpackItemState state)
 		{
-			return _weaponsViewsDictionary[state].Count;
+			return GetViewsCount(state);
 		}
 
 		public void Clear()
