@@ -1,10 +1,13 @@
+using System.Collections.Generic;
 using Game.Tests.Game;
 using Game.Tests.Network;
 using GameCore.Game.Characters.AidKits.Controllers;
+using GameCore.Game.Characters.Avatars.Enums;
 using GameCore.Game.Characters.AidKits.Views;
 using GameCore.Game.Characters.Containers.Builders;
 using GameCore.Game.Characters.Player.Controller.Builders;
 using GameCore.Game.Characters.Player.Controller.Factories;
+using GameCore.Game.Characters.Weapons.Enums;
 using GameCore.Game.Enums;
 using GameCore.Game.InputController.Controllers;
 using GameCore.Game.Inventory.Structure.Enums;
@@ -48,7 +51,8 @@ namespace Game.Tests.Characters
             var rig = new CharactersRig();
             var player = new PlayerFactory(new InventoryFactory()).CreatePlayer("Me", true);
             var dailyTasks = Fake.Of<IDailyTasksProgressStorage>(out Fake dailyTasksFake);
-            var controller = new AidKitsController(new InputController(), null, dailyTasks, rig.Audio);
+            var input = new InputController();
+            var controller = new AidKitsController(input, null, dailyTasks, rig.Audio);
             controller.Bind(new GameObject("AidKits").AddComponent<AidKitsView>());
             controller.Initialize(player);
             for (var i = 0; i < 3; i++)
@@ -70,6 +74,14 @@ namespace Game.Tests.Characters
             Assert.Equal(new[] { new object[] { EDailyTasksType.RecoverHpWithAidKitsInBatlleRoyale, 20 },
                 new object[] { EDailyTasksType.RecoverHpWithAidKitsInBatlleRoyale, 15 } },
                 dailyTasksFake.CallsTo(nameof(IDailyTasksProgressStorage.AddProgress)));
+
+            // After a finished heal, a hit from another player leaves a window's input lock alone.
+            input.SetInputLockState(true);
+            var lockStates = new List<bool>();
+            input.SubscribeChangeLockState(lockStates.Add);
+            player.Model.TakeDamage(10, EHitType.Normal, EWeaponType.Rifle, "AK47", player.Id + 1);
+            Assert.Equal(65, player.Model.Hp);
+            Assert.Empty(lockStates);
         }
     }
 }

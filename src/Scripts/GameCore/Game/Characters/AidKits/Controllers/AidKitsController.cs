@@ -92,6 +92,8 @@ namespace GameCore.Game.Characters.AidKits.Controllers
             
             _dailyTasksProgressStorage.AddProgress(EDailyTasksType.RecoverHpWithAidKitsInBatlleRoyale, _localPlayer.Model.Hp - hpBeforeRecovery);
 
+            _localPlayer.Model.OnTakeDamage -= OnTakeDamage;
+
             _inputController.SetInputLockState(false);
 
             IAidKit aidKit = _aidKitsVisitor.GetCurrentAidKitInUse();
