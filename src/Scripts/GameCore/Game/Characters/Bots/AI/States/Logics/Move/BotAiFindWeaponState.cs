@@ -40,6 +40,11 @@ namespace GameCore.Game.Characters.Bots.AI.States.Logics.Move
 
         private void FindTargetDropItem()
         {
+            if (_targetDropitem != null)
+            {
+                _targetDropitem.OnItemDestroy -= OnTargetItemDestroy;
+            }
+
             _targetDropitem = _dropItemMediator.GetDropItems()
                 .Where(i => _deathAreaController.CheckPointInRadius(i.Position))
                 .OrderBy(i => Vector3.Distance(i.Position, _bot.Position))
@@ -56,8 +61,13 @@ namespace GameCore.Game.Characters.Bots.AI.States.Logics.Move
             if (_targetDropitem != null)
             {
                 _bot.AiModel.SetTargetPosition(_targetDropitem.Position);
-                _targetDropitem.OnItemDestroy += () => { _targetDropitem = null; };
+                _targetDropitem.OnItemDestroy += OnTargetItemDestroy;
             }
+        }
+
+        private void OnTargetItemDestroy()
+        {
+            _targetDropitem = null;
         }
     }
 }
