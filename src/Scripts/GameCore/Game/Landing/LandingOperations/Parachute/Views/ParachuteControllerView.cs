@@ -28,6 +28,7 @@ namespace GameCore.Game.Landing.Parachute.Views
         private void InitializeTimer(object someObject)
         {
             _timerMaxValue = (float) someObject;
+            _timer = 0f;
             gameObject.SetActive(true);
             _parachuteElement.SetActive(false);
             _isTimerInitialized = true;
