@@ -62,6 +62,8 @@ namespace General.MessageBox.Controllers
 
         public void Close()
         {
+            _onClose = null;
+            _onRequestClose = null;
             _binder.InvokeEvent(EMessageBoxLogicUnit.Hide);
         }
     }
