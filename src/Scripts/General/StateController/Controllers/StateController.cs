@@ -19,7 +19,7 @@ namespace General.StateController.Controllers
         public void Advance(TStateUnit stateUnit)
         {
             _currentState = stateUnit;
-            foreach (var action in _actions) action?.Invoke(stateUnit);
+            foreach (var action in new List<Action<TStateUnit>>(_actions)) action?.Invoke(stateUnit);
         }
 
         public TStateUnit GetState() => _currentState;
