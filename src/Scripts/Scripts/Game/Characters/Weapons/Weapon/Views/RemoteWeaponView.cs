@@ -72,7 +72,7 @@ namespace GameCore.Game.Characters.Weapons.Weapon.Views
 
 		private void Destroy(object someObject)
 		{
-			UnityEngine.Object.Destroy(gameObject);
+			UnityEngine.Object.Destroy(this);
 			_binder?.Dispose();
 			_poolWrapper.Despawn(gameObject);
 		}
