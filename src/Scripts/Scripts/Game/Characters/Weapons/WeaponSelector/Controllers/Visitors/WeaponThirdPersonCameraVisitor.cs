@@ -64,7 +64,7 @@ namespace GameCore.Game.Characters.Weapons.WeaponSelector.Controllers.Visitors
 
 			if (countVisibleWeapons > 1)
 			{
-				_weapons.FirstOrDefault(w => w.WeaponData.WeaponType != EWeaponType.Pistol)?.SetVisible(false);
+				_weapons.FirstOrDefault(w => w.WeaponData.WeaponType != EWeaponType.Pistol && w.Selected == false && w.Visible)?.SetVisible(false);
 			}
 		}
 
