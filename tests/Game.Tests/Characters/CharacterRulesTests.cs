@@ -81,6 +81,13 @@ namespace Game.Tests.Characters
             rig.Mediator.CustomUpdate(weapon.WeaponData.ReloadTime + 0.1f);
             Assert.False(magazine.IsReloading);
             Assert.True(weapon.GetShootAvailable());
+
+            // Ammo picked up with rounds left in the magazine waits for a reload.
+            var ammo = rig.ItemFactory.CreateItem(bot, EInventoryItemType.Ammo, weapon.WeaponData.BulletName);
+            ammo.Data.ChangeQuantity(60 - ammo.Quantity);
+            bot.Inventory.Backpack.PushItem(ammo);
+            Assert.Equal((10, 70), (magazine.BulletCount, magazine.TotalBulletCount));
+            Assert.False(magazine.IsReloading);
         }
 
         [Fact]

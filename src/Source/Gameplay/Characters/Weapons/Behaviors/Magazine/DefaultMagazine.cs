@@ -122,13 +122,17 @@ namespace GameCore.Game.Characters.Weapons.Behaviors.Magazine
         {
             RefreshAmmoItems();
             
-            BulletCount = Mathf.Min(_weaponData.BulletCount, TotalBulletCount);
+            if (!_initialized)
+            {
+                BulletCount = Mathf.Min(_weaponData.BulletCount, TotalBulletCount);
+            }
 
             if (_ammoItem != null)
             {
                 if (_initialized)
                 {
-                    ReloadInternal();
+                    if (BulletCount == 0)
+                        ReloadInternal();
                 }
                 else
                 {
