@@ -54,6 +54,9 @@ namespace GameCore.Game.Inventory.InventoryWindow.InventoryOperations.Implementa
 
       
       private bool _isThrownFromBackpack;
+      private bool _isAutoTakeSubscribed;
+      private IEnumerable<IDropItem> _dropItemsInArea;
+      private readonly HashSet<IDropItem> _subscribedDropItems = new HashSet<IDropItem>();
 
       public InventoryOperations(DiContainer container)
       {
@@ -136,6 +139,7 @@ namespace GameCore.Game.Inventory.InventoryWindow.InventoryOperations.Implementa
             return;
          }
          IEnumerable<IDropItem> dropItemsInArea = _localPlayer.AvatarsContainer.AvatarHittingController.DropItemsInArea;
+         _dropItemsInArea = dropItemsInArea;
          
          foreach (IDropItem dropItem in dropItemsInArea)
          {
@@ -148,22 +152,29 @@ namespace GameCore.Game.Inventory.InventoryWindow.InventoryOperations.Implementa
                _dailyTasksProgressStorage.AddProgress(EDailyTasksType.OpenStartDropItem, 1);
             }
 
-            dropItem.OnItemChange += _ => OnDropItemChange(dropItemsInArea);
+            if (_subscribedDropItems.Add(dropItem))
+            {
+               dropItem.OnItemChange += _ => OnDropItemChange(_dropItemsInArea);
+            }
          }
          
-         _itemsCollector.OnAutoTakeItem += itemToTake =>
+         if (!_isAutoTakeSubscribed)
          {
-            _localPlayer.AvatarHittingController.TakeItem(itemToTake);
+            _isAutoTakeSubscribed = true;
+            _itemsCollector.OnAutoTakeItem += itemToTake =>
+            {
+               _localPlayer.AvatarHittingController.TakeItem(itemToTake);
 
-            if (itemToTake.ItemType == EInventoryItemType.AidKit)
-            {
-               _hudController.SetElementState(EHudControllerElement.AidKitButton, true);
-            }
+               if (itemToTake.ItemType == EInventoryItemType.AidKit)
+               {
+                  _hudController.SetElementState(EHudControllerElement.AidKitButton, true);
+               }
             
-            else if (itemToTake.ItemType == EInventoryItemType.Armor)
-            {
-            }
-         };
+               else if (itemToTake.ItemType == EInventoryItemType.Armor)
+               {
+               }
+            };
+         }
          
          _takeBackpackWindow.SetOnTakeSelectedItems(OnTakeSelectedItems);
          _windowFsm.Advance(EGameWindowType.TakeBackpackWindow);
