@@ -48,6 +48,7 @@ namespace GameCore.Game.GameModeStates.Operations.Implementations
         private GetWeaponVisitor _getWeaponVisitor;
 
         private bool _isThrownFromBackpack;
+        private readonly HashSet<IDropItem> _subscribedDropItems = new HashSet<IDropItem>();
 
         public InventoryOperationsPolygon(DiContainer container)
         {
@@ -180,10 +181,13 @@ namespace GameCore.Game.GameModeStates.Operations.Implementations
             var dropItems = _localPlayer.AvatarsContainer.AvatarHittingController.DropItemsInArea;
             foreach (var dropItem in dropItems)
             {
-                dropItem.OnItemChange += (changedDropItem) =>
+                if (_subscribedDropItems.Add(dropItem))
                 {
-                    OnDropItemChange(dropItems);
-                };
+                    dropItem.OnItemChange += (changedDropItem) =>
+                    {
+                        OnDropItemChange(dropItems);
+                    };
+                }
             }
             
             _takeBackpackWindow.SetOnTakeSelectedItems(OnTakeSelectedItems);
