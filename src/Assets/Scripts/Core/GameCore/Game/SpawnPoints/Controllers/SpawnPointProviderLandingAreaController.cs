@@ -53,7 +53,7 @@ namespace GameCore.Game.SpawnPoints.Controllers
 			IEnumerable<ICharacter> players = _charactersStorage.GetCharacters();
 			
 			SpawnPointInfo[] pointsForSpawn = _spawnPointsInfo
-				.Where(s => players.Min(p => Vector3.Distance(p.Model.Position, s.Position)) >= minDistance)
+				.Where(s => players.Select(p => Vector3.Distance(p.Model.Position, s.Position)).DefaultIfEmpty(float.MaxValue).Min() >= minDistance)
 				.ToArray();
 
 			SpawnPointInfo pointForSpawn = pointsForSpawn.Length > 0 ? pointsForSpawn.OrderBy(s => UnityEngine.Random.value).FirstOrDefault() : _spawnPointsInfo.OrderByDescending(s => players.Min(p => Vector3.Distance(p.Model.Position, s.Position))).FirstOrDefault();
