@@ -58,7 +58,7 @@ namespace GameCore.Game.Characters.Weapons.Weapon.Controllers
 
         public string GetRandomWeaponKey()
         {
-            return _weaponDatas.OrderBy(w => UnityEngine.Random.value).FirstOrDefault(w => w.Value.Enable && w.Value.WeaponType != EWeaponType.Default).Value.WeaponName;
+            return _weaponDatas.OrderBy(w => UnityEngine.Random.value).FirstOrDefault(w => w.Value.Enable && w.Value.WeaponType != EWeaponType.Default).Key;
         }
     }
 }
