@@ -146,16 +146,16 @@ namespace General.SettingsWindow.Controllers
             {
                 if (regionPings != null)
                 {
-                    foreach (var portal in regionPings)
+                    foreach (var regionPing in regionPings)
                     {
-                        _regionRowViews[portal.Key].SetPing(portal.Value);
+                        _regionRowViews[regionPing.Key].SetPing(regionPing.Value);
                     }
                 }
                 else
                 {
-                    foreach (var portalRow in _regionRowViews)
+                    foreach (var regionRow in _regionRowViews)
                     {
-                        portalRow.Value.SetPing(-1);
+                        regionRow.Value.SetPing(-1);
                     }
                 }
             }, UpdatePingTimeout);

@@ -5,7 +5,7 @@ using General.ResourceProviders.Interfaces;
 using General.DailyTasks.General.Data;
 using General.DailyTasks.General.Interfaces;
 using LitJson;
-using JsonTextAsset = UnityEngine.TextAsset;
+using UnityEngine;
 using Random = UnityEngine.Random;
 
 namespace General.DailyTasks.General.Controllers
@@ -24,7 +24,7 @@ namespace General.DailyTasks.General.Controllers
 
         public void LoadData(string jsonPath)
         {
-            var jsonAsset = _resourceProvider.LoadAsset<JsonTextAsset>(jsonPath);
+            var jsonAsset = _resourceProvider.LoadAsset<TextAsset>(jsonPath);
 
             if (jsonAsset == null)
             {

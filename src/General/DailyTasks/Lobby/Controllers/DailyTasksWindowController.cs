@@ -141,15 +141,15 @@ namespace General.DailyTasks.Lobby.Controllers
         private DailyTaskUpdatable ReplaceDailyTaskToNew(DailyTaskUpdatable dailyTaskUpdatable)
         {
             var newData = GetUniqueDailyTaskData(dailyTaskUpdatable.Data.Rank);
-            var newData2 = CreateDailyTaskProgressData(newData);
+            var newProgressData = CreateDailyTaskProgressData(newData);
             var newUpdatable = new DailyTaskUpdatable
             {
                 Data = newData,
-                ProgressData = newData2,
+                ProgressData = newProgressData,
                 View = dailyTaskUpdatable.View
             };
            
-            _dailyTasksProgressStorage.SetDailyTaskProgressData(newData2);
+            _dailyTasksProgressStorage.SetDailyTaskProgressData(newProgressData);
             _dailyTasksProgressStorage.SaveTasks();
                 
             _dailyTaskUpdatables.Remove(dailyTaskUpdatable);
@@ -171,13 +171,13 @@ namespace General.DailyTasks.Lobby.Controllers
                 var progress = dailyTaskUpdatable.Data.FullValueForDone
                     ? dailyTaskUpdatable.ProgressData.Progress == dailyTaskUpdatable.Data.Value ? "1/1" : "0/1"
                     : $"{dailyTaskUpdatable.ProgressData.Progress}/{dailyTaskUpdatable.Data.Value}";
-                var progress2 = dailyTaskUpdatable.Data.FullValueForDone
+                var progressValue = dailyTaskUpdatable.Data.FullValueForDone
                     ? dailyTaskUpdatable.ProgressData.Progress == dailyTaskUpdatable.Data.Value ? 1 : 0
                     : (float) dailyTaskUpdatable.ProgressData.Progress / dailyTaskUpdatable.Data.Value;
                 
                 dailyTaskUpdatable.View.SetInfo(
                     string.Format(_translator.Get($"DailyTasks/{dailyTaskUpdatable.Data.TaskType.ToString()}"), dailyTaskUpdatable.Data.Value),
-                    progress, progress2);
+                    progress, progressValue);
                 dailyTaskUpdatable.View.SetReward(_iconsDataProvider.GetCurrencySprite(dailyTaskUpdatable.Data.RewardType),
                     dailyTaskUpdatable.Data.RewardValue);
 
@@ -293,16 +293,16 @@ namespace General.DailyTasks.Lobby.Controllers
                 if (dailyTaskUpdatable.ProgressData.StartTimerTime != null)
                 {
                     var end = dailyTaskUpdatable.ProgressData.StartTimerTime.Value.Add(DailyDelayTimeSpan);
-                    var spawn = end.Subtract(DateTime.UtcNow);
+                    var timeLeft = end.Subtract(DateTime.UtcNow);
 
-                    if (spawn.TotalSeconds <= 0)
+                    if (timeLeft.TotalSeconds <= 0)
                     {
                         var newDailyTaskUpdatable = ReplaceDailyTaskToNew(dailyTaskUpdatable);
                         UpdateDailyTaskView(newDailyTaskUpdatable);
                         return true;
                     }
 
-                    dailyTaskUpdatable.View.SetLockInfo($"{spawn.Hours}h {spawn.Minutes}m {spawn.Seconds}s");
+                    dailyTaskUpdatable.View.SetLockInfo($"{timeLeft.Hours}h {timeLeft.Minutes}m {timeLeft.Seconds}s");
                 }
             }
 
