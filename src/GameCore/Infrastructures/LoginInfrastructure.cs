@@ -2,7 +2,6 @@ using General.AudioController.Controllers;
 using General.AudioController.Interfaces;
 using General.AutoConnector.Controllers;
 using General.AutoConnector.Interfaces;
-using General.Interfaces;
 using GameCore.Enums;
 using GameCore.Game.Enums;
 using GameCore.Infrastructures.MonoBehaviorStorages;
@@ -96,7 +95,7 @@ namespace GameCore.Infrastructures
                     }
                 });
 
-            UnityEventMediator.Register((IUpdatable)autoConnector);
+            UnityEventMediator.Register(autoConnector);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using GameCore.Loading.ProgressBar.Enums;
 using MVC.Interfaces;
 using UnityEngine;
@@ -38,7 +37,7 @@ namespace GameCore.Loading.ProgressBar.Views
 
         public void OnDestroy()
         {
-            ((IDisposable)_binder)?.Dispose();
+            _binder?.Dispose();
         }
     }
 }

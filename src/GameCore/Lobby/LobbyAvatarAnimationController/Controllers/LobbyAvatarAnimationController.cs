@@ -27,9 +27,9 @@ namespace GameCore.Lobby.LobbyAvatarAnimationController.Controllers
 
         public void SetAnimationState(EAnimationType animationType, bool value)
         {
-            var animationStateWithSpeed = new KeyValuePair<EAnimationType, bool>(animationType, value);
+            var animationState = new KeyValuePair<EAnimationType, bool>(animationType, value);
             
-            _binder.InvokeEvent(ELobbyAvatarAnimationLogicUnit.SetAnimationState, animationStateWithSpeed);
+            _binder.InvokeEvent(ELobbyAvatarAnimationLogicUnit.SetAnimationState, animationState);
         }
     }
 }

@@ -73,14 +73,14 @@ namespace GameCore.Lobby.LobbyAvatarAnimationController.Views
 
         private void SetAnimationState(object someObject)
         {
-            var animationStateWithSpeed = (KeyValuePair<EAnimationType, bool>) someObject;
+            var animationState = (KeyValuePair<EAnimationType, bool>) someObject;
 
-            if (animationStateWithSpeed.Key == EAnimationType.ArmedRifle)
+            if (animationState.Key == EAnimationType.ArmedRifle)
             {
-                _animator.SetLayerWeight(UpperLayerIndex, animationStateWithSpeed.Value ? 1 : 0);
+                _animator.SetLayerWeight(UpperLayerIndex, animationState.Value ? 1 : 0);
             }
 
-            _animator.SetBool(animationStateWithSpeed.Key.ToString(), animationStateWithSpeed.Value);
+            _animator.SetBool(animationState.Key.ToString(), animationState.Value);
         }
 
         private void PlayAnimation(object someObject)

@@ -22,8 +22,8 @@ namespace GameCore.Lobby.MainMenu.Views
 
         private void Update()
         {
-            var style = button.interactable;
-            if (style)
+            var interactable = button.interactable;
+            if (interactable)
             {
                 _counterTime = _counterTime + Time.deltaTime;
                 if (_counterTime > timePhase)
@@ -39,7 +39,7 @@ namespace GameCore.Lobby.MainMenu.Views
                 SetAlpha(0f);
             }
 
-            _buttonState = style;
+            _buttonState = interactable;
         }
 
         private void SetAlpha(float alpha)

@@ -94,9 +94,9 @@ namespace GameCore.Lobby.RoomCreator.Controllers
 
         private void CreateRoom(object someObject)
         {
-            var nickname = (string)someObject;
+            var roomName = (string)someObject;
             
-            _callback?.Invoke(nickname, _gameMode);
+            _callback?.Invoke(roomName, _gameMode);
             
             _audioController.PlayOneSound(ClickSound, 1f);
         }
