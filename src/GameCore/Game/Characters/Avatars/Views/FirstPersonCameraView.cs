@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using GameCore.Game.Characters.Avatars.Controllers;
 using GameCore.Game.Characters.Avatars.Enums;
 using MVC.Interfaces;
 using Unity.Components;
@@ -30,7 +31,7 @@ namespace GameCore.Game.Characters.Avatars.Views
 		private void Awake()
 		{
 			_transformRotator = new TransformRotator(transform, -Vector3.right, true);
-			_transformRotator.SetClamp(-30, 15);
+			_transformRotator.SetClamp(AvatarCameraController.MinYAngle, AvatarCameraController.MaxYAngle);
 			
 			_targetCameraFieldOfView = Camera.main.fieldOfView;
 		}

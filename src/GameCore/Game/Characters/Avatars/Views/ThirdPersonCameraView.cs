@@ -1,5 +1,6 @@
 using General;
 using General.Interfaces;
+using GameCore.Game.Characters.Avatars.Controllers;
 using GameCore.Game.Characters.Avatars.Enums;
 using MVC.Interfaces;
 using Unity.Components;
@@ -61,7 +62,7 @@ namespace GameCore.Game.Characters.Avatars.Views
             _activeLateUpdate = (bool)someObject;
             if (_activeLateUpdate)
             {
-                _transformRotator.SetClamp(-30, 15);
+                _transformRotator.SetClamp(AvatarCameraController.MinYAngle, AvatarCameraController.MaxYAngle);
                 _transformRotator.UpdateAngles();
             }
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using General.Interfaces;
 using Network.Interfaces;
+using GameCore.Enums;
 using GameCore.Game.Enums;
 using GameCore.Game.Characters.Avatars.Enums;
 using GameCore.Game.Characters.Weapons.Enums;
@@ -52,22 +53,22 @@ namespace GameCore.Game.Characters.Bots.Sync
         {
             _networkEventSystem.OnReciveEvent += OnReciveEvent;
 
-            _eventHandlers.Add(100, BotListEvent);
-            _eventHandlers.Add(101, AddBotEvent);
-            _eventHandlers.Add(102, RemoveBotEvent);
-            _eventHandlers.Add(104, BotSpawnEvent);
-            _eventHandlers.Add(105, BotDieEvent);
-            _eventHandlers.Add(106, BotStatisticEvent);
-            _eventHandlers.Add(107, BotsHpEvent);
-            _eventHandlers.Add(108, BotChangeTargetCharacterEvent);
-            _eventHandlers.Add(109, BotChangeTargetPosition);
-            _eventHandlers.Add(110, BotReloadEvent);
-            _eventHandlers.Add(114, BotAirdropEvent);
-            _eventHandlers.Add(115, BotChangeWeaponEvent);
+            _eventHandlers.Add(ENetworkEvents.BotList, BotListEvent);
+            _eventHandlers.Add(ENetworkEvents.AddBot, AddBotEvent);
+            _eventHandlers.Add(ENetworkEvents.RemoveBot, RemoveBotEvent);
+            _eventHandlers.Add(ENetworkEvents.BotSpawn, BotSpawnEvent);
+            _eventHandlers.Add(ENetworkEvents.BotDie, BotDieEvent);
+            _eventHandlers.Add(ENetworkEvents.BotStatistic, BotStatisticEvent);
+            _eventHandlers.Add(ENetworkEvents.BotsHp, BotsHpEvent);
+            _eventHandlers.Add(ENetworkEvents.BotChangeTargetCharacter, BotChangeTargetCharacterEvent);
+            _eventHandlers.Add(ENetworkEvents.BotChangeTargetPosition, BotChangeTargetPosition);
+            _eventHandlers.Add(ENetworkEvents.BotReload, BotReloadEvent);
+            _eventHandlers.Add(ENetworkEvents.BotAirdrop, BotAirdropEvent);
+            _eventHandlers.Add(ENetworkEvents.BotChangeWeapon, BotChangeWeaponEvent);
 
-            _eventHandlers.Add(111, BotChangeAiMoveState);
-            _eventHandlers.Add(113, BotChangeAiAimState);
-            _eventHandlers.Add(116, BotChangeShotAvailable);
+            _eventHandlers.Add(ENetworkEvents.BotChangeMoveAiState, BotChangeAiMoveState);
+            _eventHandlers.Add(ENetworkEvents.BotChangeAimAiState, BotChangeAiAimState);
+            _eventHandlers.Add(ENetworkEvents.BotChangeShotAvailable, BotChangeShotAvailable);
         }
 
         private void OnReciveEvent(byte eventId, IDictionary<byte, object> content, int senderId)
@@ -80,7 +81,7 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void BotListEvent(IDictionary<byte, object> content)
         {
-            var bots = content[5] as IDictionary<int, string>;
+            var bots = content[BotSyncKeys.Statistic] as IDictionary<int, string>;
             if (bots != null)
             {
                 foreach (var bot in bots)
@@ -111,7 +112,7 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void AddBotEvent(IDictionary<byte, object> content)
         {
-            var botId = (int)content[0];
+            var botId = (int)content[BotSyncKeys.Id];
 
             if(_networkRoomDataProvider.GetGameMode() == EGameMode.Deathmatch)
             {
@@ -125,7 +126,7 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void RemoveBotEvent(IDictionary<byte, object> content)
         {
-            var botId = (int)content[0];
+            var botId = (int)content[BotSyncKeys.Id];
             _botManager.RemoveBot(botId);
         }
 
@@ -135,9 +136,9 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void BotSpawnEvent(IDictionary<byte, object> content)
         {
-            var botId = (int)content[0];
-            var position = (Vector3)content[1];
-            var areaPosition = (Vector3)content[2];
+            var botId = (int)content[BotSyncKeys.Id];
+            var position = (Vector3)content[BotSyncKeys.Position];
+            var rotation = (Vector3)content[BotSyncKeys.Rotation];
 
             var bot = _botManager.GetBotById(botId);
             if (bot != null)
@@ -153,7 +154,7 @@ namespace GameCore.Game.Characters.Bots.Sync
                     bot.ControllersContainer.AvatarController.SetPosition(position);
                 }
                 
-                bot.ControllersContainer.AvatarController.SetRotation(areaPosition);
+                bot.ControllersContainer.AvatarController.SetRotation(rotation);
                 bot.Spawn();
                 bot.Model.SetHp(bot.Model.MaxHp);
             }
@@ -161,12 +162,12 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void BotDieEvent(IDictionary<byte, object> content)
         {
-            var botId = (int)content[0];
-            var killerCharacterId = (int)content[3];
-            var assistsCharacterIds = (int[])content[4];
-            var hitType = (EHitType)(int)content[10];
-            var killerWeaponType = (EWeaponType)(int)content[11];
-            var weaponName = (string)content[12];
+            var botId = (int)content[BotSyncKeys.Id];
+            var killerCharacterId = (int)content[BotSyncKeys.KillerId];
+            var assistsCharacterIds = (int[])content[BotSyncKeys.Assists];
+            var hitType = (EHitType)(int)content[BotSyncKeys.HitType];
+            var killerWeaponType = (EWeaponType)(int)content[BotSyncKeys.WeaponType];
+            var weaponName = (string)content[BotSyncKeys.WeaponKey];
 
             var bot = _botManager.GetBotById(botId);
             if (bot == null)
@@ -179,8 +180,8 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void BotStatisticEvent(IDictionary<byte, object> content)
         {
-            var botId = (int)content[0];
-            var statisticJson = (string)content[5];
+            var botId = (int)content[BotSyncKeys.Id];
+            var statisticJson = (string)content[BotSyncKeys.Statistic];
             var bot = _botManager.GetBotById(botId);
             if (bot == null)
             {
@@ -192,7 +193,7 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void BotsHpEvent(IDictionary<byte, object> content)
         {
-            var bots = content[8] as IDictionary<int, int>;
+            var bots = content[BotSyncKeys.BotHP] as IDictionary<int, int>;
             if (bots != null)
             {
                 foreach (var bot in bots)
@@ -217,13 +218,13 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void BotChangeTargetPosition(IDictionary<byte, object> content)
         {
-            var botId = (int)content[0];
-            var botPosition = (Vector3)content[1];
-            var areaPosition = (Vector3)content[2];
+            var botId = (int)content[BotSyncKeys.Id];
+            var botPosition = (Vector3)content[BotSyncKeys.Position];
+            var rotation = (Vector3)content[BotSyncKeys.Rotation];
             Vector3? targetPosition = null;
-            if (content.ContainsKey(7))
+            if (content.ContainsKey(BotSyncKeys.TargetPosition))
             {
-                targetPosition = (Vector3)content[7];
+                targetPosition = (Vector3)content[BotSyncKeys.TargetPosition];
             }
 
             var bot = _botManager.GetBotById(botId);
@@ -251,18 +252,18 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void BotChangeTargetCharacterEvent(IDictionary<byte, object> content)
         {
-            var botId = (int)content[0];
+            var botId = (int)content[BotSyncKeys.Id];
             var bot = _botManager.GetBotById(botId);
             if (bot == null)
                 return;
 
-            var targetCharacter = content.ContainsKey(6) ? _charactersStorage.GetCharacterById((int)content[6]) : null;
+            var targetCharacter = content.ContainsKey(BotSyncKeys.Target) ? _charactersStorage.GetCharacterById((int)content[BotSyncKeys.Target]) : null;
             bot.AiModel.SetTargetCharacter(targetCharacter);
         }
 
         private void BotReloadEvent(IDictionary<byte, object> content)
         {
-            var botId = (int)content[0];
+            var botId = (int)content[BotSyncKeys.Id];
             var bot = _botManager.GetBotById(botId);
             if (bot == null || bot.WeaponsContainer.CurrentWeapon == null)
                 return;
@@ -272,8 +273,8 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void BotAirdropEvent(IDictionary<byte, object> content)
         {
-            var botId = (int)content[0];
-            var position = (Vector3)content[1];
+            var botId = (int)content[BotSyncKeys.Id];
+            var position = (Vector3)content[BotSyncKeys.Position];
             var bot = _botManager.GetBotById(botId);
             if (bot == null)
                 return;
@@ -283,10 +284,10 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void BotChangeAiMoveState(IDictionary<byte, object> content)
         {
-            var botId = (int)content[0];
-            var currentState = (EBotAiState)(int)content[13];
-            var botPosition = (Vector3)content[1];
-            var areaPosition = (Vector3)content[2];
+            var botId = (int)content[BotSyncKeys.Id];
+            var currentState = (EBotAiState)(int)content[BotSyncKeys.BoolState];
+            var botPosition = (Vector3)content[BotSyncKeys.Position];
+            var rotation = (Vector3)content[BotSyncKeys.Rotation];
 
             var bot = _botManager.GetBotById(botId);
             if (bot != null)
@@ -312,8 +313,8 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void BotChangeAiAimState(IDictionary<byte, object> content)
         {
-            var botId = (int)content[0];
-            var currentState = (EBotAiState)(int)content[13];
+            var botId = (int)content[BotSyncKeys.Id];
+            var currentState = (EBotAiState)(int)content[BotSyncKeys.BoolState];
             var bot = _botManager.GetBotById(botId);
             if (bot == null)
                 return;
@@ -323,8 +324,8 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void BotChangeShotAvailable(IDictionary<byte, object> content)
         {
-            var botId = (int)content[0];
-            var shotAvailable = (bool)content[13];
+            var botId = (int)content[BotSyncKeys.Id];
+            var shotAvailable = (bool)content[BotSyncKeys.BoolState];
             var bot = _botManager.GetBotById(botId);
             if (bot == null)
                 return;
@@ -334,8 +335,8 @@ namespace GameCore.Game.Characters.Bots.Sync
 
         private void BotChangeWeaponEvent(IDictionary<byte, object> content)
         {
-            var botId = (int)content[0];
-            var weaponName = (string)content[12];
+            var botId = (int)content[BotSyncKeys.Id];
+            var weaponName = (string)content[BotSyncKeys.WeaponKey];
             var bot = _botManager.GetBotById(botId);
             if(bot != null)
             {

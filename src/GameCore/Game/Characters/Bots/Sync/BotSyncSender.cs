@@ -55,7 +55,7 @@ namespace GameCore.Game.Characters.Bots.Sync
 
                 statistic[bot.Id] = statisticString;
             }
-            spawnerBotsData.Add((byte)BotSyncKeys.Statistic, statistic);
+            spawnerBotsData.Add(BotSyncKeys.Statistic, statistic);
 
             _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotList, spawnerBotsData, ETargetGroup.Others);
 
@@ -86,7 +86,7 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var spawnBotData = new Dictionary<byte, object>
                 {
-                    [(byte) BotSyncKeys.Id] = character.Id,
+                    [BotSyncKeys.Id] = character.Id,
                 };
                 _networkEventSystem.MasterRaiseEvent(ENetworkEvents.AddBot, spawnBotData, ETargetGroup.Others);
 
@@ -130,8 +130,8 @@ namespace GameCore.Game.Characters.Bots.Sync
                 }
                 var weaponChangeData = new Dictionary<byte, object>
                 {
-                    [(byte)BotSyncKeys.Id] = bot.Id,
-                    [(byte)BotSyncKeys.WeaponKey] = bot.WeaponsContainer.CurrentWeapon.Name
+                    [BotSyncKeys.Id] = bot.Id,
+                    [BotSyncKeys.WeaponKey] = bot.WeaponsContainer.CurrentWeapon.Name
                 };
                 _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotChangeWeapon, weaponChangeData, ETargetGroup.Others);
             }
@@ -148,7 +148,7 @@ namespace GameCore.Game.Characters.Bots.Sync
 
                 var despawnData = new Dictionary<byte, object>
                 {
-                    [(byte)BotSyncKeys.Id] = character.Id,
+                    [BotSyncKeys.Id] = character.Id,
                 };
                 _networkEventSystem.MasterRaiseEvent(ENetworkEvents.RemoveBot, despawnData, ETargetGroup.Others);
             }
@@ -160,9 +160,9 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var spawnBotData = new Dictionary<byte, object>
                 {
-                    [(byte) BotSyncKeys.Id] = character.Id,
-                    [(byte) BotSyncKeys.Position] = character.Position,
-                    [(byte) BotSyncKeys.Rotation] = character.Model.Rotation
+                    [BotSyncKeys.Id] = character.Id,
+                    [BotSyncKeys.Position] = character.Position,
+                    [BotSyncKeys.Rotation] = character.Model.Rotation
                 };
                 _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotSpawn, spawnBotData, ETargetGroup.Others);
             }
@@ -174,12 +174,12 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var dieBotData = new Dictionary<byte, object>
                 {
-                    [(byte) BotSyncKeys.Id] = character.Id,
-                    [(byte) BotSyncKeys.KillerId] = killerId,
-                    [(byte) BotSyncKeys.Assists] = assistIds,
-                    [(byte) BotSyncKeys.HitType] = (int)hitType,
-                    [(byte) BotSyncKeys.WeaponType] = (int)weaponType,
-                    [(byte) BotSyncKeys.WeaponKey] = weaponName,
+                    [BotSyncKeys.Id] = character.Id,
+                    [BotSyncKeys.KillerId] = killerId,
+                    [BotSyncKeys.Assists] = assistIds,
+                    [BotSyncKeys.HitType] = (int)hitType,
+                    [BotSyncKeys.WeaponType] = (int)weaponType,
+                    [BotSyncKeys.WeaponKey] = weaponName,
                 };
                 _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotDie, dieBotData, ETargetGroup.Others);
             }
@@ -192,8 +192,8 @@ namespace GameCore.Game.Characters.Bots.Sync
                 var statistic = character.StatisticContainer.Serialize();
                 var statisticData = new Dictionary<byte, object>
                 {
-                    [(byte) BotSyncKeys.Id] = character.Id,
-                    [(byte) BotSyncKeys.Statistic] = statistic
+                    [BotSyncKeys.Id] = character.Id,
+                    [BotSyncKeys.Statistic] = statistic
                 };
                 _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotStatistic, statisticData, ETargetGroup.Others);
             }
@@ -205,11 +205,11 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var changeTargetData = new Dictionary<byte, object>
                 {
-                    [(byte) BotSyncKeys.Id] = character.Id,
+                    [BotSyncKeys.Id] = character.Id,
                 };
                 if (target != null)
                 {
-                    changeTargetData[(byte) BotSyncKeys.Target] = target.Id;
+                    changeTargetData[BotSyncKeys.Target] = target.Id;
                 }
                 _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotChangeTargetCharacter, changeTargetData, ETargetGroup.Others);
             }
@@ -221,13 +221,13 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var changeTargetPositionData = new Dictionary<byte, object>
                 {
-                    [(byte) BotSyncKeys.Id] = character.Id,
-                    [(byte) BotSyncKeys.Position] = character.Model.Position,
-                    [(byte) BotSyncKeys.Rotation] = character.Model.Rotation
+                    [BotSyncKeys.Id] = character.Id,
+                    [BotSyncKeys.Position] = character.Model.Position,
+                    [BotSyncKeys.Rotation] = character.Model.Rotation
                 };
                 if (position != null)
                 {
-                    changeTargetPositionData[(byte) BotSyncKeys.TargetPosition] = position;
+                    changeTargetPositionData[BotSyncKeys.TargetPosition] = position;
                 }
                 
                 _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotChangeTargetPosition, changeTargetPositionData, ETargetGroup.Others);
@@ -238,7 +238,7 @@ namespace GameCore.Game.Characters.Bots.Sync
         {
             var weaponReloadData = new Dictionary<byte, object>
             {
-                [(byte) BotSyncKeys.Id] = character.Id,
+                [BotSyncKeys.Id] = character.Id,
             };
 
             _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotReload, weaponReloadData, ETargetGroup.Others);
@@ -250,8 +250,8 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var airdropData = new Dictionary<byte, object>
                 {
-                    [(byte) BotSyncKeys.Id] = character.Id,
-                    [(byte) BotSyncKeys.Position] = position,
+                    [BotSyncKeys.Id] = character.Id,
+                    [BotSyncKeys.Position] = position,
                 };
 
                 _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotAirdrop, airdropData, ETargetGroup.Others);
@@ -264,10 +264,10 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var changeMoveAiStateData = new Dictionary<byte, object>
                 {
-                    [(byte) BotSyncKeys.Id] = character.Id,
-                    [(byte) BotSyncKeys.BoolState] = (int) state,
-                    [(byte) BotSyncKeys.Position] = character.Model.Position,
-                    [(byte) BotSyncKeys.Rotation] = character.Model.Rotation
+                    [BotSyncKeys.Id] = character.Id,
+                    [BotSyncKeys.BoolState] = (int) state,
+                    [BotSyncKeys.Position] = character.Model.Position,
+                    [BotSyncKeys.Rotation] = character.Model.Rotation
                 };
 
                 _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotChangeMoveAiState, changeMoveAiStateData, ETargetGroup.Others);
@@ -280,8 +280,8 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var changeAimStateData = new Dictionary<byte, object>
                 {
-                    [(byte) BotSyncKeys.Id] = character.Id,
-                    [(byte) BotSyncKeys.BoolState] = (int) state
+                    [BotSyncKeys.Id] = character.Id,
+                    [BotSyncKeys.BoolState] = (int) state
                 };
                 _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotChangeAimAiState, changeAimStateData, ETargetGroup.Others);
             }
@@ -293,8 +293,8 @@ namespace GameCore.Game.Characters.Bots.Sync
             {
                 var changeShotAvailableStateData = new Dictionary<byte, object>
                 {
-                    [(byte) BotSyncKeys.Id] = character.Id,
-                    [(byte) BotSyncKeys.BoolState] = state
+                    [BotSyncKeys.Id] = character.Id,
+                    [BotSyncKeys.BoolState] = state
                 };
                 _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotChangeShotAvailable, changeShotAvailableStateData, ETargetGroup.Others);
             }
@@ -319,7 +319,7 @@ namespace GameCore.Game.Characters.Bots.Sync
                 }
             }
 
-            spawnerBotsData[(byte)BotSyncKeys.BotHP] = _lastSendBotHps;
+            spawnerBotsData[BotSyncKeys.BotHP] = _lastSendBotHps;
             _networkEventSystem.MasterRaiseEvent(ENetworkEvents.BotsHp, spawnerBotsData, ETargetGroup.Others);
         }
 

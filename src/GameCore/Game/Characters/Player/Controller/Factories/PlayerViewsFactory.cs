@@ -107,11 +107,11 @@ namespace GameCore.Game.Characters.Player.Controller.Factories
         
         public IAvatarHittingController CreateHittingController(IPlayer player, GameObject playerView)
         {
-            AvatarHittingController avatarAnimationController = new AvatarHittingController(player);
-            HittingControllerView avatarAnimationView = playerView.AddComponent<HittingControllerView>();
+            AvatarHittingController avatarHittingController = new AvatarHittingController(player);
+            HittingControllerView hittingControllerView = playerView.AddComponent<HittingControllerView>();
             
-            avatarAnimationController.Bind(avatarAnimationView);
-            return avatarAnimationController;
+            avatarHittingController.Bind(hittingControllerView);
+            return avatarHittingController;
         }
         
         public ILockTargetController CreateLockTargetController(IPlayer player, GameObject playerView)
