@@ -130,9 +130,9 @@ namespace GameCore.Game.BattleResults.Controllers
             SpriteRenderer[] spriteRenderers =
                 weaponObject.GetComponentsInChildren<SpriteRenderer>(true);
             
-            foreach (var meshRenderer in spriteRenderers)
+            foreach (var spriteRenderer in spriteRenderers)
             {
-                meshRenderer.gameObject.layer = layerNumber;
+                spriteRenderer.gameObject.layer = layerNumber;
             }
         }
 

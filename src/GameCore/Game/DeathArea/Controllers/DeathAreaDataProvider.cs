@@ -37,10 +37,10 @@ namespace GameCore.Game.DeathArea.Controllers {
                 throw new Exception("Error. Data not loaded.");
             }
 
-            return GetAmmoData(index);
+            return FindStepData(index);
         }
 
-        public DeathAreaStepData GetAmmoData(int indexKey) {
+        public DeathAreaStepData FindStepData(int indexKey) {
             if (_stepDatas.ContainsKey(indexKey)) {
                 return _stepDatas[indexKey];
             }

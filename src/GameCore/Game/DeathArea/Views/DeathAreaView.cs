@@ -1,6 +1,5 @@
 using GameCore.Game.DeathArea.Enums;
 using MVC.Interfaces;
-using System;
 using UnityEngine;
 
 namespace GameCore.Game.DeathArea.Views {
@@ -41,7 +40,7 @@ namespace GameCore.Game.DeathArea.Views {
                 return;
             }
 
-            ((IDisposable) _binder).Dispose();
+            _binder.Dispose();
         }
     }
 }

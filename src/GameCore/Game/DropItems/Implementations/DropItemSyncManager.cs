@@ -52,54 +52,54 @@ namespace GameCore.Game.DropItems.Implementations
                 _roomProperties.SubscribeChangeProperty(propertyPartName, () => ReceiveDropItemsFromRoomProperties(propertyPartName));
             }
 
-            _eventHandlers.Add((byte)ENetworkEvents.TakeDropItem, OnTakeDropItem);
-            _eventHandlers.Add((byte)ENetworkEvents.CreateDropItem, OnCreateDropItem);
-            _eventHandlers.Add((byte)ENetworkEvents.AddInnerItem, OnAddInnerItem);
-            _eventHandlers.Add((byte)ENetworkEvents.RemoveInnerItem, OnRemoveInnerItem);
+            _eventHandlers.Add(ENetworkEvents.TakeDropItem, OnTakeDropItem);
+            _eventHandlers.Add(ENetworkEvents.CreateDropItem, OnCreateDropItem);
+            _eventHandlers.Add(ENetworkEvents.AddInnerItem, OnAddInnerItem);
+            _eventHandlers.Add(ENetworkEvents.RemoveInnerItem, OnRemoveInnerItem);
         }
 
         private void SendTakeItem(IDropItem dropItem)
         {
             var data = new Dictionary<byte, object>
             {
-                { (byte)EDropItemSyncKeys.Position, dropItem.Position },
+                { EDropItemSyncKeys.Position, dropItem.Position },
             };
 
-            _networkEventSystem.RaiseEvent((byte)ENetworkEvents.TakeDropItem, data, ETargetGroup.Others);
+            _networkEventSystem.RaiseEvent(ENetworkEvents.TakeDropItem, data, ETargetGroup.Others);
         }
 
         private void SendAddInnerItem(IDropItem dropItem, IInventoryItemData itemData)
         {
             var data = new Dictionary<byte, object>
             {
-                { (byte)EDropItemSyncKeys.Position, dropItem.Position },
-                { (byte)EDropItemSyncKeys.InventoryItemData, itemData.Serialize() },
+                { EDropItemSyncKeys.Position, dropItem.Position },
+                { EDropItemSyncKeys.InventoryItemData, itemData.Serialize() },
             };
 
-            _networkEventSystem.RaiseEvent((byte)ENetworkEvents.AddInnerItem, data, ETargetGroup.Others);
+            _networkEventSystem.RaiseEvent(ENetworkEvents.AddInnerItem, data, ETargetGroup.Others);
         }
 
         private void SendRemoveInnerItem(IDropItem dropItem, IInventoryItemData itemData)
         {
             var data = new Dictionary<byte, object>
             {
-                { (byte)EDropItemSyncKeys.Position, dropItem.Position },
-                { (byte)EDropItemSyncKeys.InventoryItemData, itemData.Serialize() },
+                { EDropItemSyncKeys.Position, dropItem.Position },
+                { EDropItemSyncKeys.InventoryItemData, itemData.Serialize() },
             };
 
-            _networkEventSystem.RaiseEvent((byte)ENetworkEvents.RemoveInnerItem, data, ETargetGroup.Others);
+            _networkEventSystem.RaiseEvent(ENetworkEvents.RemoveInnerItem, data, ETargetGroup.Others);
         }
 
         public void SendCreateItem(IDropItem dropItem)
         {
             var data = new Dictionary<byte, object>
             {
-                { (byte)EDropItemSyncKeys.ItemType, (int) dropItem.ItemType },
-                { (byte)EDropItemSyncKeys.Position, dropItem.Position },
-                { (byte)EDropItemSyncKeys.Value, dropItem.Value },
+                { EDropItemSyncKeys.ItemType, (int) dropItem.ItemType },
+                { EDropItemSyncKeys.Position, dropItem.Position },
+                { EDropItemSyncKeys.Value, dropItem.Value },
             };
 
-            _networkEventSystem.RaiseEvent((byte)ENetworkEvents.CreateDropItem, data, ETargetGroup.Others);
+            _networkEventSystem.RaiseEvent(ENetworkEvents.CreateDropItem, data, ETargetGroup.Others);
         }
 
         private void OnReciveNetworkEvent(byte eventId, IDictionary<byte, object> content, int senderId)
@@ -112,7 +112,7 @@ namespace GameCore.Game.DropItems.Implementations
 
         private void OnTakeDropItem(IDictionary<byte, object> content)
         {
-            var position = (Vector3)content[(byte)EDropItemSyncKeys.Position];
+            var position = (Vector3)content[EDropItemSyncKeys.Position];
             var dropItem = _dropItemMediator.GetDropItemByPosition(position);
 
             if (dropItem == null)
@@ -125,9 +125,9 @@ namespace GameCore.Game.DropItems.Implementations
 
         private void OnCreateDropItem(IDictionary<byte, object> content)
         {
-            var itemType = (EDropItemType)(int)content[(byte)EDropItemSyncKeys.ItemType];
-            var position = (Vector3)content[(byte)EDropItemSyncKeys.Position];
-            var value = (string)content[(byte)EDropItemSyncKeys.Value];
+            var itemType = (EDropItemType)(int)content[EDropItemSyncKeys.ItemType];
+            var position = (Vector3)content[EDropItemSyncKeys.Position];
+            var value = (string)content[EDropItemSyncKeys.Value];
             var dropItem = _dropItemFactory.CreateDropCharacterItem(position, value);
 
             dropItem.Build(_dropItemMediator);
@@ -135,8 +135,8 @@ namespace GameCore.Game.DropItems.Implementations
 
         private void OnAddInnerItem(IDictionary<byte, object> content)
         {
-            var position = (Vector3)content[(byte)EDropItemSyncKeys.Position];
-            var itemData = (string)content[(byte)EDropItemSyncKeys.InventoryItemData];
+            var position = (Vector3)content[EDropItemSyncKeys.Position];
+            var itemData = (string)content[EDropItemSyncKeys.InventoryItemData];
             var inventoryItemData = new InventoryItemData(itemData);
             var dropItem = _dropItemMediator.GetDropItemByPosition(position);
 
@@ -150,8 +150,8 @@ namespace GameCore.Game.DropItems.Implementations
 
         private void OnRemoveInnerItem(IDictionary<byte, object> content)
         {
-            var position = (Vector3)content[(byte)EDropItemSyncKeys.Position];
-            var itemData = (string)content[(byte)EDropItemSyncKeys.InventoryItemData];
+            var position = (Vector3)content[EDropItemSyncKeys.Position];
+            var itemData = (string)content[EDropItemSyncKeys.InventoryItemData];
             var receivedItemData = new InventoryItemData(itemData);
             var dropItem = _dropItemMediator.GetDropItemByPosition(position);
 
@@ -242,8 +242,7 @@ namespace GameCore.Game.DropItems.Implementations
             value = value.Replace(",", decimalSeparator);
 
             var valSplit = value.Split('!');
-            var r = new Vector3(float.Parse(valSplit[0]), float.Parse(valSplit[1]), float.Parse(valSplit[2]));
-            return r;
+            return new Vector3(float.Parse(valSplit[0]), float.Parse(valSplit[1]), float.Parse(valSplit[2]));
         }
 
         private string Vector3ToString(Vector3 vector)

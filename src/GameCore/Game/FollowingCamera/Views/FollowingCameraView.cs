@@ -1,4 +1,3 @@
-using System;
 using GameCore.Game.FollowingCamera.Enums;
 using MVC.Interfaces;
 using UnityEngine;
@@ -35,7 +34,7 @@ namespace GameCore.Game.FollowingCamera.Views
         
         public void OnDestroy()
         {
-            ((IDisposable)_binder)?.Dispose();
+            _binder?.Dispose();
         }
     }
 }

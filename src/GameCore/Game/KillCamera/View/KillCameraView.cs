@@ -1,4 +1,3 @@
-using System;
 using GameCore.Game.Characters.Weapons.Data;
 using GameCore.Game.KillCamera.Enum;
 using MVC.Interfaces;
@@ -55,7 +54,7 @@ namespace GameCore.Game.KillCamera.View
 
         public void OnDestroy()
         {
-            ((IDisposable) _binder)?.Dispose();
+            _binder?.Dispose();
         }
     }
 }

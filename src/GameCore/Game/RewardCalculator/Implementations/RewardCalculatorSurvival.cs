@@ -58,9 +58,9 @@ namespace GameCore.Game.RewardCalculator.Implementations
 		public int CalculateReward()
 		{
 			int playersAlive = 0;
-			var charactersStorage = _charactersStorage.GetCharacters();
+			var characters = _charactersStorage.GetCharacters();
 
-			foreach (var character in charactersStorage)
+			foreach (var character in characters)
 			{
 				if (character.Model.IsLive)
 				{

@@ -7,7 +7,7 @@ namespace GameCore.Game.SpawnPoints.Interfaces
 	public interface ISpawnPointProviderPlayer : ISpawnPointProvider, ILogic<ESpawnPointProviderPlayerLogicUnit>
 	{
 		SpawnPointInfo GetRandomSpawnPoint();
-		SpawnPointInfo GetRandomFreeSpawnPoint(float v);
+		SpawnPointInfo GetRandomFreeSpawnPoint(float minDistance);
 		IEnumerable<SpawnPointInfo> GetAllSpawnPoints();
 	}
 }

@@ -209,11 +209,11 @@ namespace GameCore.Game.Map.Radar.Controller
                 if (CheckVisibleInRadar(_player.Model.Position, 
                     character.Model.Position))
                 {
-                    Vector2 vector3 = GetRadarPosition(_player.Model.Position, 
+                    Vector2 radarPosition = GetRadarPosition(_player.Model.Position, 
                         character.Model.Position);
 
                     KeyValuePair<MapPointView, Vector2> pair =
-                        new KeyValuePair<MapPointView, Vector2>(pointView, vector3);
+                        new KeyValuePair<MapPointView, Vector2>(pointView, radarPosition);
 
 
                     _binder.InvokeEvent(ERadarLogicUnit.SetPointPosition, pair);   

@@ -50,13 +50,13 @@ namespace GameCore.Game.Map.Radar.View
 
         private void SetPointPosition(object someObject)
         {
-            var v3 = (KeyValuePair<MapPointView, Vector2>)someObject;
+            var pair = (KeyValuePair<MapPointView, Vector2>)someObject;
             Vector2 vector2 = _windowSize * 0.5f;
-            Vector2 position = v3.Value;
-            v3.Key.transform.localPosition = new Vector3(vector2.x * position.x, 
+            Vector2 position = pair.Value;
+            pair.Key.transform.localPosition = new Vector3(vector2.x * position.x, 
                 vector2.y * position.y);
-            v3.Key.IsActive = true;
-            v3.Key.SetShow(true);
+            pair.Key.IsActive = true;
+            pair.Key.SetShow(true);
         }
 
         private void SetRadarPosition(Vector3 delta)
