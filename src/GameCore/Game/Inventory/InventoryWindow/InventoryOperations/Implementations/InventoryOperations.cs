@@ -54,8 +54,6 @@ namespace GameCore.Game.Inventory.InventoryWindow.InventoryOperations.Implementa
 
       
       private bool _isThrownFromBackpack;
-      private bool _isAutoTakeSubscribed;
-      private IEnumerable<IDropItem> _dropItemsInArea;
       private readonly HashSet<IDropItem> _subscribedDropItems = new HashSet<IDropItem>();
 
       public InventoryOperations(DiContainer container)
@@ -88,6 +86,19 @@ namespace GameCore.Game.Inventory.InventoryWindow.InventoryOperations.Implementa
          
          _itemsCollector = 
             new ItemsCollector.Implementations.ItemsCollector(_localPlayer.Inventory, weaponDataProvider, _takeBackpackWindow);
+         _itemsCollector.OnAutoTakeItem += itemToTake =>
+         {
+            _localPlayer.AvatarHittingController.TakeItem(itemToTake);
+
+            if (itemToTake.ItemType == EInventoryItemType.AidKit)
+            {
+               _hudController.SetElementState(EHudControllerElement.AidKitButton, true);
+            }
+            
+            else if (itemToTake.ItemType == EInventoryItemType.Armor)
+            {
+            }
+         };
 
          _localPlayer.Model.OnDie += LocalPlayerOnOnDie;
      
@@ -139,7 +150,6 @@ namespace GameCore.Game.Inventory.InventoryWindow.InventoryOperations.Implementa
             return;
          }
          IEnumerable<IDropItem> dropItemsInArea = _localPlayer.AvatarsContainer.AvatarHittingController.DropItemsInArea;
-         _dropItemsInArea = dropItemsInArea;
          
          foreach (IDropItem dropItem in dropItemsInArea)
          {
@@ -154,26 +164,8 @@ namespace GameCore.Game.Inventory.InventoryWindow.InventoryOperations.Implementa
 
             if (_subscribedDropItems.Add(dropItem))
             {
-               dropItem.OnItemChange += _ => OnDropItemChange(_dropItemsInArea);
+               dropItem.OnItemChange += _ => OnDropItemChange(dropItemsInArea);
             }
-         }
-         
-         if (!_isAutoTakeSubscribed)
-         {
-            _isAutoTakeSubscribed = true;
-            _itemsCollector.OnAutoTakeItem += itemToTake =>
-            {
-               _localPlayer.AvatarHittingController.TakeItem(itemToTake);
-
-               if (itemToTake.ItemType == EInventoryItemType.AidKit)
-               {
-                  _hudController.SetElementState(EHudControllerElement.AidKitButton, true);
-               }
-            
-               else if (itemToTake.ItemType == EInventoryItemType.Armor)
-               {
-               }
-            };
          }
          
          _takeBackpackWindow.SetOnTakeSelectedItems(OnTakeSelectedItems);
