@@ -43,6 +43,11 @@ namespace Game.Tests.Characters
             var player = Assert.Single(rig.Storage.GetPlayers());
             Assert.Equal((false, room.Players[0].NickName, room.Players[0].ID), (player.IsLocal, player.Nickname, player.Id));
             Assert.Equal("Fistattack", player.WeaponsContainer.DefaultWeapon.Name);
+
+            player.Spawn();
+            player.Model.SetPosition(new Vector3(1f, 0f, 0f));
+            Engine.Tick(0.02f);
+            Assert.InRange(player.Model.ViewPosition.x, 0.1f, 0.9f);
         }
 
         [Fact]

@@ -42,10 +42,10 @@ namespace GameCore.Game.Characters.Avatars.Views
 			if (Vector3.Distance(position, _position) >= 5)
 			{
 				transform.position = position;	
+				_rigidbody.position = position;
 			}
 			
 			_position = position;
-			_rigidbody.position = position;
 		}
 
 		private void SetVisible(object someObject)
